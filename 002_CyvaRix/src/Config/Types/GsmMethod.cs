@@ -1,0 +1,10 @@
+namespace CyvaRix.Config.Types
+{
+    /// <summary>
+    /// GSM modem receive method choices.
+    /// </summary>
+    public enum GsmMethod
+    {
+        Cmgl, Cmgr, Cmt
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace CyvaRix.Config.User
+{
+	[DataContract(Namespace = Const.Namespace)]
+	public class ConfigUserAutoreplyDatabase : ConfigUser
+	{
+		/// <summary>
+		/// Carries no settings of its own; only the base ConfigUser members are sent.
+		/// </summary>
+		public ConfigUserAutoreplyDatabase() { }
+	}
+}

@@ -1,0 +1,11 @@
+using System.Net;
+using System.Security.Cryptography.X509Certificates;
+
+namespace CyneTra
+{
+	public class ozCertificateAccepterPolicy : ICertificatePolicy
+	{
+		public bool CheckValidationResult(ServicePoint srvPoint, X509Certificate certificate, WebRequest request, int certificateProblem)
+		{return true;}
+	}
+}
