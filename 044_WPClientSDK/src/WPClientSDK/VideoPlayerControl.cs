@@ -145,7 +145,12 @@ namespace WPClientSDK
                 ms.Write(buffer, 0, buffer.Length);
                 this.Dispatcher.BeginInvoke(() =>
                 {
-                    bi.SetSource(ms);
+                    ms.Seek(0, SeekOrigin.Begin);
+                    bi = new BitmapImage();
+                    bi.BeginInit();
+                    bi.CacheOption = BitmapCacheOption.OnLoad;
+                    bi.StreamSource = ms;
+                    bi.EndInit();
                     camImage.Source = bi;
                     ms.Seek(0, SeekOrigin.Begin);
                 });

@@ -19,7 +19,8 @@ namespace WPClientSDK.Video
 
                 int w = bmp.PixelWidth;
                 int h = bmp.PixelHeight;
-                int[] p = bmp.Pixels;
+                int[] p = new int[w * h];
+                bmp.CopyPixels(p, w * 4, 0);
 
                 // init buffers
                 byte[][,] raster = new byte[3][,];
