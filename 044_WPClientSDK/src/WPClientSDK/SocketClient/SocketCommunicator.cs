@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Net;
@@ -154,34 +155,38 @@ namespace WPClientSDK.SocketClient
                 ms.Write(e.Buffer, 0, e.BytesTransferred);
                 this.ms.Seek(0, SeekOrigin.Begin);
 
-                if (0 <= ms.Read(forPckLength, 0, 4))
+                List<byte[]> recivedPackets = new List<byte[]>();
+                //take every whole packet, the bytes of an unfinished one stay for the next receive
+                while (ms.Length - ms.Position >= 4)
                 {
+                    ms.Read(forPckLength, 0, 4);
                     this.ms.Seek(4 * -1, SeekOrigin.Current);
-                }
-                int pcklength = BitConverter.ToInt32(forPckLength, 0);
-                if (pcklength > 0 && ms.Length >= pcklength)
-                {
+                    int pcklength = BitConverter.ToInt32(forPckLength, 0);
+                    if (pcklength <= 0 || ms.Length - ms.Position < pcklength)
+                    {
+                        break;
+                    }
                     byte[] recived = new byte[pcklength];
                     ms.Read(recived, 0, pcklength);
-                    ms.Close();
-                    ms = new MemoryStream();
+                    recivedPackets.Add(recived);
+                }
+                MemoryStream rest = new MemoryStream();
+                ms.CopyTo(rest);
+                ms.Close();
+                ms = rest;
 
-                    //wait for the new package
-                    StartReceiving(e);
-                    if (PacketReceivedOnSocket != null)
+                //wait for the new package
+                StartReceiving(e);
+                if (PacketReceivedOnSocket != null)
+                {
+                    foreach (byte[] recived in recivedPackets)
                     {
-
                         SLPacket packet = PacketProvider.Decode(recived);
                         if (packet != null)
                         {
                             PacketReceivedOnSocket(this, new GenericEventArgs<SLPacket>(packet));
                         }
                     }
-                }
-                else
-                {
-                    StartReceiving(e);
-                    //begin receive again if not all datas arrived
                 }
 
             }
