@@ -12,8 +12,8 @@ namespace WPClientSDK
         Camera camera;
         MediaStreamReceiver mediaStream;
         /// <summary>
-        /// Every received frame is written into this one stream and decoded into the one
-        /// BitmapImage below, so there is a single frame buffer per control.
+        /// Every received frame is written into this one stream, so there is a single frame buffer
+        /// per control; each frame is decoded into a new BitmapImage, as one initializes only once.
         /// </summary>
         MemoryStream ms = new MemoryStream();
         BitmapImage bi = new BitmapImage();
