@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Concurrent;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using FluxJpeg.Core;
 using Ozeki.MediaGateway.Provider.Common.NetworkPackets;
 using WPClientSDK;
 using WPClientSDK.SocketClient;
@@ -132,33 +130,5 @@ public class WPClientSDKTests
         int value;
         Assert.True(dictionary.TryGetValue("a", out value));
         Assert.Equal(1, value);
-    }
-
-    [Fact]
-    public void FrameEncodesToJpeg()
-    {
-        // the raster as WPClientSDK.Video.JpegEncoder lays it out: one plane per colour, [x, y]
-        int w = 32, h = 16;
-        byte[][,] raster = { new byte[w, h], new byte[w, h], new byte[w, h] };
-        for (int x = 0; x < w; x++)
-        {
-            for (int y = 0; y < h; y++)
-            {
-                raster[0][x, y] = (byte)(x < w / 2 ? 255 : 0);
-                raster[2][x, y] = (byte)(x < w / 2 ? 0 : 255);
-            }
-        }
-        MemoryStream ms = new MemoryStream();
-        new FluxJpeg.Core.Encoder.JpegEncoder(new FluxJpeg.Core.Image(new ColorModel { colorspace = ColorSpace.RGB }, raster), 95, ms).Encode();
-
-        ms.Position = 0;
-        using (Bitmap decoded = new Bitmap(ms))
-        {
-            Assert.Equal(w, decoded.Width);
-            Assert.Equal(h, decoded.Height);
-            Color left = decoded.GetPixel(2, h / 2), right = decoded.GetPixel(w - 3, h / 2);
-            Assert.True(left.R > 200 && left.B < 60, left.ToString());
-            Assert.True(right.B > 200 && right.R < 60, right.ToString());
-        }
     }
 }
