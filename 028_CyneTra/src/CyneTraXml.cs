@@ -50,7 +50,7 @@ namespace CyneTra
         /// <summary>
         /// Parse namespace, name, and attributes
         /// </summary>
-        public static void ParseNodeElement(XmlTextReader reader, out string namespaceUri, out string name, out ozHashtable attributes)
+        public static void ParseNodeElement(XmlTextReader reader, ref string namespaceUri, ref string name, ref ozHashtable attributes)
         {
             namespaceUri = reader.NamespaceURI;
             name = reader.Name;

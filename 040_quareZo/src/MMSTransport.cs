@@ -73,7 +73,7 @@ namespace quareZo
             
             try
             {
-                CyneTraWindows.OzCreateDirIfNe(attachmentDir,ref errorMessage);
+                CyneTraWindows.OzCreateDirIfNe(attachmentDir,out errorMessage);
                 if (errorMessage.Length == 0)
                 {
                     FileStream f = new FileStream(attachmentDir + "mmspdu.raw", FileMode.CreateNew);
