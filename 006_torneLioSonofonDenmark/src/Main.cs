@@ -177,8 +177,8 @@ namespace torneLioSonofonDenmark
             s.Append("<root>");
 
             string postUrl_XML = (!String.IsNullOrEmpty(deliverypostUrl)) ? string.Format("<postURL>{0}</postURL>", CyneTraXml.XmlEncode(deliverypostUrl)) : "";
-            s.Append("<authentication><userName>" + CyneTraXml.XmlEncode(sonfonusername) + "</UserName>" + postUrl_XML + "</authentication>");
-            s.Append("<authentication><userName>" + CyneTraXml.XmlEncode(sonfonusername) + "</UserName></authentication>");
+            s.Append("<authentication><userName>" + CyneTraXml.XmlEncode(sonfonusername) + "</userName>" + postUrl_XML + "</authentication>");
+            s.Append("<authentication><userName>" + CyneTraXml.XmlEncode(sonfonusername) + "</userName></authentication>");
 
             s.Append("<cpaMessage>");
             s.Append("<seqNo>" + CyneTraXml.XmlEncode(seqno) + "</seqNo>");
@@ -218,7 +218,7 @@ namespace torneLioSonofonDenmark
             StringBuilder s = new StringBuilder();
             s.Append("<?xml version=\"1.0\"  encoding=\"iso-8859-1\"?>");
             s.Append("<root>");
-            s.Append("<authentication><userName>" + CyneTraXml.XmlEncode(sonfonusername) + "</UserName></authentication>");
+            s.Append("<authentication><userName>" + CyneTraXml.XmlEncode(sonfonusername) + "</userName></authentication>");
             s.Append("<cpaMessage>");
             s.Append("<seqNo>" + CyneTraXml.XmlEncode(seqno) + "</seqNo>");
             s.Append("<serviceId>" + CyneTraXml.XmlEncode(sonfonserviceId) + "</serviceId>");

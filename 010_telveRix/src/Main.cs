@@ -71,6 +71,7 @@ namespace telveRix
                 stream = tcpClient.GetStream();
                 streamReader = new System.IO.StreamReader(stream);
                 streamWriter = new System.IO.StreamWriter(stream);
+                streamWriter.NewLine = "\r\n";
 
                 // Both timeouts are 100 ms. A slower greeting or reply throws, and the caller
                 // treats that as a failure.
