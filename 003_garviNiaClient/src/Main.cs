@@ -626,10 +626,6 @@ namespace garviNiaClient
 
 			string tmp;
 
-			// dcs max is 255 decimal, in our test only one byte will be output
-			tmp = CyneTraStrings.ToHexString(env.Dcs.ToString());
-			urlData.Replace("$dcs", UrlEnc(tmp, this.EncodingSelected)); // no tag versions for the 'normal' tags, since they are plain text and not the hex encoded versions
-
 			// always sent $udh and $ud as hex dump. removed char var option and num var option.
 			urlData.Replace("$udhex", CyneTraStrings.ToHexString(env.Ud)); // same as $ud
 			urlData.Replace("$udHEX", CyneTraStrings.ToHexString(env.Ud)); // same as $ud tag version
@@ -644,18 +640,19 @@ namespace garviNiaClient
 			urlData.Replace("$udl", UrlEnc(tmp, this.EncodingSelected));
 			
 			// dcs max is 255 decimal, in our test only one byte will be output
+			tmp = ((int)env.Dcs).ToString();
+			urlData.Replace("$dcsdec", UrlEnc(tmp, this.EncodingSelected));			
+			urlData.Replace("$dcsDEC", UrlEnc(tmp, this.EncodingSelected));			
 			tmp = CyneTraStrings.ToHexString(env.Dcs.ToString());
 			urlData.Replace("$dcshex", UrlEnc(tmp, this.EncodingSelected));			
 			urlData.Replace("$dcsHEX", UrlEnc(tmp, this.EncodingSelected));			
-			tmp = env.Dcs.ToString();
-			urlData.Replace("$dcsdec", UrlEnc(tmp, this.EncodingSelected));			
-			urlData.Replace("$dcsDEC", UrlEnc(tmp, this.EncodingSelected));			
+			urlData.Replace("$dcs", UrlEnc(tmp, this.EncodingSelected)); // no tag versions for the 'normal' tags, since they are plain text and not the hex encoded versions
 
 			// pid max is 255 decimal, in our test only one byte will be output
 			tmp = CyneTraStrings.ToHexString(env.Pid.ToString());
 			urlData.Replace("$pidhex", UrlEnc(tmp, this.EncodingSelected));
 			urlData.Replace("$pidHEX", UrlEnc(tmp, this.EncodingSelected));
-			tmp = env.Pid.ToString();
+			tmp = ((int)env.Pid).ToString();
 			urlData.Replace("$piddec", UrlEnc(tmp, this.EncodingSelected));
 			urlData.Replace("$pidDEC", UrlEnc(tmp, this.EncodingSelected));
 

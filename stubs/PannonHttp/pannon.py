@@ -95,6 +95,6 @@ def incoming(receive_url):
 if __name__ == "__main__":
     client, password = sys.argv[2], sys.argv[3]
     server = ThreadingHTTPServer(("127.0.0.1", int(sys.argv[1])), Gateway)
-    threading.Thread(target=server.serve_forever, daemon=True).start()
+    threading.Thread(target=incoming, args=(sys.argv[4],), daemon=True).start()
     print("listening", server.server_address[1], flush=True)
-    incoming(sys.argv[4])
+    server.serve_forever()

@@ -2,7 +2,8 @@
 """Stand-in for Sonofon's CPA "HyDra" SMS service, the peer of 006_torneLioSonofonDenmark.
 
 Push side, on 127.0.0.1:<port>: a submit is one XML document over TCP (no framing; it ends with
-</root>). The document must be well-formed and carry authentication/userName, cpaMessage/seqNo and
+</root>). The document must be well-formed XML (HTML's named entities such as &aelig; allowed, as the
+connection writes Danish letters that way) and carry authentication/userName, cpaMessage/seqNo and
 listMsisdn/msisdn@no, and a msg (text or <raw dcs="..">hex</raw>). An accepted submit gets a fresh id,
 is printed as "submit <id> <user> <msisdn> <seqNo> <type> <text or dcs:hex>" on stdout and answered
 <root><status>true</status><msgId>id</msgId></root>; a refused one gets
@@ -13,17 +14,21 @@ to the connection's receive URL as the form fields userid, sno and sms (iso-8859
 Usage: python3 sonofon.py <port> <receive URL of the connection>
 """
 import itertools
+import re
 import socketserver
 import sys
 import threading
 import urllib.parse
 import urllib.request
 import xml.etree.ElementTree as ET
+from html.entities import name2codepoint
 
 ids = itertools.count(1000)
 
 
 def judge(data):
+    data = re.sub(rb"&([A-Za-z]+);", lambda m: b"&#%d;" % name2codepoint[m.group(1).decode()]
+                  if m.group(1).decode() in name2codepoint else m.group(0), data)
     try:
         root = ET.fromstring(data)
     except ET.ParseError as e:
@@ -82,6 +87,6 @@ class Server(socketserver.ThreadingTCPServer):
 
 if __name__ == "__main__":
     server = Server(("127.0.0.1", int(sys.argv[1])), Push)
-    threading.Thread(target=server.serve_forever, daemon=True).start()
+    threading.Thread(target=incoming, args=(sys.argv[2],), daemon=True).start()
     print("listening", server.server_address[1], flush=True)
-    incoming(sys.argv[2])
+    server.serve_forever()
