@@ -31,13 +31,13 @@ namespace CyneTra
 			if(value.Days > 30)
 				retVal = (byte)(192 + value.Days / 7);
 			else
-				if(value.Days > 1)
+				if(value.Days >= 1)
 					retVal = (byte)((166 + value.Days));
 				else
-					if(value.Hours > 12)
+					if(value.Hours >= 12)
 						retVal = (byte)((143 + (value.Hours - 12) * 2 + value.Minutes / 30));
 					else
-						if(value.Hours > 1 || value.Minutes > 1)
+						if(value.Hours >= 1 || value.Minutes >= 5)
 							retVal = (byte)((value.Hours * 12 + value.Minutes / 5 - 1));
 						else
 							return retVal; // Don't set at all(?)
