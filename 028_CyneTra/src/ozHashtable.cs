@@ -16,7 +16,7 @@ namespace CyneTra
         /// <summary>
         /// Key under which FromHttpRequest keeps the raw request body.
         /// </summary>
-        public const string POSTQUERYSTRING = "POSTQUERYSTRING";
+        private const string POSTQUERYSTRING = "POSTQUERYSTRING";
 
         public ozHashtable()
             : base(StringComparer.OrdinalIgnoreCase)
