@@ -129,12 +129,12 @@ namespace ozRepReporting
       //------ DIRECTION END
 
       List<string> userlist = new List<string>();
-      if (db.mExec("Select username from inbox group by username order by username", ref rs, ref err))
+      if (db.mExec("Select username from inbox group by username order by username", out rs, out err))
       {
         for (int i = 0; i < rs.Count; i++)
           userlist.Add(((string[])rs[i])[0]);
       }
-      if (db.mExec("Select username from outbox group by username order by username", ref rs, ref err))
+      if (db.mExec("Select username from outbox group by username order by username", out rs, out err))
       {
         for (int i = 0; i < rs.Count;i++)
         {
@@ -148,7 +148,7 @@ namespace ozRepReporting
       userlist.Sort();
       
       List<string> operatorlist=new List<string>();
-      if (db.mExec("SELECT DISTINCT operator FROM inbox", ref rs, ref err))
+      if (db.mExec("SELECT DISTINCT operator FROM inbox", out rs, out err))
       {
         foreach(string[] currentOperator in rs)
         {
@@ -158,7 +158,7 @@ namespace ozRepReporting
           }
         }
       }
-      if (db.mExec("Select distinct operator from outbox", ref rs, ref err))
+      if (db.mExec("Select distinct operator from outbox", out rs, out err))
       {
         foreach(string[] currentOperator in rs)
         {

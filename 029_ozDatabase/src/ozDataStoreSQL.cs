@@ -309,11 +309,15 @@ namespace ozDatabase
         /// <returns></returns>
         private bool tableExists()
         {
-            // sysobjects with type 'U' (user table) is a SQL Server catalog, so this check fits
-            // SQL Server only.
+            String error;
+            // sysobjects with type 'U' (user table) is a SQL Server catalog. Other servers are
+            // asked for no rows of the table, which fails only when the table is missing.
+            if (sqlType != ServerType.SQLServer)
+            {
+                return fDB.mExec("SELECT 1 FROM " + fTableName + " WHERE 1=0", out error);
+            }
             String SQL = "SELECT name FROM sysobjects WHERE name = '" + fTableName +
                    "' AND type = 'U'";
-            String error;
             System.Collections.ArrayList result;
             // The return value and the error are ignored. If the query fails and leaves result
             // null, reading Count throws.

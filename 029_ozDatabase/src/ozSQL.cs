@@ -544,9 +544,9 @@ namespace ozDatabase {
                 sb.Append("</td>");
               }
               sb.Append("</tr>");
-              // The filter row starts with no opening <tr>, but is closed by one. The input names
-              // are "p_" plus the column name.
+              // The input names are "p_" plus the column name.
               if (filterFields) {
+                sb.Append("<tr>");
                 for (Int32 j = 0; j < res.FieldCount; j++) {
                   sb.Append("<td>");
                   sb.Append(String.Format("<input type='text' name='p_{0}' value='' size='10'>", WebUtility.HtmlEncode(res.GetName(j))));
