@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.ServiceModel;
 using System.Text;
@@ -25,7 +26,7 @@ namespace ozSMSServer
         public const string SettingsFileName = "ozSMSServer.conf";
         public const string ProductName = "ozSMSServer";
         public static readonly string ProductVersion = typeof(SmsServer).Assembly.GetName().Version.ToString();
-        public static readonly string ExeDirectory = Path.GetDirectoryName(typeof(SmsServer).Assembly.Location);
+        public static readonly string ExeDirectory = Path.GetDirectoryName(new Uri(typeof(SmsServer).Assembly.CodeBase).LocalPath);
 
         /// <summary>
         /// Application plugins announce no UserTypes; their description's LicenceName tells which they are.
@@ -70,6 +71,9 @@ namespace ozSMSServer
             Logger = NewLogger("ozSMSServer");
             Logger.Log("Starting with " + ConfigDir);
             FindPlugins();
+            // Mono: the first web request reads the configuration, which can deadlock against the
+            // service's threads reading it at the same time; have it read here, before they start.
+            WebRequest.Create("http://127.0.0.1/");
             foreach (ServerConfigFile.Section section in config.Sections)
             {
                 OperationResult result = Create(section);
