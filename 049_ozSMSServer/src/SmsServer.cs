@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.ServiceModel;
 using System.Text;
@@ -71,9 +70,6 @@ namespace ozSMSServer
             Logger = NewLogger("ozSMSServer");
             Logger.Log("Starting with " + ConfigDir);
             FindPlugins();
-            // Mono: the first web request reads the configuration, which can deadlock against the
-            // service's threads reading it at the same time; have it read here, before they start.
-            WebRequest.Create("http://127.0.0.1/");
             foreach (ServerConfigFile.Section section in config.Sections)
             {
                 OperationResult result = Create(section);
