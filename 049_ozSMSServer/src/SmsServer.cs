@@ -59,7 +59,7 @@ namespace ozSMSServer
 
         public string AdminPassword { get { return EngineSettings.GetString("AdminPassword"); } }
 
-        public string ProductUrl { get { return "http://127.0.0.1:" + Engine.ListenGUI + "/"; } }
+        public string ProductUrl { get { return Engine.ListenGUI > 0 ? "http://127.0.0.1:" + Engine.ListenGUI + "/" : "http://127.0.0.1/"; } }
 
         public void Start()
         {
