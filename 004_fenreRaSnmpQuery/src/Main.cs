@@ -86,19 +86,20 @@ namespace fenreRaSnmpQuery
 				{
 					{"tbSnmpAgentHost", snmpAgentHost},
 					{"tbSnmpAgentPort", snmpAgentPort.ToString(CultureInfo.InvariantCulture)},
+					{"tbQueryInterval", queryInterval.ToString(CultureInfo.InvariantCulture)},
 					{"tbOid", oid},
 					{"cbSnmpProtocolVersion", snmpProtocolVersion},
 					{"tbCommunityName", communityName},
 					{"tbSmsAlertText", smsAlertText},
 					{"tbTelephoneNumbers", telephoneNumbers},
-					{"chbSendSms1", sendSms1.ToString(CultureInfo.InvariantCulture)},
+					{"chbSendSms1", sendSms1 ? "on" : "off"},
 					{"cbSmsOption1", smsOption1},
 					{"tbSms1Value", sms1Value},
-					{"chbSendSms2", sendSms2.ToString(CultureInfo.InvariantCulture)},
+					{"chbSendSms2", sendSms2 ? "on" : "off"},
 					{"cbSmsOption2", smsOption2},
 					{"tbSms2Value1", sms2Value1},
 					{"tbSms2Value2", sms2Value2},
-					{"chbSendSms3", sendSms3.ToString(CultureInfo.InvariantCulture)}
+					{"chbSendSms3", sendSms3 ? "on" : "off"}
 				};
 		}
         #endregion
@@ -132,6 +133,11 @@ namespace fenreRaSnmpQuery
 			// Scheduling happens after loading, so the first interval comes from the saved
 			// settings.
 			ScheduleQuery();
+		}
+
+		public override void OnShutdown()
+		{
+			timer.Stop();
 		}
 
 		public override bool OnGetConfigFormTabVisibility(string tabName)

@@ -376,23 +376,30 @@ namespace telsaTo
 				// 2
 				SnmpSequence snmpPdu = new SnmpSequence(0xA7);
 				// 4.0
-				SnmpInteger snmpUptime = new SnmpInteger(DateTime.Now.Hour * 100 + DateTime.Now.Minute);
-				// 4.1
-				SnmpInteger snmpGtc = new SnmpInteger(gtc);
-				// 4.2
-				SnmpInteger snmpStc = new SnmpInteger(stc);
+				SnmpInteger snmpRequestId = new SnmpInteger(DateTime.Now.Hour * 100 + DateTime.Now.Minute);
+				// 4.3.0 = sysUpTime.0
+				SnmpSequence snmpUptime = new SnmpSequence();
+				snmpUptime.AddSnmpObject(new SnmpOid("1.3.6.1.2.1.1.3.0"));
+				snmpUptime.AddSnmpObject(new SnmpTimeTicks(DateTime.Now.Hour * 100 + DateTime.Now.Minute));
+				// 4.3.1 = snmpTrapOID.0, made from the enterprise and trap codes as RFC 3584 maps v1
+				// traps: enterprise.0.stc for gtc 6, else the generic trap snmpTraps.(gtc + 1)
+				SnmpSequence snmpTrapOid = new SnmpSequence();
+				snmpTrapOid.AddSnmpObject(new SnmpOid("1.3.6.1.6.3.1.1.4.1.0"));
+				snmpTrapOid.AddSnmpObject(new SnmpOid(gtc == 6 ? trapOid + ".0." + stc : "1.3.6.1.6.3.1.1.5." + (gtc + 1)));
 
 				snmpTrapMessage.AddSnmpObject(snmpVersion);
 				snmpTrapMessage.AddSnmpObject(snmpCommunityRW);
 				snmpTrapMessage.AddSnmpObject(snmpPdu);
-				// These three integers fill the request-id, error-status and error-index positions
-				// of the v2 PDU, in that order, ahead of the bindings.
-				snmpPdu.AddSnmpObject(snmpUptime);
-				snmpPdu.AddSnmpObject(snmpGtc);
-				snmpPdu.AddSnmpObject(snmpStc);
+				// Request-id, error-status and error-index (zero in a trap), then the bindings,
+				// which start with sysUpTime.0 and snmpTrapOID.0.
+				snmpPdu.AddSnmpObject(snmpRequestId);
+				snmpPdu.AddSnmpObject(new SnmpInteger(0));
+				snmpPdu.AddSnmpObject(new SnmpInteger(0));
 				snmpPdu.AddSnmpObject(snmpTrapVarBind);
+				snmpTrapVarBind.AddSnmpObject(snmpUptime);
+				snmpTrapVarBind.AddSnmpObject(snmpTrapOid);
 
-				// 4.3.0 = sender
+				// 4.3.2 = sender
 				if (sendSms1)
 				{
 					SnmpSequence snmpTrapVarBindSender = new SnmpSequence();
@@ -400,7 +407,7 @@ namespace telsaTo
 					snmpTrapVarBindSender.AddSnmpObject(new SnmpOctetString(sender));
 					snmpTrapVarBind.AddSnmpObject(snmpTrapVarBindSender);
 				}
-				// 4.3.1 = data
+				// 4.3.3 = data
 				if (sendSms2)
 				{
 					SnmpSequence snmpTrapVarBindData = new SnmpSequence();
@@ -408,7 +415,7 @@ namespace telsaTo
 					snmpTrapVarBindData.AddSnmpObject(new SnmpOctetString(message));
 					snmpTrapVarBind.AddSnmpObject(snmpTrapVarBindData);
 				}
-                // 4.3.2 = other
+                // 4.3.4 = other
 				if (sendSms3)
 				{
 					SnmpSequence snmpTrapVarBindOther = new SnmpSequence();
