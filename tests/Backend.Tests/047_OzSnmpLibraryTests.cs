@@ -5,7 +5,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using CyneTra;
+using CyvaRix;
 using OzSnmpLibrary;
+using ozSMSServer;
 using Xunit;
 
 namespace Backend.Tests
@@ -62,6 +65,60 @@ namespace Backend.Tests
 				p.Kill();
 			}
 			p.WaitForExit();
+		}
+
+		/// <summary>
+		/// A server in a temp config dir running the users conf names. Each "@user/file" starts
+		/// a user's settings file, the "key=value" entries after it fill it, saved as the
+		/// server's SaveForm saves a form.
+		/// </summary>
+		public static SmsServer StartServer(string conf, params string[] forms)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "snmpserver" + Guid.NewGuid().ToString("N"));
+			string file = null, error;
+			ozHashtable form = new ozHashtable();
+			foreach (string entry in forms.Concat(new[] { "@" }))
+			{
+				if (!entry.StartsWith("@"))
+				{
+					form[entry.Substring(0, entry.IndexOf('=')).ToUpperInvariant()] = entry.Substring(entry.IndexOf('=') + 1);
+					continue;
+				}
+				if (file != null)
+				{
+					Assert.True(form.Save(file, out error), error);
+				}
+				file = Path.Combine(dir, "Users", entry.Substring(1));
+				Directory.CreateDirectory(Path.GetDirectoryName(file));
+				form = new ozHashtable();
+			}
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + ((IPEndPoint)free.LocalEndpoint).Port + "\n" + conf);
+			free.Stop();
+			SmsServer server = new SmsServer(dir);
+			server.Start();
+			return server;
+		}
+
+		public static void StopServer(SmsServer server)
+		{
+			server.Stop();
+			try { Directory.Delete(server.ConfigDir, true); } catch (Exception) { }
+		}
+
+		/// <summary>
+		/// Waits up to 15 s for the user's messages in the folder to reach the count.
+		/// </summary>
+		public static System.Collections.Generic.List<Message> WaitForMessages(SmsServer server, string user, Folder folder, int count)
+		{
+			System.Collections.Generic.List<Message> messages = server.Users[user].List(folder);
+			for (int i = 0; i < 150 && messages.Count < count; i++)
+			{
+				Thread.Sleep(100);
+				messages = server.Users[user].List(folder);
+			}
+			return messages;
 		}
 
 		public static byte[] Hex(string hex)
