@@ -130,8 +130,7 @@ namespace ozAddressbookAPI.ImportExport
         }
 
         /// <summary>
-        /// Writes a "Group" header column but no group values, so rows have one field fewer than
-        /// the header.
+        /// Writes the same columns as the whole-book export, with the Group field left empty.
         /// </summary>
         public override ContactResult Export(MemoryStream ms, List<ozContact> list)
         {
@@ -144,7 +143,7 @@ namespace ozAddressbookAPI.ImportExport
                 foreach (var item in list)
                 {
                     sr.WriteLine(item.Name + "; " + item.MobileStr + "; " + item.TelephoneStr + "; " + item.FaxStr + "; " +
-                        item.EmailStr + "; " + item.ImStr + "; " + item.OtherStr + "; " + item.Comment);
+                        item.EmailStr + "; " + item.ImStr + "; " + item.OtherStr + "; " + item.Comment + "; ");
                 }
                 sr.Flush();
                 return ContactResult.Successful;
