@@ -396,12 +396,13 @@ namespace zennoZa
                 string query = PrepareSql(pSQL_GUpdate.Replace("$id", SqlId(oldGroup.Id)), newGroup);
                 ExecuteCommand(query);   
 
-                oldGroup.Name = newGroup.Name;
-                oldGroup.Allowsubscription = newGroup.Allowsubscription;
-                oldGroup.Subscribekeyword = newGroup.Subscribekeyword;
-                oldGroup.Greetingmessage = newGroup.Greetingmessage;
-                oldGroup.Unsubscribekeyword = newGroup.Unsubscribekeyword;
-                oldGroup.Byemessage = newGroup.Byemessage;
+                ozContactGroup group = FindGroup(oldGroup);
+                group.Name = newGroup.Name;
+                group.Allowsubscription = newGroup.Allowsubscription;
+                group.Subscribekeyword = newGroup.Subscribekeyword;
+                group.Greetingmessage = newGroup.Greetingmessage;
+                group.Unsubscribekeyword = newGroup.Unsubscribekeyword;
+                group.Byemessage = newGroup.Byemessage;
             }
 
             catch (Exception ex)
@@ -741,7 +742,7 @@ namespace zennoZa
                                         Replace("$telephone", EscapeSql(contact.TelephoneStr)).
                                         Replace("$fax", EscapeSql(contact.FaxStr)).
                                         Replace("$email", EscapeSql(contact.EmailStr)).
-                                        Replace("$im", EscapeSql(contact.EmailStr)).
+                                        Replace("$im", EscapeSql(contact.ImStr)).
                                         Replace("$other", EscapeSql(contact.OtherStr)).
                                         Replace("$comment", EscapeSql(contact.Comment)).
                                         Replace("$createTime", contact.CreateTime.ToString(pDateFormatString));
