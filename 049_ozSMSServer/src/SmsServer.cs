@@ -20,12 +20,12 @@ namespace ozSMSServer
     /// The back end: reads its settings file, finds the plugins beside it, creates the drivers, users and
     /// routes the file names, routes messages between them and serves IWebserviceAPI over net.tcp.
     /// </summary>
-    public class SmsServer
+    public partial class SmsServer
     {
         public const string SettingsFileName = "ozSMSServer.conf";
         public const string ProductName = "ozSMSServer";
         public static readonly string ProductVersion = typeof(SmsServer).Assembly.GetName().Version.ToString();
-        public static readonly string ExeDirectory = Path.GetDirectoryName(typeof(SmsServer).Assembly.Location);
+        public static readonly string ExeDirectory = Path.GetDirectoryName(new Uri(typeof(SmsServer).Assembly.CodeBase).LocalPath);
 
         /// <summary>
         /// Application plugins announce no UserTypes; their description's LicenceName tells which they are.
@@ -70,6 +70,7 @@ namespace ozSMSServer
             Logger = NewLogger("ozSMSServer");
             Logger.Log("Starting with " + ConfigDir);
             FindPlugins();
+            StartAddressbook();
             foreach (ServerConfigFile.Section section in config.Sections)
             {
                 OperationResult result = Create(section);
@@ -105,6 +106,7 @@ namespace ozSMSServer
                 Users.Clear();
                 Drivers.Clear();
             }
+            StopAddressbook();
             Logger.Log("Stopped.");
             Logger.StopAndWait();
         }

@@ -21,7 +21,7 @@ namespace ozSMSServer
     /// read its own messages. Every call before Login, or after Logout, gets NotLoggedInResult.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple)]
-    public class WebserviceAPI : IWebserviceAPI
+    public partial class WebserviceAPI : IWebserviceAPI
     {
         /// <summary>
         /// Hands each session's service instance the server it belongs to.
@@ -547,70 +547,6 @@ namespace ozSMSServer
             {
                 return isAdmin ? server.Users.Values.ToList() : new List<UserHost> { own };
             }
-        }
-        #endregion
-
-        #region address book
-        private const string NoAddressbook = "No address book is installed.";
-
-        public OperationResult<List<ElteVexContact>> GetContacts()
-        {
-            return Admin(() => new OperationResult<List<ElteVexContact>>(OperationResult.OperationFailedResult(NoAddressbook)));
-        }
-
-        public OperationResult<List<ElteVexContactGroup>> GetContactGroups()
-        {
-            return Admin(() => new OperationResult<List<ElteVexContactGroup>>(OperationResult.OperationFailedResult(NoAddressbook)));
-        }
-
-        public OperationResult<ElteVexContact> AddContact(ElteVexContact contact)
-        {
-            return Admin(() => new OperationResult<ElteVexContact>(OperationResult.OperationFailedResult(NoAddressbook)));
-        }
-
-        public OperationResult RemoveContact(ElteVexContact contact)
-        {
-            return Admin(() => OperationResult.OperationFailedResult(NoAddressbook));
-        }
-
-        public OperationResult UpdateContact(ElteVexContact oldContact, ElteVexContact newContact)
-        {
-            return Admin(() => OperationResult.OperationFailedResult(NoAddressbook));
-        }
-
-        public OperationResult<ElteVexContactGroup> AddContactGroup(ElteVexContactGroup group)
-        {
-            return Admin(() => new OperationResult<ElteVexContactGroup>(OperationResult.OperationFailedResult(NoAddressbook)));
-        }
-
-        public OperationResult RemoveContactGroup(ElteVexContactGroup contactGroup)
-        {
-            return Admin(() => OperationResult.OperationFailedResult(NoAddressbook));
-        }
-
-        public OperationResult UpdateContactGroup(ElteVexContactGroup oldContactGroup, ElteVexContactGroup newContactGroup)
-        {
-            return Admin(() => OperationResult.OperationFailedResult(NoAddressbook));
-        }
-
-        public OperationResult AddToGroup(ElteVexContactGroup group, ElteVexContact contact)
-        {
-            return Admin(() => OperationResult.OperationFailedResult(NoAddressbook));
-        }
-
-        public OperationResult RemoveFromGroup(ElteVexContactGroup group, ElteVexContact contact)
-        {
-            return Admin(() => OperationResult.OperationFailedResult(NoAddressbook));
-        }
-
-        public OperationResult Export(string fileName, DataType dataType, ElteVexContactGroup group = null)
-        {
-            return Admin(() => OperationResult.OperationFailedResult(NoAddressbook));
-        }
-
-        public OperationResult Import(string fileName, DataType dataType)
-        {
-            return Admin(() => OperationResult.OperationFailedResult(NoAddressbook));
         }
         #endregion
 

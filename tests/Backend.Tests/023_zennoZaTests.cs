@@ -16,7 +16,7 @@ public class zennoZaTests
     }
 
     // The plugin's given SQL templates, set for the database: its own id query and plain UPDATE syntax.
-    static ozHashtable Settings(string connectionString, string lastId)
+    internal static ozHashtable Settings(string connectionString, string lastId)
     {
         var settings = new ozHashtable();
         settings["ConnectionType"] = "Odbc";
@@ -40,14 +40,10 @@ public class zennoZaTests
         return book;
     }
 
-    [Theory]
-    [InlineData("MariaDb")]
-    [InlineData("PostgreSql")]
-    public void ContactsAndGroupsAreStoredAndReadBack(string server)
+    // The three tables of the templates, and one contact in them.
+    internal static void CreateTables(string conn, bool maria)
     {
-        bool maria = server == "MariaDb";
-        string conn = maria ? dbs.MariaDb : dbs.PostgreSql, id = maria ? "int AUTO_INCREMENT PRIMARY KEY" : "serial PRIMARY KEY";
-        string text = " varchar(200), ";
+        string id = maria ? "int AUTO_INCREMENT PRIMARY KEY" : "serial PRIMARY KEY", text = " varchar(200), ";
         TestDatabases.Sql(conn, "CREATE TABLE Contact (id " + id + ", name" + text + "mobile" + text + "telephone" + text + "fax" + text +
                                 "email" + text + "im" + text + "other" + text + "comment" + text + "createTime timestamp)");
         TestDatabases.Sql(conn, "CREATE TABLE ContactGroup (id " + id + ", name" + text + "useraccount" + text + "subscribekeyword" + text +
@@ -55,6 +51,16 @@ public class zennoZaTests
         TestDatabases.Sql(conn, "CREATE TABLE Membership (groupId int, contactId int)");
         TestDatabases.Sql(conn, "INSERT INTO Contact (name, mobile, telephone, fax, email, im, other, comment, createTime) " +
                                 "VALUES ('Zoe', '+3600', '', '', '', '', '', '', '2024-01-02 03:04:05')");
+    }
+
+    [Theory]
+    [InlineData("MariaDb")]
+    [InlineData("PostgreSql")]
+    public void ContactsAndGroupsAreStoredAndReadBack(string server)
+    {
+        bool maria = server == "MariaDb";
+        string conn = maria ? dbs.MariaDb : dbs.PostgreSql;
+        CreateTables(conn, maria);
         ozHashtable settings = Settings(conn, maria ? "SELECT LAST_INSERT_ID();" : "SELECT lastval();");
 
         zennoZa.Main book = Connect(settings, b => b.Contacts.Count == 1);
