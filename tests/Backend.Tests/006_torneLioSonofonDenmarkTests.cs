@@ -65,12 +65,16 @@ public sealed class ConnectionServer : IDisposable
         return list[0];
     }
 
+    /// <summary>
+    /// Asks once a second, for up to 30 s: under Mono, API calls in quicker succession kept a driver's
+    /// web request from ever completing.
+    /// </summary>
     public static T WaitFor<T>(Func<T> get, Func<T, bool> done)
     {
         T value = get();
-        for (int i = 0; i < 100 && !done(value); i++)
+        for (int i = 0; i < 30 && !done(value); i++)
         {
-            Thread.Sleep(100);
+            Thread.Sleep(1000);
             value = get();
         }
         return value;
@@ -106,7 +110,7 @@ public sealed class StandIn : IDisposable
 
     public static string Script(string folder, string file)
     {
-        string dir = AppDomain.CurrentDomain.BaseDirectory;
+        string dir = Path.GetDirectoryName(new Uri(typeof(StandIn).Assembly.CodeBase).LocalPath);
         while (!Directory.Exists(Path.Combine(dir, "stubs")))
         {
             dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
@@ -115,19 +119,20 @@ public sealed class StandIn : IDisposable
     }
 
     /// <summary>
-    /// The next line starting with prefix (earlier other lines are dropped); fails after 10 s.
+    /// The next line starting with prefix (earlier other lines are dropped); fails after 30 s without a line.
     /// </summary>
     public string Line(string prefix)
     {
-        string line;
-        while (lines.TryTake(out line, 10000))
+        string line, skipped = "";
+        while (lines.TryTake(out line, 30000))
         {
             if (line.StartsWith(prefix))
             {
                 return line;
             }
+            skipped += "\n" + line;
         }
-        throw new TimeoutException("no line '" + prefix + "...' from " + process.StartInfo.Arguments);
+        throw new TimeoutException("no line '" + prefix + "...' from " + process.StartInfo.Arguments + skipped);
     }
 
     public void Send(string line)

@@ -1,0 +1,77 @@
+using CyvaRix;
+using ozConnectionAPI;
+using Xunit;
+
+/// <summary>
+/// The Pannon driver in the server against the Pannon stand-in: submits by HTTP GET, incoming SMS and
+/// delivery reports sent to the driver's own web server.
+/// </summary>
+public class TorneLioPannonTests
+{
+    private static ConnectionServer Start(StandIn pannon, int gatewayPort, int receivePort)
+    {
+        pannon.Line("listening");
+        return new ConnectionServer("pannon", "Protocol=Pannon\nPhoneNumber=+36209999999\nWSHost=http://127.0.0.1:" + gatewayPort +
+            "\nWSUserName=cid\nPassword=pw\nWSURL=http://127.0.0.1:" + receivePort + "/\n");
+    }
+
+    private static StandIn Pannon(int gatewayPort, int receivePort)
+    {
+        return new StandIn(StandIn.Script("PannonHttp", "pannon.py") + " " + gatewayPort + " cid pw http://127.0.0.1:" + receivePort + "/");
+    }
+
+    [Fact]
+    public void SentMessageGetsOperatorIdAndItsDeliveryReport()
+    {
+        int gatewayPort = ConnectionServer.FreePort(), receivePort = ConnectionServer.FreePort();
+        using (StandIn pannon = Pannon(gatewayPort, receivePort))
+        using (ConnectionServer s = Start(pannon, gatewayPort, receivePort))
+        {
+            ElteVexEnvelope sent = s.Send("+36301234567", "Szia világ", Folder.Sent);
+            string[] submit = pannon.Line("submit").Split(new[] { ' ' }, 5);
+            Assert.Equal(new[] { "+36301234567", "0", "Szia világ" }, new[] { submit[2], submit[3], submit[4] });
+            Assert.Equal("36301234567:" + submit[1], sent.CallbackId);
+
+            pannon.Send("dr " + submit[1] + " 4");
+            Assert.Equal("reply 200 status=0&ClientID=cid", pannon.Line("reply"));
+            sent = ConnectionServer.WaitFor(() => s.Single(Folder.Sent), m => m.History.Exists(h => h.Contains("report: Success")));
+            Assert.Contains(sent.History, h => h.Contains("report: Success Successful delivery"));
+        }
+    }
+
+    [Fact]
+    public void IncomingMessageReachesInbox()
+    {
+        int gatewayPort = ConnectionServer.FreePort(), receivePort = ConnectionServer.FreePort();
+        using (StandIn pannon = Pannon(gatewayPort, receivePort))
+        using (ConnectionServer s = Start(pannon, gatewayPort, receivePort))
+        {
+            pannon.Send("mo +36301111111 +36209999999 jó reggelt");
+            Assert.Equal("reply 200 status=0&ClientID=cid", pannon.Line("reply"));
+            ElteVexEnvelope received = s.Single(Folder.Inbox);
+            Assert.Equal("+36301111111", received.Originator);
+            Assert.Equal("jó reggelt", received.MessageData);
+        }
+    }
+
+    /// <summary>
+    /// The server hands over text only, so the binary message goes to the plugin the server hosts as the
+    /// server would hand it: the DataCodingScheme and ProtocolID tags must come out as decimal numbers.
+    /// </summary>
+    [Fact]
+    public void BinaryMessageCarriesDecimalDataCodingScheme()
+    {
+        int gatewayPort = ConnectionServer.FreePort(), receivePort = ConnectionServer.FreePort();
+        using (StandIn pannon = Pannon(gatewayPort, receivePort))
+        using (ConnectionServer s = Start(pannon, gatewayPort, receivePort))
+        {
+            OzConnectionSMS sms = new OzConnectionSMS { Receiver = "+36301234567", Encoded = true, Udh = "\x05\x00\x03\x01\x02\x01",
+                Ud = "\x00\x41\x00\x42", Dcs = '\x08', Pid = '\x00', Udtext = "", MessageData = "" };
+            sms.UdhPlusUd = sms.Udh + sms.Ud;
+            int errorCode = 0;
+            string errorMessage = "";
+            Assert.Equal(0, s.Server.Drivers["pannon"].Plugin.OnSubmit(sms, ref errorCode, ref errorMessage));
+            Assert.Matches("^submit [0-9]+ \\+36301234567 8 050003010201:00410042$", pannon.Line("submit"));
+        }
+    }
+}
