@@ -73,15 +73,15 @@ namespace torneLioEAIF
                         case 0x17: //To
                             {
                                 byte[] phone = ReadField(newbuff, ref idx, 0x00);
-                                to = to + (System.Text.ASCIIEncoding.ASCII.GetString(phone) + ", ");
-                                mms.addRecipientTel(to);
+                                to = System.Text.ASCIIEncoding.ASCII.GetString(phone);
+                                mms.hTo.Add(to);
                             }
                             break;
 
                         case 0x02: //CC
                             {
                                 byte[] phone = ReadField(newbuff, ref idx, 0x00);
-                                cc = cc + (System.Text.ASCIIEncoding.ASCII.GetString(phone) + ", ");
+                                cc = System.Text.ASCIIEncoding.ASCII.GetString(phone);
                                 mms.hCc.Add(cc);
                             }
                             break;
@@ -170,6 +170,13 @@ namespace torneLioEAIF
                         case 0x04: //Content-Type
                             {
                                 byte contentTypeCode = newbuff[idx++];
+                                if (contentTypeCode < 0x20)
+                                {
+                                    //Value-length form (media type with parameters)
+                                    idx--;
+                                    ReadValueLength(newbuff, ref idx);
+                                    contentTypeCode = newbuff[idx++];
+                                }
                                 String contentType = ReadWellKnownMedia(contentTypeCode);
 
                                 if ((contentTypeCode - 0x80) == 0x33)
@@ -702,7 +709,7 @@ namespace torneLioEAIF
 
                 if (first >= 128)
                 {
-                    int pos = idx++;
+                    int pos = idx;
                     result = ReadWellKnownMedia(data[idx++]);
 
                     if (result.Equals("application/vnd.wap.multipart.related"))
@@ -1089,7 +1096,7 @@ namespace torneLioEAIF
                         //      User name string (ASCII format).
                         case 0x17:
                             byte[] phone = ReadField(newbuff, ref idx, 0x00);
-                            to = to + (System.Text.ASCIIEncoding.ASCII.GetString(phone) + ", ");
+                            to = System.Text.ASCIIEncoding.ASCII.GetString(phone);
 
                             deliveryReport.Receiver = to.ToLowerInvariant().Replace("/type=plmn", "");
                             break;

@@ -420,9 +420,8 @@ namespace quareZo
                     index++;
                 }
             }
-            chArray[0] = (char) index;
             string str = "";
-            for (int m = 0; m < index; m++)
+            for (int m = 1; m <= index; m++)
             {
                 str = str + chArray[m];
             }

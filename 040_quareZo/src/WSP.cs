@@ -292,6 +292,7 @@ namespace quareZo
 		{
 			// Prepare some headers
 			string headers = contentType + (char) 0x00 + 
+				encode1(WSP_ACCEPT_TYPE) + (char) 0xBE +
 				encode1(WSP_HEADER_USERAGENT) + userAgent + (char) 0x00;
 			// Each length is written as a single char. For example, a 20-char URL is written as
 			// 0x14.
