@@ -110,6 +110,8 @@ namespace torneLioEAIF
                     hMessageId = env.MessageId,
                     hTransactionId = CyneTraStrings.RandomString()
                 };
+            // The MMSC's delivery reports carry this id back (x-nokia-mmsc-message-id).
+            env.CallbackId = mms.hMessageId;
 
             byte[] data = EaifEncoder.EncodeMessage(mms);
             string[] headers = new string[]

@@ -138,7 +138,7 @@ namespace Backend.Tests
 
             OzConnectionDeliveryReport report;
             Assert.True(host.Reports.TryTake(out report, 10000));
-            Assert.Equal(sms.MessageId, report.ReferenceMessageId);
+            Assert.Equal(sms.CallbackId, report.ReferenceMessageId);
             Assert.Equal("+3620000002", report.Receiver);
             Assert.Equal(DeliveryStatus.Sended, report.StatusCode);
         }
