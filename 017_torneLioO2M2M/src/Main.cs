@@ -373,7 +373,7 @@ namespace torneLioO2M2M
             theMessage.Append("<m2m:request ");
             if (!useAggregation)
             {
-                theMessage.Append("xmlns:m2m=\"http://www2.eurotel.cz/public/m2m-framework-3.2/\"");
+                theMessage.Append("xmlns:m2m=\"http://www2.eurotel.cz/public/m2m-framework-3.2/\" ");
             }
             theMessage.Append("from-client=\"");
             theMessage.Append(PartnerName);

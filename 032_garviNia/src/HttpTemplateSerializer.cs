@@ -32,13 +32,13 @@ namespace garviNia
 
         public string Serialize(T obj)
         {
-            if (_serializeType != SerializeType.Ampersand) return SerializeXML(obj);
+            if (_serializeType != SerializeType.AMPERSAND) return SerializeXML(obj);
             return SerializeAmpersand(obj);
         }
 
         public T Deserialize(string response)
         {
-            if (_serializeType != SerializeType.Ampersand) return DeserializeXml(response);
+            if (_serializeType != SerializeType.AMPERSAND) return DeserializeXml(response);
             return DeserializeAmpersand(response);
         }
 

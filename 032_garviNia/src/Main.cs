@@ -305,7 +305,7 @@ namespace garviNia
             }
 
             string sendError;
-            string responseBody = _httpSender.SendRequest(_sendUrl, GetHttpMethod(), contentType, _authenticationType, _userName, _password, _proxy, _proxyPort.ToString(), _proxyPassword, _proxyPort, _certFile, _certPass, _customHeaders, requestBody, _sessionId, out sendError);
+            string responseBody = _httpSender.SendRequest(_sendUrl, GetHttpMethod(), contentType, _authenticationType, _userName, _password, _proxy, _proxyUsername, _proxyPassword, _proxyPort, _certFile, _certPass, _customHeaders, requestBody, _sessionId, out sendError);
 
             // A transport error is reported before the reply is looked at, since the body may then
             // be empty or partial.
@@ -542,7 +542,7 @@ namespace garviNia
                     string requestBody = loginSerializer.Serialize(login);
                     string sendError;
                     // No session id is passed with the login request itself.
-                    string responseBody = _httpSender.SendRequest(_loginUrl, GetHttpMethod(), "text/html", _authenticationType, _userName, _password, _proxy, _proxyPort.ToString(), _proxyPassword, _proxyPort, _certFile, _certPass, _customHeaders, requestBody, null, out sendError);
+                    string responseBody = _httpSender.SendRequest(_loginUrl, GetHttpMethod(), "text/html", _authenticationType, _userName, _password, _proxy, _proxyUsername, _proxyPassword, _proxyPort, _certFile, _certPass, _customHeaders, requestBody, null, out sendError);
 
                     // A session id is read only when the reply contains "ok"; any other reply
                     // leaves the caller with null.
