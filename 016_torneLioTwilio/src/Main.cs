@@ -6,7 +6,7 @@ using CyneTra;
 
 namespace torneLioTwilio
 {
-    class Main : OzConnectionEventsImpl
+    public class Main : OzConnectionEventsImpl
     {
         ozDriverTwilioConfigForm configForm;
         Logger logger;
