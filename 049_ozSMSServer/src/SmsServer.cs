@@ -25,7 +25,7 @@ namespace ozSMSServer
         public const string SettingsFileName = "ozSMSServer.conf";
         public const string ProductName = "ozSMSServer";
         public static readonly string ProductVersion = typeof(SmsServer).Assembly.GetName().Version.ToString();
-        public static readonly string ExeDirectory = Path.GetDirectoryName(typeof(SmsServer).Assembly.Location);
+        public static readonly string ExeDirectory = Path.GetDirectoryName(new Uri(typeof(SmsServer).Assembly.CodeBase).LocalPath);
 
         /// <summary>
         /// Application plugins announce no UserTypes; their description's LicenceName tells which they are.
