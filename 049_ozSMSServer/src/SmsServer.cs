@@ -220,7 +220,6 @@ namespace ozSMSServer
                     OperationResult result = CreateDriver(section.Name, section.Settings.GetString("Protocol"), section.Settings);
                     if (result.Result)
                     {
-                        Drivers[section.Name].Configure(null);
                         if (section.Settings["Autoconnect"] == null || ConfigMapper.OnOff(section.Settings.GetString("Autoconnect")))
                         {
                             Drivers[section.Name].Start();
@@ -253,6 +252,9 @@ namespace ozSMSServer
         }
 
         #region drivers, users, routes
+        /// <summary>
+        /// Creates the plugin and hands it its settings (the ones given, or none): DoInit, OnLoaded, OnConfigure.
+        /// </summary>
         public OperationResult CreateDriver(string name, string protocol, ozHashtable settings)
         {
             Type type;
@@ -269,6 +271,7 @@ namespace ozSMSServer
                 settings["Protocol"] = protocol;
                 Drivers[name] = new DriverHost(this, name, protocol, (OzConnectionEventsImpl)Activator.CreateInstance(type), settings, type.Assembly.Location);
             }
+            Drivers[name].Configure(null);
             Logger.Log("Driver " + name + " (" + protocol + ") created.");
             return OperationResult.OperationSuccessfulResult();
         }
