@@ -109,10 +109,11 @@ namespace garviNia
             var httpContext = new HttpContext { HttpBody = body };
             OnContextReceived(httpContext);
 
-            // When no response body is produced, nothing is written and the response is not
-            // explicitly closed.
+            // When no response body is produced, nothing is written; the response is closed either
+            // way, so the caller gets its answer.
             var resp = GetResponseBody();
             if (!string.IsNullOrEmpty(resp)) WriteResponse(context, resp);
+            context.Response.Close();
             
         }
 
