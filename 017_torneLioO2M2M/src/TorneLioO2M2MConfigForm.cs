@@ -36,56 +36,33 @@ namespace torneLioO2M2M
             this.Text = "O2 M2M Connection";
             this.ClientSize = new Size(560, 390);
 
-            this.URLSender = AddTextBox("URLSender", "Sender URL (incoming)");
-            this.URLReceiver = AddTextBox("URLReceiver", "Receiver URL (outgoing)");
-            this.URLConfirm = AddTextBox("URLConfirm", "Confirm URL");
-            this.CertPath = AddTextBox("CertPath", "Client certificate (.p12)");
-            this.PasswordCert = AddTextBox("PasswordCert", "Certificate password");
-            this.Username = AddTextBox("Username", "Client id");
-            this.PasswordUser = AddTextBox("PasswordUser", "Signing password");
-            this.Authmethod = AddComboBox("Authmethod", "Authentication", "Hash");
-            this.ReportLevel = AddComboBox("ReportLevel", "Delivery reports", "final", "failures", "none");
-            this.AcceptInvalidCertCN = AddCheckBox("AcceptInvalidCertCN", "Accept a server certificate of another name");
-            this.AcceptInvalidCertCA = AddCheckBox("AcceptInvalidCertCA", "Accept a server certificate of an unknown issuer");
-            this.AcceptInvalidCertDate = AddCheckBox("AcceptInvalidCertDate", "Accept an expired server certificate");
-            this.CheckUniqueFromID = AddCheckBox("CheckUniqueFromID", "Check unique from-id");
-            this.UseAggregation = AddCheckBox("UseAggregation", "Send in batches (aggregation)");
-
-            this.PasswordCert.PasswordChar = '*';
-            this.PasswordUser.PasswordChar = '*';
+            AddRow(this.URLSender = new TextBox(), "URLSender", "Sender URL (incoming)");
+            AddRow(this.URLReceiver = new TextBox(), "URLReceiver", "Receiver URL (outgoing)");
+            AddRow(this.URLConfirm = new TextBox(), "URLConfirm", "Confirm URL");
+            AddRow(this.CertPath = new TextBox(), "CertPath", "Client certificate (.p12)");
+            AddRow(this.PasswordCert = new TextBox { PasswordChar = '*' }, "PasswordCert", "Certificate password");
+            AddRow(this.Username = new TextBox(), "Username", "Client id");
+            AddRow(this.PasswordUser = new TextBox { PasswordChar = '*' }, "PasswordUser", "Signing password");
+            AddRow(this.Authmethod = new ComboBox(), "Authmethod", "Authentication");
+            this.Authmethod.Items.Add("Hash");
+            AddRow(this.ReportLevel = new ComboBox(), "ReportLevel", "Delivery reports");
+            this.ReportLevel.Items.AddRange(new object[] { "final", "failures", "none" });
+            AddRow(this.AcceptInvalidCertCN = new CheckBox { Text = "Accept a server certificate of another name" }, "AcceptInvalidCertCN", "");
+            AddRow(this.AcceptInvalidCertCA = new CheckBox { Text = "Accept a server certificate of an unknown issuer" }, "AcceptInvalidCertCA", "");
+            AddRow(this.AcceptInvalidCertDate = new CheckBox { Text = "Accept an expired server certificate" }, "AcceptInvalidCertDate", "");
+            AddRow(this.CheckUniqueFromID = new CheckBox { Text = "Check unique from-id" }, "CheckUniqueFromID", "");
+            AddRow(this.UseAggregation = new CheckBox { Text = "Send in batches (aggregation)" }, "UseAggregation", "");
             this.ResumeLayout(false);
         }
 
-        private int NextTop()
+        private void AddRow(Control control, string name, string label)
         {
-            return 12 + this.Controls.Count / 2 * 26;
-        }
-
-        private TextBox AddTextBox(string name, string label)
-        {
-            TextBox textBox = new TextBox { Name = name, Location = new Point(200, NextTop()), Size = new Size(340, 20), TabIndex = this.Controls.Count };
-            AddLabeled(textBox, label);
-            return textBox;
-        }
-
-        private ComboBox AddComboBox(string name, string label, params string[] items)
-        {
-            ComboBox comboBox = new ComboBox { Name = name, Location = new Point(200, NextTop()), Size = new Size(200, 21), TabIndex = this.Controls.Count };
-            comboBox.Items.AddRange(items);
-            AddLabeled(comboBox, label);
-            return comboBox;
-        }
-
-        private CheckBox AddCheckBox(string name, string text)
-        {
-            CheckBox checkBox = new CheckBox { Name = name, Text = text, Location = new Point(200, NextTop()), Size = new Size(340, 20), TabIndex = this.Controls.Count };
-            AddLabeled(checkBox, "");
-            return checkBox;
-        }
-
-        private void AddLabeled(Control control, string label)
-        {
-            this.Controls.Add(new Label { Name = control.Name + "_LABEL", Text = label, Location = new Point(12, control.Top + 3), Size = new Size(185, 16) });
+            int top = 12 + this.Controls.Count / 2 * 26;
+            control.Name = name;
+            control.Location = new Point(200, top);
+            control.Size = new Size(340, 20);
+            control.TabIndex = this.Controls.Count;
+            this.Controls.Add(new Label { Name = name + "_LABEL", Text = label, Location = new Point(12, top + 3), Size = new Size(185, 16) });
             this.Controls.Add(control);
         }
     }
