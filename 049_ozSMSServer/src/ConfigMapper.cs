@@ -44,7 +44,7 @@ namespace ozSMSServer
                 {
                     if (field.FieldType == typeof(bool))
                     {
-                        field.SetValue(config, OnOff(value));
+                        field.SetValue(config, OnOff(settings, KeyOf(field)));
                     }
                     else if (field.FieldType.IsEnum)
                     {
@@ -63,19 +63,11 @@ namespace ozSMSServer
         }
 
         /// <summary>
-        /// A form posts a checkbox as "off" or "off,on"; an "on" (or "true", "1") token means set.
+        /// Reads an on/off setting as the plugins do ("off,on" from a form's check box is on); missing is off.
         /// </summary>
-        public static bool OnOff(string value)
+        public static bool OnOff(ozHashtable settings, string key)
         {
-            foreach (string token in value.Split(','))
-            {
-                string t = token.Trim().ToLowerInvariant();
-                if (t == "on" || t == "true" || t == "1")
-                {
-                    return true;
-                }
-            }
-            return false;
+            return OzValueValidator.CheckValueOnOffOff(null, key, settings).GetBoolParamValue;
         }
 
         private static string KeyOf(FieldInfo field)

@@ -264,9 +264,9 @@ namespace ozSMSServer
         #region IConnection
         public OzLogger Logwriter { get { return logger; } }
 
-        public bool CanLogComm { get { return ConfigMapper.OnOff(Settings.GetString("LogCommunication")); } }
+        public bool CanLogComm { get { return ConfigMapper.OnOff(Settings, "LogCommunication"); } }
 
-        public bool CanLogMsgs { get { return ConfigMapper.OnOff(Settings.GetString("LogMessages")); } }
+        public bool CanLogMsgs { get { return ConfigMapper.OnOff(Settings, "LogMessages"); } }
 
         public string NiceName { get { return Name; } }
 
@@ -286,7 +286,7 @@ namespace ozSMSServer
 
         public bool DeliveryReportRequest
         {
-            get { return ConfigMapper.OnOff(Settings.GetString("DeliveryReport")); }
+            get { return ConfigMapper.OnOff(Settings, "DeliveryReport"); }
             set { Settings["DeliveryReport"] = value ? "on" : "off"; }
         }
 

@@ -220,7 +220,7 @@ namespace ozSMSServer
                     OperationResult result = CreateDriver(section.Name, section.Settings.GetString("Protocol"), section.Settings);
                     if (result.Result)
                     {
-                        if (section.Settings["Autoconnect"] == null || ConfigMapper.OnOff(section.Settings.GetString("Autoconnect")))
+                        if (section.Settings["Autoconnect"] == null || ConfigMapper.OnOff(section.Settings, "Autoconnect"))
                         {
                             Drivers[section.Name].Start();
                         }

@@ -261,9 +261,9 @@ namespace ozSMSServer
             return Server.Submit(this, Message.FromApplication(sms));
         }
 
-        public bool CanLogMsgs { get { return ConfigMapper.OnOff(Settings.GetString("LogMessages")); } }
+        public bool CanLogMsgs { get { return ConfigMapper.OnOff(Settings, "LogMessages"); } }
 
-        public bool CanLogComm { get { return ConfigMapper.OnOff(Settings.GetString("LogCommunication")); } }
+        public bool CanLogComm { get { return ConfigMapper.OnOff(Settings, "LogCommunication"); } }
 
         public string GetConfigDir()
         {
@@ -315,25 +315,25 @@ namespace ozSMSServer
         /// </summary>
         public bool LoadForm(Form form1, string fileName)
         {
-            Hashtable settings;
-            if (!LoadForm(form1.Name, fileName, out settings))
+            ozHashtable settings = new ozHashtable();
+            string error;
+            if (!File.Exists(fileName) || !settings.Load(fileName, out error))
             {
                 return false;
             }
             foreach (Control control in Controls(form1))
             {
-                object value = settings[control.Name.ToUpperInvariant()];
-                if (value == null)
+                if (settings[control.Name] == null)
                 {
                     continue;
                 }
                 if (control is CheckBox)
                 {
-                    ((CheckBox)control).Checked = ConfigMapper.OnOff((string)value);
+                    ((CheckBox)control).Checked = ConfigMapper.OnOff(settings, control.Name);
                 }
                 else
                 {
-                    control.Text = (string)value;
+                    control.Text = settings.GetString(control.Name);
                 }
             }
             return true;
