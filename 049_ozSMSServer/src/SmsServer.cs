@@ -69,7 +69,11 @@ namespace ozSMSServer
             Engine = ConfigMapper.FromSettings(EngineSettings, new ConfigEngine());
             Logger = NewLogger("ozSMSServer");
             Logger.Log("Starting with " + ConfigDir);
-            FindPlugins();
+            // Servers in one process (the tests) search one after the other: plugins build forms as they are made.
+            lock (typeof(SmsServer))
+            {
+                FindPlugins();
+            }
             StartAddressbook();
             foreach (ServerConfigFile.Section section in config.Sections)
             {
