@@ -8,7 +8,6 @@ using System.Security;
 using Evvofen.Audio;
 using Evvofen.Audio.Wave;
 using Evvofen.Audio.Apis;
-using Evvofen.Audio.Apis.Ole;
 using Evvofen.Audio.Apis.CoreAudio;
 using Evvofen.Audio.Wave.Chunk;
 
@@ -80,9 +79,9 @@ namespace Evvofen.Audio
 
         public static IAudioPlayer CreatePlayer(IReadableAudio audio, int deviceId, int bufferSize, int bufferCount)
         {
-            // Major version above 5 selects the Core Audio path; version 5 and below fall back to
+            // Windows above major version 5 selects the Core Audio path; older Windows and other systems fall back to
             // the winmm wave player, which works in buffer sizes rather than a duration.
-            if (System.Environment.OSVersion.Version.Major > 5)
+            if (UseCoreAudio)
             {
                 // Buffer bytes are turned into a duration in milliseconds for the Core Audio
                 // player. Example: 4 buffers of 9600 bytes at 192000 bytes per second give 38400 /
@@ -102,7 +101,7 @@ namespace Evvofen.Audio
         /// </summary>
         public static IAudioPlayer CreatePlayer(IReadableAudio audio, int deviceId, uint bufferDuration)
         {
-            if (!(Environment.OSVersion.Version.Major > 5))
+            if (!UseCoreAudio)
                 throw new NotSupportedException("This call is only supported in Vista or above");
 
             return createCoreAudioPlayer(audio, deviceId, bufferDuration);
@@ -111,7 +110,7 @@ namespace Evvofen.Audio
         [Obsolete("NOT IMPLEMENTED", true)]
         public static IAudioPlayer CreatePlayer(IAudioFormat audioFormat, int deviceId, uint bufferDuration)
         {
-            if (!(Environment.OSVersion.Version.Major > 5))
+            if (!UseCoreAudio)
                 throw new NotSupportedException("This call is only supported in Vista or above");
 
             return createCoreAudioPlayer(audioFormat, deviceId, bufferDuration);
@@ -124,7 +123,7 @@ namespace Evvofen.Audio
         /// </summary>
         public static IAudioRecorder CreateRecorder(IWritableAudio audio, int deviceId, int bufferSize, int bufferCount)
         {
-            if (Environment.OSVersion.Version.Major > 5)
+            if (UseCoreAudio)
                 return createCoreAudioRecorder(audio, deviceId);
             else
                 return new WaveRecorder(audio, deviceId, bufferSize, bufferCount);
@@ -132,7 +131,7 @@ namespace Evvofen.Audio
 
         public static IAudioRecorder CreateRecorder(IWritableAudio audio, int deviceId)
         {
-            if (!(Environment.OSVersion.Version.Major > 5))
+            if (!UseCoreAudio)
                 throw new NotSupportedException("This call is only supported in Vista or above");
 
             return createCoreAudioRecorder(audio, deviceId);
@@ -140,6 +139,12 @@ namespace Evvofen.Audio
         #endregion
 
         #region Private methods
+        // Mono reports the kernel version on other systems, so only Windows takes the Core Audio path.
+        private static bool UseCoreAudio
+        {
+            get { return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major > 5; }
+        }
+
         private static IAudioPlayer createCoreAudioPlayer(IReadableAudio audio, int deviceId, uint bufferDuration)
         {
             // A negative device id passes a null device string, so the player picks its device

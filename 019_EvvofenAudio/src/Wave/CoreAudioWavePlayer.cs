@@ -4,7 +4,7 @@ using Evvofen.Audio;
 using Evvofen.Audio.Apis;
 using Evvofen.Audio.Apis.CoreAudio;
 using Evvofen.Audio.Apis.CoreAudio.Wrappers;
-using Evvofen.Audio.Apis.WinmmApi;
+using static Evvofen.Audio.Apis.WinmmApi;
 
 namespace Evvofen.Audio.Wave
 {

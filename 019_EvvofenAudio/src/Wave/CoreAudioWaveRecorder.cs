@@ -3,7 +3,7 @@ using System.Threading;
 using Evvofen.Audio;
 using Evvofen.Audio.Apis.CoreAudio;
 using Evvofen.Audio.Apis.CoreAudio.Wrappers;
-using Evvofen.Audio.Apis.WinmmApi;
+using static Evvofen.Audio.Apis.WinmmApi;
 
 namespace Evvofen.Audio.Wave
 {

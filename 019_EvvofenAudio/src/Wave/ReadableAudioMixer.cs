@@ -115,7 +115,7 @@ namespace Evvofen.Audio.Wave {
 
         //  Returns true if there's no audio source attached to the passed in channel
         public Boolean CanAttach(Int32 channel) {
-            return AudioSources[channel] == null;
+            return AudioSources[channel - 1] == null;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using Evvofen.Audio.Apis;
-using Evvofen.Audio.Extensions;
 
 namespace Evvofen.Audio.Wave {
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Evvofen.Audio.Apis;
-using Evvofen.Audio.Extensions;
 
 namespace Evvofen.Audio.Wave {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Evvofen.Audio.Apis;
 using System.Runtime.InteropServices;
-using Evvofen.Audio.Extensions;
 
 namespace Evvofen.Audio.Wave {
     internal abstract class WaveDeviceBase : IDisposable {

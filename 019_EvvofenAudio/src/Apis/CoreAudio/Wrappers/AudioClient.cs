@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Runtime.InteropServices;
-using WinmmApi;
+using static Evvofen.Audio.Apis.WinmmApi;
 
 namespace Evvofen.Audio.Apis.CoreAudio.Wrappers
 {

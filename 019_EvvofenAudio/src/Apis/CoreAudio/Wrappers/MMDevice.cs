@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
-using WinmmApi;
+using static Evvofen.Audio.Apis.WinmmApi;
 
 namespace Evvofen.Audio.Apis.CoreAudio.Wrappers
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using WinmmApi;
+using static Evvofen.Audio.Apis.WinmmApi;
 
 namespace Evvofen.Audio.Apis.CoreAudio.Wrappers
 {
