@@ -566,7 +566,6 @@ namespace Evvofen.SIP
 
         public void StartNewSession()
         {
-            ((ISIPClient)phoneLine).RegistrationStateChanged += phoneLineRegistrationStateChanged;
             registrationTimer.Change(0, (config.Expiration - config.SecondsEarlytoReregister) * 1000);
         }
 

@@ -53,15 +53,16 @@ namespace Evvofen.SIP
                 // original order.
                 if (messageLines[i].StartsWith("s="))
                 {
-                    modifiedMessage.Append("s= " + SessionName);
+                    modifiedMessage.Append("s=" + SessionName);
                 }
                 else
                 {
                     modifiedMessage.Append(messageLines[i]);
                 }
-                // A CRLF follows every piece, including the last one, so text after the final CRLF
-                // gains one more CRLF (for example "v=0\r\ns=x" becomes "v=0\r\ns= name\r\n").
-                modifiedMessage.Append(SdpNewLine);
+                // A CRLF goes between the pieces, so the message keeps its own line endings
+                // (for example "v=0\r\ns=x\r\n" becomes "v=0\r\ns=name\r\n").
+                if (i < messageLines.Length - 1)
+                    modifiedMessage.Append(SdpNewLine);
             }
 
             return modifiedMessage.ToString();

@@ -71,9 +71,9 @@ namespace Evvofen.SIP
                     modifiedMessage.Append(messageLines[i]);
                 }
 
-                // Every piece is followed by CRLF, including the last one, so the rebuilt text
-                // ends in CRLF.
-                modifiedMessage.Append(sipLineEnd);
+                // CRLF goes between the pieces, so the rebuilt text ends as the original did.
+                if (i < messageLines.Length - 1)
+                    modifiedMessage.Append(sipLineEnd);
             }
 
 
@@ -113,7 +113,8 @@ namespace Evvofen.SIP
                         modifiedMessage.Append(messageLines[i]);
                     }
 
-                    modifiedMessage.Append(sipLineEnd);
+                    if (i < messageLines.Length - 1)
+                        modifiedMessage.Append(sipLineEnd);
                 }
 
                 Console.WriteLine("Modified Outgoing SIP Message:");
