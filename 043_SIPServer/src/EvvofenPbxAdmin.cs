@@ -122,7 +122,7 @@ namespace SIPServer
         private void processMessage(string receivedMessage)
         {
             List<string> messageLines = new List<string>();
-            messageLines.AddRange(Regex.Split(receivedMessage, @"\r\n"));
+            messageLines.AddRange(Regex.Split(receivedMessage, @"\r?\n"));
 
             // first line of command identifies the type, other elements depend on type
 
