@@ -805,6 +805,7 @@ namespace Evvofen.SIP
                     {
                         m_PlayFileList[0].WasStopped = true;
                         stopPlayingWav();
+                        result = true;
                     }
                     else
                     {

@@ -186,5 +186,31 @@ namespace Backend.Tests
             Assert.Equal("greeting", completedId);
             Assert.Equal(3200, bytesHeard);
         }
+
+        [Fact]
+        public void StopFileStopsThePlayingFileAndReportsIt()
+        {
+            RegisteredPhone();
+            var call = remote.CreateCallObject(remoteLine, user);
+            int bytesHeard = 0;
+            call.AudioReceived += (s, e) => Interlocked.Add(ref bytesHeard, e.Item.Length);
+            call.Start();
+            phone.Answer();
+
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wav");
+            WinmmStandIn.WriteWave(file, 1, 8000, new short[80000]);
+            var completed = new ManualResetEventSlim();
+            phone.PlayFileComplete += (p, id) => completed.Set();
+            try
+            {
+                phone.PlayFile("long", file, false);
+                Thread.Sleep(200);
+                Assert.False(phone.StopFile("other"));
+                Assert.True(phone.StopFile("long"));
+                Assert.True(completed.Wait(5000));
+            }
+            finally { File.Delete(file); }
+            Assert.InRange(bytesHeard, 1, 40000);
+        }
     }
 }

@@ -138,8 +138,8 @@ namespace Ozeki.Media
     }
 
     /// <summary>
-    /// Plays the samples of a PCM wave file in 20 ms chunks at their own pace; Stopped follows the
-    /// last chunk.
+    /// Plays the samples of a PCM wave file in 20 ms chunks at their own pace. Stopped is raised
+    /// once: after the last chunk, or from Stop.
     /// </summary>
     public class WaveStreamPlayback : MediaHandler, IDisposable
     {
@@ -147,6 +147,7 @@ namespace Ozeki.Media
         private readonly int bytesPerSecond;
         private Thread thread;
         private volatile bool stopRequested;
+        private int stoppedRaised;
 
         public event EventHandler Stopped;
 
@@ -191,15 +192,20 @@ namespace Ozeki.Media
                 Forward(pcm);
                 Thread.Sleep(20);
             }
-            if (stopRequested) return;
+            if (!stopRequested) raiseStopped();
+        }
+
+        private void raiseStopped()
+        {
             var handler = Stopped;
-            if (handler != null) handler(this, EventArgs.Empty);
+            if (Interlocked.Exchange(ref stoppedRaised, 1) == 0 && handler != null) handler(this, EventArgs.Empty);
         }
 
         public void Stop()
         {
             stopRequested = true;
             if (thread != null && thread != Thread.CurrentThread) thread.Join();
+            raiseStopped();
         }
 
         public void Dispose() { Stop(); }
