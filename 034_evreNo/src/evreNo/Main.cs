@@ -288,8 +288,8 @@ namespace evreNo
                             messageText = ChopMessageData(ref messageData),
                             numericDestination = sms.Receiver,
                             smsMmsOriginator = new EmxSmsMmsOriginator {
-                                internationalPhoneNumber = sms.Receiver,
-                                alphatag = sms.Receiver
+                                internationalPhoneNumber = sms.Sender,
+                                alphatag = sms.Sender
                             },
                             txSmsAttributes = new EmxTxSmsMessageAttribs {
                                 flashMessage = _flashMessage,
