@@ -372,6 +372,8 @@ namespace torneLioSunrise
                 if (result.messageInfo[0].submitResult == "OK")
                 {
                     myError.Report(5527, "MSGID", env.MessageId, "MSG", result.messageInfo[0].submitResultDesc);
+                    // The delivery receipt names the message by the address it was sent to.
+                    env.CallbackId = env.Receiver;
                     return 0;
                 }
                 else

@@ -25,13 +25,10 @@ namespace evreNo
             _error = error;
         }
 
-        /// <summary>
-        /// The listener takes the URL's folder (up to the last '/') as its prefix.
-        /// </summary>
         public void SetBaseaddress(string url)
         {
             _url = url;
-            _prefix = url.Substring(0, url.LastIndexOf('/') + 1);
+            _prefix = url.TrimEnd('/') + "/";
         }
 
         public void Start()
