@@ -90,19 +90,27 @@ namespace OzUtilFenraria
         /// <summary>
         /// Constructor
         /// </summary>
-        public Webservice()
+        public Webservice() : this("https://webservice.fenraria.com.br/WSFenraria/")
+        {
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="serviceUrl">folder of the four services, ending in '/'.</param>
+        public Webservice(string serviceUrl)
         {
             if (wsSendTest == null)
-                wsSendTest = new WSSendTestClient(new BasicHttpBinding(BasicHttpSecurityMode.Transport), new EndpointAddress("https://webservice.fenraria.com.br/WSFenraria/WSSendTest?wsdl"));
+                wsSendTest = new WSSendTestClient(new BasicHttpBinding(BasicHttpSecurityMode.Transport), new EndpointAddress(serviceUrl + "WSSendTest?wsdl"));
 
             if (wsSend == null)
-                wsSend = new WSSendClient(new BasicHttpBinding(BasicHttpSecurityMode.Transport), new EndpointAddress("https://webservice.fenraria.com.br/WSFenraria/WSSend?wsdl"));
+                wsSend = new WSSendClient(new BasicHttpBinding(BasicHttpSecurityMode.Transport), new EndpointAddress(serviceUrl + "WSSend?wsdl"));
 
             if (wsReceive == null)
-                wsReceive = new WSReceiveClient(new BasicHttpBinding(BasicHttpSecurityMode.Transport), new EndpointAddress("https://webservice.fenraria.com.br/WSFenraria/WSReceive?wsdl"));
+                wsReceive = new WSReceiveClient(new BasicHttpBinding(BasicHttpSecurityMode.Transport), new EndpointAddress(serviceUrl + "WSReceive?wsdl"));
 
             if (wsManager == null)
-                wsManager = new WSManagerClient(new BasicHttpBinding(BasicHttpSecurityMode.Transport), new EndpointAddress("https://webservice.fenraria.com.br/WSFenraria/WSManager?wsdl"));
+                wsManager = new WSManagerClient(new BasicHttpBinding(BasicHttpSecurityMode.Transport), new EndpointAddress(serviceUrl + "WSManager?wsdl"));
 
             timer = new Timer();
             // System.Timers raises Elapsed on a thread-pool thread and repeats by default. A poll
@@ -172,7 +180,7 @@ namespace OzUtilFenraria
             {
                 // The message is scheduled for now in local time and expires seven days later.
                 // Both times are sent as "yyyy-MM-dd HH:mm:ss" strings.
-                var response = wsSendTest.sendMessage(token.token, env.Sender, env.Receiver, env.MessageId, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), 0, 24, DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss"), env.MessageData);
+                var response = wsSend.sendMessage(token.token, env.Sender, env.Receiver, env.MessageId, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), 0, 24, DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss"), env.MessageData);
 
                 // Any result other than Ok, including OkWithError, is logged and copied into
                 // errorMessage.

@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Net;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace OzUtilFenraria
+{
+    /// <summary>
+    /// Base of the provider's service clients: a call posts the request object as the SOAP body's
+    /// element (document/literal, child elements unqualified) to the endpoint and reads the
+    /// response element back into the response type; a SOAP fault is thrown as its faultstring.
+    /// </summary>
+    public abstract class SoapClient
+    {
+        public const string Namespace = "http://webservice.fenraria.com.br";
+        private readonly Uri address;
+
+        protected SoapClient(Binding binding, EndpointAddress remoteAddress)
+        {
+            address = remoteAddress.Uri;
+        }
+
+        protected TResponse Invoke<TResponse>(object request)
+        {
+            XmlDocument envelope = new XmlDocument();
+            envelope.LoadXml("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body/></soap:Envelope>");
+            using (XmlWriter writer = envelope.DocumentElement.FirstChild.CreateNavigator().AppendChild())
+            {
+                new XmlSerializer(request.GetType()).Serialize(writer, request);
+            }
+
+            HttpWebRequest http = (HttpWebRequest)WebRequest.Create(address);
+            http.Method = "POST";
+            http.ContentType = "text/xml; charset=utf-8";
+            http.Headers.Add("SOAPAction", "\"\"");
+            using (Stream stream = http.GetRequestStream())
+            {
+                envelope.Save(stream);
+            }
+            XmlDocument response = new XmlDocument();
+            try
+            {
+                using (WebResponse webResponse = http.GetResponse())
+                {
+                    response.Load(webResponse.GetResponseStream());
+                }
+            }
+            catch (WebException ex)
+            {
+                if (ex.Response == null) throw;
+                response.Load(ex.Response.GetResponseStream());
+                XmlNode fault = response.SelectSingleNode("//*[local-name()='faultstring']");
+                throw new FaultException(fault != null ? fault.InnerText : ex.Message);
+            }
+            XmlNode body = response.SelectSingleNode("/*/*[local-name()='Body']/*");
+            return (TResponse)new XmlSerializer(typeof(TResponse)).Deserialize(new XmlNodeReader(body));
+        }
+    }
+
+    /// <summary>
+    /// What every operation answers: result (a Results code) and its description.
+    /// </summary>
+    public class responseGeneric
+    {
+        [XmlElement(Form = XmlSchemaForm.Unqualified)] public int result;
+        [XmlElement(Form = XmlSchemaForm.Unqualified)] public string resultDesc;
+    }
+
+    public static class ResultsUtil
+    {
+        /// <summary>
+        /// The name of a Results code, e.g. "AuthFail" for 92.
+        /// </summary>
+        public static string GetResult(int result)
+        {
+            return Enum.IsDefined(typeof(Results), result) ? ((Results)result).ToString() : "Unknown result " + result;
+        }
+    }
+}
