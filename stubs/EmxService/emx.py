@@ -46,15 +46,15 @@ def send(request):
         destination = field(part, "numericDestination")
         ref = "<m:custMessageId>%s</m:custMessageId><m:custMessageRef>%s</m:custMessageRef>" % (field(part, "custMessageId"), escape(field(part, "custMessageRef")))
         if not account:
-            results += "<txSmsMessageResult>%s%s</txSmsMessageResult>" % (status(-1, "AUTH", "Invalid username or password"), ref)
+            results += "<e:txSmsMessageResult>%s%s</e:txSmsMessageResult>" % (status(-1, "AUTH", "Invalid username or password"), ref)
         elif not destination.lstrip("+").isdigit():
-            results += "<txSmsMessageResult>%s%s</txSmsMessageResult>" % (status(-2, "DEST", "Invalid destination " + destination), ref)
+            results += "<e:txSmsMessageResult>%s%s</e:txSmsMessageResult>" % (status(-2, "DEST", "Invalid destination " + destination), ref)
         else:
             mt = next(ids)
             with lock:
                 messages[mt] = (field(part, "internationalPhoneNumber"), destination, field(part, "custMessageRef"), field(part, "messageText"))
-            results += "<txSmsMessageResult><m:mtMessageId>%d</m:mtMessageId>%s%s</txSmsMessageResult>" % (mt, status(0, "OK", "Accepted"), ref)
-    return "<sendSmsResponse xmlns=\"%s\" xmlns:m=\"%s\">%s%s</sendSmsResponse>" % (EMX, MT, status(0, "OK", "Processed"), results)
+            results += "<e:txSmsMessageResult><m:mtMessageId>%d</m:mtMessageId>%s%s</e:txSmsMessageResult>" % (mt, status(0, "OK", "Accepted"), ref)
+    return "<e:sendSmsResponse xmlns:e=\"%s\" xmlns:m=\"%s\">%s%s</e:sendSmsResponse>" % (EMX, MT, status(0, "OK", "Processed"), results)
 
 
 def notify(query):
@@ -97,7 +97,7 @@ class Handler(BaseHTTPRequestHandler):
             return self.reply(200, "%d\n%s" % (code, text), "text/plain; charset=utf-8")
         request = next(e for e in ET.fromstring(data).iter() if e.tag.endswith("}Body"))[0]
         if request.tag == "{%s}pingRequest" % EMX:
-            out = '<pingResponse xmlns="%s" xmlns:m="%s">%s<m:pingText>%s</m:pingText></pingResponse>' % (EMX, MT, status(0, "OK", "Pong"), escape(field(request, "pingText")))
+            out = '<e:pingResponse xmlns:e="%s" xmlns:m="%s">%s<m:pingText>%s</m:pingText></e:pingResponse>' % (EMX, MT, status(0, "OK", "Pong"), escape(field(request, "pingText")))
         else:
             out = send(request)
         self.reply(200, '<?xml version="1.0" encoding="utf-8"?><soap:Envelope xmlns:soap="http://schemas.xmlsoap.org/soap/envelope/"><soap:Body>%s</soap:Body></soap:Envelope>' % out)
