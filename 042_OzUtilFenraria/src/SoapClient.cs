@@ -26,20 +26,22 @@ namespace OzUtilFenraria
 
         protected TResponse Invoke<TResponse>(object request)
         {
-            XmlDocument envelope = new XmlDocument();
-            envelope.LoadXml("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body/></soap:Envelope>");
-            using (XmlWriter writer = envelope.DocumentElement.FirstChild.CreateNavigator().AppendChild())
+            StringWriter envelope = new StringWriter();
+            envelope.Write("<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>");
+            using (XmlWriter writer = XmlWriter.Create(envelope, new XmlWriterSettings { OmitXmlDeclaration = true }))
             {
                 new XmlSerializer(request.GetType()).Serialize(writer, request);
             }
+            envelope.Write("</soap:Body></soap:Envelope>");
 
             HttpWebRequest http = (HttpWebRequest)WebRequest.Create(address);
             http.Method = "POST";
             http.ContentType = "text/xml; charset=utf-8";
             http.Headers.Add("SOAPAction", "\"\"");
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(envelope.ToString());
             using (Stream stream = http.GetRequestStream())
             {
-                envelope.Save(stream);
+                stream.Write(data, 0, data.Length);
             }
             XmlDocument response = new XmlDocument();
             try
