@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
 using CyvaRix;
+using CyvaRix.Config.Driver;
 using ozSMSServer;
 using Xunit;
 
@@ -34,15 +35,21 @@ public sealed class SoapDriverServer : IDisposable
         for (int i = 0; i < 100 && Get("messages") == null; i++)
             Thread.Sleep(100);
         Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + FreePort() + "\n"
+        File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n"
             + "[user alice]\nType=Standard\nUsername=alice\nPassword=pw\n"
             + "[driver op]\n" + driverSettings.Replace("{stub}", StubUrl).Replace("{port}", FreePort().ToString()) + "\n"
             + "[route out]\nDirection=Outbund\nUsername=alice\nOperator=op\n"
             + "[route in]\nDirection=Inbound\nUsername=alice\nOperator=op\n");
         Server = new SmsServer(dir);
         Server.Start();
-        Alice = new ChannelFactory<IWebserviceAPI>(new NetTcpBinding(SecurityMode.None), Server.ServiceUri.ToString()).CreateChannel();
-        Assert.True(Alice.Login("alice", "pw").Result);
+        Alice = Client("alice", "pw");
+    }
+
+    public IWebserviceAPI Client(string user, string password)
+    {
+        IWebserviceAPI api = new ChannelFactory<IWebserviceAPI>(new NetTcpBinding(SecurityMode.None), Server.ServiceUri.ToString()).CreateChannel();
+        Assert.True(api.Login(user, password).Result);
+        return api;
     }
 
     public static int FreePort()
@@ -145,6 +152,21 @@ public class TorneLioValrezaWSTests : IClassFixture<ValrezaFixture>
         ElteVexEnvelope refused = s.Send("", "Shop", "To nobody", Folder.Notsent);
         Assert.NotNull(refused);
         Assert.Contains("Cannot send message. The service refused the message", refused.ErrorMessage);
+    }
+
+    [Fact]
+    public void DriverConfiguredThroughTheServiceLogsIn()
+    {
+        IWebserviceAPI admin = s.Client("admin", "secret");
+        Assert.True(admin.DriverCreate(DriverTypes.ValrezaWs).Result);
+        string name = admin.DriverGetInstalled().Data.Keys.First(k => k != "op");
+        ConfigDriverValrezaWs config = (ConfigDriverValrezaWs)admin.DriverGetConfig(name).Data;
+        config.TargetUrl = s.StubUrl;
+        config.Username = "bob";
+        config.Password = "secret";
+        Assert.True(admin.DriverConfig(name, config).Result);
+        Assert.True(admin.DriverStart(name).Result);
+        Assert.True(admin.DriverDelete(name).Result);
     }
 
     [Fact]
