@@ -68,7 +68,7 @@ namespace torneLioValrezaWS
         public override void OnConfigure(ozHashtable settings, StringBuilder error)
         {
             _targetUrl = OzValueValidator.CheckValueOptDef(SmsServer.Logwriter, "TargetURL", settings,
-                                                           new ISSMSServiceservice().Url, error).GetStringParamValue;
+                                                           Properties.Settings.Default.torneLioValrezaWS_EvvalixWSIf_ISSMSServiceservice, error).GetStringParamValue;
             _userName = OzValueValidator.CheckValueOptDef(SmsServer.Logwriter, "Username", settings, "", error).GetStringParamValue;
             _password = OzValueValidator.CheckValueOptDef(SmsServer.Logwriter, "Password", settings, "", error).GetStringParamValue;
             base.OnConfigure(settings, error);

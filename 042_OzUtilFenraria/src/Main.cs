@@ -82,7 +82,7 @@ namespace OzUtilFenraria
             _webservice.DeliveryReportReceived += (sender, report) => SmsServer.DeliveryReportReceived(report);
             try
             {
-                _webservice.Connect(_login, _password, Math.Max(1, _pollInterval), SmsServer);
+                _webservice.Connect(_login, _password, _pollInterval, SmsServer);
             }
             catch (Exception ex)
             {
