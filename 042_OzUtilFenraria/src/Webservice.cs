@@ -90,13 +90,6 @@ namespace OzUtilFenraria
         /// <summary>
         /// Constructor
         /// </summary>
-        public Webservice() : this("https://webservice.fenraria.com.br/WSFenraria/")
-        {
-        }
-
-        /// <summary>
-        /// Constructor
-        /// </summary>
         /// <param name="serviceUrl">folder of the four services, ending in '/'.</param>
         public Webservice(string serviceUrl)
         {
