@@ -13,6 +13,7 @@ namespace OzUtilFenraria
     /// Base of the provider's service clients: a call posts the request object as the SOAP body's
     /// element (document/literal, child elements unqualified) to the endpoint and reads the
     /// response element back into the response type; a SOAP fault is thrown as its faultstring.
+    /// The address's scheme decides the transport (https for the provider), so the binding is not kept.
     /// </summary>
     public abstract class SoapClient
     {
