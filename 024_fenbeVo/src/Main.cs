@@ -480,7 +480,7 @@ Response.Write(resp);
 			this.ASPScriptFile_LABEL.Name = "ASPScriptFile_LABEL";
 			this.ASPScriptFile_LABEL.Size = new System.Drawing.Size(92, 16);
 			this.ASPScriptFile_LABEL.TabIndex = 2;
-			this.ASPScriptFile_LABEL.Text = "SQL script file:";
+			this.ASPScriptFile_LABEL.Text = "ASP script file:";
 			// 
 			// ASPScriptFile
 			// 
