@@ -473,7 +473,7 @@ namespace zalreTix
 #    system.  
 #
 
-n^+44.*
+n^\+44.*
 SELECT '$sender',messagetext FROM defaultresponse 
 
 ###########################################################################
