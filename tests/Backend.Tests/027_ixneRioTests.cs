@@ -28,7 +28,7 @@ namespace Backend.Tests
 			return "<item><title>" + title + "</title><pubDate>" + pubDate + "</pubDate></item>";
 		}
 
-		static HttpListener Serve(string prefix, Func<string, string> page)
+		internal static HttpListener Serve(string prefix, Func<string, string> page)
 		{
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add(prefix);
@@ -40,7 +40,7 @@ namespace Backend.Tests
 					try
 					{
 						HttpListenerContext context = listener.GetContext();
-						byte[] body = Encoding.UTF8.GetBytes(page(context.Request.Url.AbsolutePath));
+						byte[] body = Encoding.UTF8.GetBytes(page(context.Request.RawUrl));
 						context.Response.ContentType = "application/rss+xml";
 						context.Response.OutputStream.Write(body, 0, body.Length);
 						context.Response.Close();
