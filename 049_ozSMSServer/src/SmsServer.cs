@@ -69,7 +69,11 @@ namespace ozSMSServer
             Engine = ConfigMapper.FromSettings(EngineSettings, new ConfigEngine());
             Logger = NewLogger("ozSMSServer");
             Logger.Log("Starting with " + ConfigDir);
-            FindPlugins();
+            // Servers in one process (the tests) search one after the other: plugins build forms as they are made.
+            lock (typeof(SmsServer))
+            {
+                FindPlugins();
+            }
             StartAddressbook();
             foreach (ServerConfigFile.Section section in config.Sections)
             {
@@ -220,7 +224,7 @@ namespace ozSMSServer
                     OperationResult result = CreateDriver(section.Name, section.Settings.GetString("Protocol"), section.Settings);
                     if (result.Result)
                     {
-                        if (section.Settings["Autoconnect"] == null || ConfigMapper.OnOff(section.Settings.GetString("Autoconnect")))
+                        if (section.Settings["Autoconnect"] == null || ConfigMapper.OnOff(section.Settings, "Autoconnect"))
                         {
                             Drivers[section.Name].Start();
                         }
