@@ -28,7 +28,7 @@ namespace draneTec
         private string failed = "/failed";
         private string delivered = "/delivered";
 
-        private string ftpAddress = "127.0.0.1/";
+        private string ftpAddress = "127.0.0.1";
         private string ftpPort = "21";
         private string ftpUsername = "";
         private string ftpPassword = "";
