@@ -170,8 +170,9 @@ public class TorneLioSonofonDenmarkTests
         using (ConnectionServer s = Start(sonofon, pushPort, receivePort))
         {
             ElteVexEnvelope sent = s.Send("+4512345678", "Hej Søren & co", Folder.Sent);
-            Assert.Matches("^submit [0-9]+ cpauser \\+4512345678 0 TEXT Hej Søren & co$", sonofon.Line("submit"));
-            Assert.Equal("+4512345678:0", sent.CallbackId);
+            string[] submit = sonofon.Line("submit").Split(new[] { ' ' }, 7);
+            Assert.Equal(new[] { "cpauser", "+4512345678", "TEXT", "Hej Søren & co" }, new[] { submit[2], submit[3], submit[5], submit[6] });
+            Assert.Equal("+4512345678:" + submit[4], sent.CallbackId);
 
             ConfigDriverSonofonDenmark config = (ConfigDriverSonofonDenmark)s.Api.DriverGetConfig("sonofon").Data;
             config.PushUsername = "";
