@@ -13,6 +13,7 @@ using CyvaRix.Config.Driver;
 using CyvaRix.Config.User;
 using ozApplicationAPI;
 using ozConnectionAPI;
+using ozReportingAPI;
 
 namespace ozSMSServer
 {
@@ -89,6 +90,7 @@ namespace ozSMSServer
             serviceHost.Description.Behaviors.Add(new WebserviceAPI.Provider(this));
             serviceHost.Open();
             Logger.Log("Serving " + ServiceUri);
+            StartAdmin();
         }
 
         public void Stop()
@@ -97,6 +99,7 @@ namespace ozSMSServer
             {
                 serviceHost.Abort();
             }
+            StopAdmin();
             lock (Lock)
             {
                 foreach (UserHost user in Users.Values)
@@ -181,6 +184,10 @@ namespace ozSMSServer
                             {
                                 UserPlugins[userType] = type;
                             }
+                        }
+                        else if (type.IsSubclassOf(typeof(OzReportingEventsImpl)))
+                        {
+                            reportingPlugins.Add(type);
                         }
                     }
                     catch (Exception e)

@@ -16,7 +16,7 @@ namespace ozSMSServer
     /// One user: its folders (an ozDataStore record directory each under Users/NAME/), its settings, its
     /// logger and, unless it is a Standard user, its application plugin, to which it is the IApplication.
     /// </summary>
-    public class UserHost : IApplication
+    public partial class UserHost : IApplication
     {
         public readonly SmsServer Server;
         public readonly string Name;
@@ -187,6 +187,7 @@ namespace ozSMSServer
         public void Received(Message message)
         {
             Store(Folder.Inbox, message);
+            RaiseRemote(c => c.Received(message));
             if (CanLogMsgs)
             {
                 Logger.Log("Received from " + message.Originator + ": " + message.MessageData);
@@ -207,6 +208,7 @@ namespace ozSMSServer
         public void Sent(Message message)
         {
             Move(message, Folder.Sent);
+            RaiseRemote(c => c.DeliveredToNetwork(message));
             if (Plugin != null && Started)
             {
                 Plugin.OnMessageDeliveredToNetwork(message.ToApplication());
@@ -216,6 +218,7 @@ namespace ozSMSServer
         public void NotSent(Message message)
         {
             Move(message, Folder.Notsent);
+            RaiseRemote(c => c.DeliveryFailed(message));
             if (Plugin != null && Started)
             {
                 Plugin.OnMessageDeliveryFailed(message.ToApplication());
@@ -225,6 +228,7 @@ namespace ozSMSServer
         public void DeliveryReport(Message message, bool delivered)
         {
             Move(message, delivered ? Folder.Sent : Folder.Notsent);
+            RaiseRemote(c => { if (delivered) c.DeliveredToHandset(message); else c.DeliveryFailed(message); });
             if (Plugin != null && Started)
             {
                 if (delivered)
@@ -315,12 +319,26 @@ namespace ozSMSServer
         /// </summary>
         public bool LoadForm(Form form1, string fileName)
         {
+            return LoadFormFile(form1, fileName);
+        }
+
+        public static bool LoadFormFile(Form form1, string fileName)
+        {
             ozHashtable settings = new ozHashtable();
             string error;
             if (!File.Exists(fileName) || !settings.Load(fileName, out error))
             {
                 return false;
             }
+            SetControls(form1, settings);
+            return true;
+        }
+
+        /// <summary>
+        /// Sets the named controls the settings hold: text, or "on"/"off" for check boxes.
+        /// </summary>
+        public static void SetControls(Control form1, ozHashtable settings)
+        {
             foreach (Control control in Controls(form1))
             {
                 if (settings[control.Name] == null)
@@ -336,10 +354,14 @@ namespace ozSMSServer
                     control.Text = settings.GetString(control.Name);
                 }
             }
-            return true;
         }
 
         public bool SaveForm(Form form1, string fileName)
+        {
+            return SaveFormFile(form1, fileName);
+        }
+
+        public static bool SaveFormFile(Form form1, string fileName)
         {
             Hashtable settings = new Hashtable();
             foreach (Control control in Controls(form1))
@@ -353,7 +375,7 @@ namespace ozSMSServer
                     settings[control.Name] = ((CheckBox)control).Checked ? "on" : "off";
                 }
             }
-            return SaveForm(form1.Name, fileName, settings);
+            return SaveSettings(fileName, settings);
         }
 
         /// <summary>
@@ -376,6 +398,11 @@ namespace ozSMSServer
         }
 
         public bool SaveForm(string formName, string fileName, Hashtable settings)
+        {
+            return SaveSettings(fileName, settings);
+        }
+
+        private static bool SaveSettings(string fileName, Hashtable settings)
         {
             ozHashtable stored = new ozHashtable();
             foreach (DictionaryEntry entry in settings)

@@ -81,21 +81,7 @@ namespace ozSMSServer
         #region session
         public OperationResult Login(string username, string password)
         {
-            loggedIn = null;
-            isAdmin = server.AdminUsername.Length > 0 && username == server.AdminUsername && password == server.AdminPassword;
-            if (isAdmin)
-            {
-                loggedIn = username;
-            }
-            else
-            {
-                lock (server.Lock)
-                {
-                    UserHost user = server.Users.Values.FirstOrDefault(u => u.Settings.GetString("Username").Length > 0
-                        && u.Settings.GetString("Username") == username && u.Settings.GetString("Password") == password);
-                    loggedIn = user == null ? null : user.Name;
-                }
-            }
+            loggedIn = server.Authenticate(username, password, out isAdmin);
             server.Logger.Log(loggedIn != null ? "Login " + username : "Login refused for " + username);
             return loggedIn != null ? OperationResult.OperationSuccessfulResult() : OperationResult.InvalidLoginResult();
         }
