@@ -18,8 +18,8 @@ namespace ozSMSServer
     /// "/" lists the users, drivers and the menu items the plugins registered. "/default" (or any other path,
     /// such as 012's export action "reporting.csv") opens the menu item editMenuItem of target, a user or
     /// "reporting"; a post with CONTENT=CUSTOMFORM is the item's form coming back. "/driver?name=X" is the
-    /// driver's config form. A plugin answers with HTML, or with a Hashtable naming its form ("formName") and
-    /// the values to show in it; forms are rendered by 039 and post their fields as OZFORM_name.
+    /// driver's config form. A plugin answers with HTML, with its form, or with a Hashtable naming its form
+    /// ("formName") and the values to show in it; forms are rendered by 039 and post their fields as OZFORM_name.
     /// The admin sees everything; a user's account only the reporting items that are not admin only.
     /// Requests are served one at a time, as the forms are WinForms controls.
     /// </summary>
@@ -29,6 +29,8 @@ namespace ozSMSServer
         private const string FieldPrefix = "OZFORM_";
         private readonly SmsServer server;
         private readonly HttpListener listener = new HttpListener();
+        // the form a plugin answered with (024), by user and menu item: its post is set into it before OnFormPost
+        private readonly Dictionary<string, Form> shownForms = new Dictionary<string, Form>();
 
         public HttpAdmin(SmsServer server, int port)
         {
@@ -191,21 +193,35 @@ namespace ozSMSServer
             {
                 return null;
             }
-            object result = formPost ? user.Plugin.OnFormPost(FormFields(fields), item) : user.Plugin.OnMenuItemClick(item);
+            Form form;
+            ozHashtable posted = FormFields(fields);
+            if (formPost && shownForms.TryGetValue(target + "\n" + item, out form))
+            {
+                UserHost.SetControls(form, posted);
+            }
+            object result = formPost ? user.Plugin.OnFormPost(posted, item) : user.Plugin.OnMenuItemClick(item);
             Hashtable values = result as Hashtable;
-            if (values == null || values["formName"] == null)
+            form = result as Form;
+            if (form != null)
+            {
+                shownForms[target + "\n" + item] = form;
+            }
+            else if (values != null && values["formName"] != null)
+            {
+                string formName = values["formName"].ToString();
+                form = user.CachedForms.FirstOrDefault(f => f.GetType().FullName == formName)
+                    ?? (Form)Activator.CreateInstance(user.Plugin.GetType().Assembly.GetType(formName, true));
+                ozHashtable settings = new ozHashtable();
+                foreach (DictionaryEntry entry in values)
+                {
+                    settings[entry.Key] = entry.Value;
+                }
+                UserHost.SetControls(form, settings);
+            }
+            else
             {
                 return result == null ? "" : result.ToString();
             }
-            string formName = values["formName"].ToString();
-            Form form = user.CachedForms.FirstOrDefault(f => f.GetType().FullName == formName)
-                ?? (Form)Activator.CreateInstance(user.Plugin.GetType().Assembly.GetType(formName, true));
-            ozHashtable settings = new ozHashtable();
-            foreach (DictionaryEntry entry in values)
-            {
-                settings[entry.Key] = entry.Value;
-            }
-            UserHost.SetControls(form, settings);
             return FormHtml(form, null, "/default", Hidden("CONTENT", "CUSTOMFORM") + Hidden("target", target) + Hidden("editMenuItem", item));
         }
 

@@ -125,6 +125,26 @@ public class OzSMSServerAdminTests
     }
 
     /// <summary>
+    /// A plugin that answers with its own form (024) finds the posted values in it when its OnFormPost saves it.
+    /// </summary>
+    [Fact]
+    public void PluginFormGetsPostedValuesBeforeFormPost()
+    {
+        SmsServer server = AdminPages.Start("[user asp]\nType=Asp\n");
+        try
+        {
+            Assert.Contains("NAME=\"OZFORM_DateFormatString\" value=\"yyyy-MM-dd HH:mm:ss\"", AdminPages.Open(server, "/default?CONTENT=CUSTOMMENU&target=asp&editMenuItem=Script%20setup"));
+            string page = AdminPages.Open(server, "/default", "CONTENT=CUSTOMFORM&target=asp&editMenuItem=Script+setup&OZFORM_DateFormatString=dd.MM.yyyy&OZFORM_BUTTON=Ok");
+            Assert.Contains("NAME=\"OZFORM_DateFormatString\" value=\"dd.MM.yyyy\"", page);
+            Assert.Contains("dd.MM.yyyy", File.ReadAllText(Path.Combine(server.Users["asp"].GetConfigDir(), "config.txt")));
+        }
+        finally
+        {
+            AdminPages.Stop(server);
+        }
+    }
+
+    /// <summary>
     /// The driver's settings form shows its settings; a post changes them through the plugin, and a value
     /// the plugin rejects is marked on the form.
     /// </summary>
