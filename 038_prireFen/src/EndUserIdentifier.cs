@@ -15,6 +15,7 @@ namespace prireFen {
         
         /// <remarks/>
         [System.Xml.Serialization.SoapElementAttribute(DataType="anyURI")]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string value {
             get {
                 return this.valueField;

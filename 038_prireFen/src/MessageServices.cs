@@ -12,18 +12,22 @@ namespace prireFen
 
         /// <remarks/>
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "", Order = 0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string registrationIdentifier;
 
         /// <remarks/>
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "", Order = 1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string smsServiceActivationNumber;
 
         /// <remarks/>
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "", Order = 2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public EndUserIdentifier senderAddress;
 
         /// <remarks/>
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace = "", Order = 3)]
+        [System.Xml.Serialization.XmlElementAttribute(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string message;
 
         /// <remarks/>
