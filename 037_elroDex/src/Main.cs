@@ -229,6 +229,14 @@ namespace elroDex
                 this.TDCError.Report((int)ReportType.OZ_CONFIGURATION, "Receive Sms UserID was empty.");
             }
 
+            // TDC's three services, each at its base address followed by its user id.
+            property = OzValueValidator.CheckValueOptDef(this.SmsServer.Logwriter, "SmsNotificationURL", settings, "https://cpsapi.tdc.dk/SmsNotificationManagerService/", error);
+            this.configuration.SmsNotificationURL = property.GetStringParamValue;
+            property = OzValueValidator.CheckValueOptDef(this.SmsServer.Logwriter, "SendSmsURL", settings, "https://cpsapi.tdc.dk/SendSmsService/", error);
+            this.configuration.SendSmsURL = property.GetStringParamValue;
+            property = OzValueValidator.CheckValueOptDef(this.SmsServer.Logwriter, "ReceiveSmsURL", settings, "https://cpsapi.tdc.dk/ReceiveSmsService/", error);
+            this.configuration.ReceiveSmsURL = property.GetStringParamValue;
+
             if (this.SmsServer != null)
             {
                 // When a server is present, its InstanceId overwrites the Operator value read
@@ -306,16 +314,19 @@ namespace elroDex
                 }
 
                 this.SmsNotificationManagerToTDCClient = new CPS.SmsNotificationManagerService.SmsNotificationManagerSSLService(this.configuration.SmsNotificationUserIDHash);
+                this.SmsNotificationManagerToTDCClient.Url = this.configuration.SmsNotificationURL + this.configuration.SmsNotificationUserIDHash;
                 this.SmsNotificationManagerToTDCClient.Credentials = new System.Net.NetworkCredential(this.configuration.Username, this.configuration.Password);
                 // PreAuthenticate sends the credentials with the first request instead of waiting
                 // for a 401 challenge. The same applies to the two clients below.
                 this.SmsNotificationManagerToTDCClient.PreAuthenticate = true;  
 
                 this.SendSmsToTDCClient = new CPS.SendSmsService.SendSmsSSLService(this.configuration.SendSmsUserIDHash);
+                this.SendSmsToTDCClient.Url = this.configuration.SendSmsURL + this.configuration.SendSmsUserIDHash;
                 this.SendSmsToTDCClient.Credentials = new System.Net.NetworkCredential(this.configuration.Username, this.configuration.Password);
                 this.SendSmsToTDCClient.PreAuthenticate = true;
 
                 this.PollSmsRequestToTDCClient = new CPS.ReveiceSmsService.ReceiveSmsSSLService(this.configuration.ReceiveSmsUserIDHash);
+                this.PollSmsRequestToTDCClient.Url = this.configuration.ReceiveSmsURL + this.configuration.ReceiveSmsUserIDHash;
                 this.PollSmsRequestToTDCClient.Credentials = new System.Net.NetworkCredential(this.configuration.Username, this.configuration.Password);
                 this.PollSmsRequestToTDCClient.PreAuthenticate = true;     
 

@@ -282,8 +282,9 @@ namespace elroDex
       }
     }
     if (itIsHack) Lambert.TDCError.Report(4608, "Not found service to DLR with correlator (" + corr + "), reported to the nearest TDC provider,here.");
-    // Runs outside the lock and whether or not any provider matched.
-    if (Main.StaticSmsServer != null) Main.StaticSmsServer.DeliveryReportReceived(dlr);
+    // Runs outside the lock, and only when no provider matched: a matched provider has handed
+    // the report to its server already.
+    if (itIsHack && Main.StaticSmsServer != null) Main.StaticSmsServer.DeliveryReportReceived(dlr);
   }
  }
 }
