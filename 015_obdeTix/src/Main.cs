@@ -9,7 +9,11 @@ using hr.tis.mgw.client.message;
 using hr.tis.mgw.client.security;
 using CyneTra;
 using ozConnectionAPI;
+// UNUSED: the ASP.NET-hosted notification application (Unused/ozWebServer.cs), which nothing
+// starts; left out of the build, the WCF OzWebServiceHost receives instead.
+#if UNUSED
 using obdeTix.Unused;
+#endif
 
 namespace obdeTix
 {
@@ -44,7 +48,9 @@ namespace obdeTix
 		/// </summary>
 		private readonly Dictionary<string, DateTime> submittedIDs = new Dictionary<string, DateTime>();
 
+#if UNUSED
 		private OzWebServer myNotificationListener;
+#endif
 		private OzWebServiceHost wshost;
 		private static string dllPath;
 
@@ -95,6 +101,7 @@ namespace obdeTix
 			}		
 		}
 
+#if UNUSED
 		/// <summary>
 		/// Writes the notification web application (Global.asax, NotificationService.asmx,
 		/// Web.config) into the instance's www folder. dllPath must already be set by OnLoaded.
@@ -256,6 +263,7 @@ namespace obdeTix
 				MyError.Report(4873, "PATH", path, "MSG", message);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Turns an exception into a false result plus its message, so callers can log the problem
@@ -309,10 +317,12 @@ namespace obdeTix
 			ozparam = OzValueValidator.CheckValue(SmsServer.Logwriter, "maxMessageAge", settings, maxMessageAgeValues, 3600, true, true, false, new OzValueCheckType(OzValueValidator.ValueCheckBypassInt32MinMax), true, error);
 			maxMessageAge = ozparam.GetInt32ParamValue;
 
+#if UNUSED
 			if (myNotificationListener!=null)
 			{
 				myNotificationListener.logcommunication = SmsServer.CanLogComm;
 			}
+#endif
 
 			// Needs wshost, which OnInit creates only when SmsServer was set.
 			wshost.SetBaseaddress(receiveUrl);
@@ -394,7 +404,7 @@ namespace obdeTix
 		public override int OnSubmit(OzConnectionSMS env, ref int errorCode, ref string errorMessage)
 		{
 			//build message
-			Message msg;
+			hr.tis.mgw.client.message.Message msg;
 			// Encoded messages go out as a single binary attachment built from UdhPlusUd. All
 			// others go out as text.
 			if (env.Encoded)
@@ -540,7 +550,7 @@ namespace obdeTix
 	/// <summary>
 	/// Message whose only content is one application/octet-stream attachment. It has no subject.
 	/// </summary>
-	public class OzBinaryMessage : Message
+	public class OzBinaryMessage : hr.tis.mgw.client.message.Message
 	{
 		readonly Attachment[] attachments;
 
