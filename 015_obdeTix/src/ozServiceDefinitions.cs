@@ -30,10 +30,12 @@ namespace obdeTix
 		
 		/// <remarks/>
 		[System.ServiceModel.MessageBodyMemberAttribute(Namespace="", Order=0)]
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string registrationIdentifier;
 		
 		/// <remarks/>
 		[System.ServiceModel.MessageBodyMemberAttribute(Namespace="", Order=1)]
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public MessageRef messageRef;
 
 		/// <remarks/>
@@ -53,6 +55,7 @@ namespace obdeTix
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "3.0.4506.30")]
 	[System.ComponentModel.DesignerCategoryAttribute("code")]
 	[System.Xml.Serialization.SoapTypeAttribute(Namespace="http://www.csapi.org/schema/parlayx/mm/v1_0")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.csapi.org/schema/parlayx/mm/v1_0")]
 	public class MessageRef {
 		
 		/// <remarks/>
@@ -74,6 +77,7 @@ namespace obdeTix
 		private string messageField;
 		
 		/// <remarks/>
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string messageRefIdentifier {
 			get {
 				return this.messageRefIdentifierField;
@@ -84,6 +88,7 @@ namespace obdeTix
 		}
 		
 		/// <remarks/>
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string messageServiceActivationNumber {
 			get {
 				return this.messageServiceActivationNumberField;
@@ -94,6 +99,7 @@ namespace obdeTix
 		}
 		
 		/// <remarks/>
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public EndUserIdentifier senderAddress {
 			get {
 				return this.senderAddressField;
@@ -104,6 +110,7 @@ namespace obdeTix
 		}
 		
 		/// <remarks/>
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string subject {
 			get {
 				return this.subjectField;
@@ -114,6 +121,7 @@ namespace obdeTix
 		}
 		
 		/// <remarks/>
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public MessagePriority priority {
 			get {
 				return this.priorityField;
@@ -124,6 +132,7 @@ namespace obdeTix
 		}
 		
 		/// <remarks/>
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string message {
 			get {
 				return this.messageField;
@@ -156,6 +165,7 @@ namespace obdeTix
 	/// <remarks/>
 	[System.SerializableAttribute()]
 	[System.Xml.Serialization.SoapTypeAttribute(Namespace="http://www.csapi.org/schema/parlayx/common/v1_0")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.csapi.org/schema/parlayx/common/v1_0")]
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "3.0.4506.30")]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.ComponentModel.DesignerCategoryAttribute("code")]
@@ -166,6 +176,7 @@ namespace obdeTix
 		
 		/// <remarks/>
 		[System.Xml.Serialization.SoapElementAttribute(DataType="anyURI")]
+		[System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string value {
 			get {
 				return this.valueField;

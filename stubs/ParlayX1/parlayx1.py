@@ -14,7 +14,7 @@ given: "sms" = ParlayX 1.0 SMS notification (document/literal notifySmsReception
 multimedia notification (rpc/encoded notifyMessageReception):
   mo <sender> <service number> <text>   a message from <sender> to the connection's number
   status <id> <status>                  the status later queries get (Delivered, DeliveryImpossible, ...)
-  report <id> <status>                  sets the status and notifies "ID:<id> STAT:<status>" from the receiver
+  report <id> <status>                  notifies "ID:<id> STAT:<status>" from the receiver (a delivery receipt)
 each printed as "notify-reply <HTTP status> <body>".
 Usage: python3 parlayx1.py <port> <user:password> <receive URL> <sms|mm>
 """
@@ -158,7 +158,7 @@ def incoming(receive_url, flavour):
         elif cmd[0] in ("status", "report") and len(cmd) == 3:
             with lock:
                 m = messages.get(cmd[1])
-                if m:
+                if m and cmd[0] == "status":
                     m["status"] = cmd[2]
             if not m or cmd[0] == "status":
                 print("%s %s %s" % (cmd[0], cmd[1], "set" if m else "unknown"), flush=True)
