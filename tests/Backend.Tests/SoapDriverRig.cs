@@ -86,11 +86,11 @@ namespace Backend.Tests
         }
 
         /// <summary>
-        /// The first message in the user's folder that matches, waiting for it up to 20 s.
+        /// The first message in the user's folder that matches, waiting for it up to 20 s (or the seconds given).
         /// </summary>
-        public ozSMSServer.Message WaitFor(Folder folder, Func<ozSMSServer.Message, bool> match)
+        public ozSMSServer.Message WaitFor(Folder folder, Func<ozSMSServer.Message, bool> match, int seconds = 20)
         {
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < seconds * 10; i++)
             {
                 ozSMSServer.Message found = Server.Users["u"].List(folder).FirstOrDefault(match);
                 if (found != null)
