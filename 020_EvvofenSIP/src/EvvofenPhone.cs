@@ -566,7 +566,6 @@ namespace Evvofen.SIP
 
         public void StartNewSession()
         {
-            ((ISIPClient)phoneLine).RegistrationStateChanged += phoneLineRegistrationStateChanged;
             registrationTimer.Change(0, (config.Expiration - config.SecondsEarlytoReregister) * 1000);
         }
 
@@ -806,6 +805,7 @@ namespace Evvofen.SIP
                     {
                         m_PlayFileList[0].WasStopped = true;
                         stopPlayingWav();
+                        result = true;
                     }
                     else
                     {

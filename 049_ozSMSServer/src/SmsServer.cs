@@ -20,12 +20,12 @@ namespace ozSMSServer
     /// The back end: reads its settings file, finds the plugins beside it, creates the drivers, users and
     /// routes the file names, routes messages between them and serves IWebserviceAPI over net.tcp.
     /// </summary>
-    public class SmsServer
+    public partial class SmsServer
     {
         public const string SettingsFileName = "ozSMSServer.conf";
         public const string ProductName = "ozSMSServer";
         public static readonly string ProductVersion = typeof(SmsServer).Assembly.GetName().Version.ToString();
-        public static readonly string ExeDirectory = Path.GetDirectoryName(typeof(SmsServer).Assembly.Location);
+        public static readonly string ExeDirectory = Path.GetDirectoryName(new Uri(typeof(SmsServer).Assembly.CodeBase).LocalPath);
 
         /// <summary>
         /// Application plugins announce no UserTypes; their description's LicenceName tells which they are.
@@ -59,7 +59,7 @@ namespace ozSMSServer
 
         public string AdminPassword { get { return EngineSettings.GetString("AdminPassword"); } }
 
-        public string ProductUrl { get { return "http://127.0.0.1:" + Engine.ListenGUI + "/"; } }
+        public string ProductUrl { get { return Engine.ListenGUI > 0 ? "http://127.0.0.1:" + Engine.ListenGUI + "/" : "http://127.0.0.1/"; } }
 
         public void Start()
         {
@@ -69,7 +69,12 @@ namespace ozSMSServer
             Engine = ConfigMapper.FromSettings(EngineSettings, new ConfigEngine());
             Logger = NewLogger("ozSMSServer");
             Logger.Log("Starting with " + ConfigDir);
-            FindPlugins();
+            // Servers in one process (the tests) search one after the other: plugins build forms as they are made.
+            lock (typeof(SmsServer))
+            {
+                FindPlugins();
+            }
+            StartAddressbook();
             foreach (ServerConfigFile.Section section in config.Sections)
             {
                 OperationResult result = Create(section);
@@ -105,6 +110,7 @@ namespace ozSMSServer
                 Users.Clear();
                 Drivers.Clear();
             }
+            StopAddressbook();
             Logger.Log("Stopped.");
             Logger.StopAndWait();
         }
@@ -218,8 +224,7 @@ namespace ozSMSServer
                     OperationResult result = CreateDriver(section.Name, section.Settings.GetString("Protocol"), section.Settings);
                     if (result.Result)
                     {
-                        Drivers[section.Name].Configure(null);
-                        if (section.Settings["Autoconnect"] == null || ConfigMapper.OnOff(section.Settings.GetString("Autoconnect")))
+                        if (section.Settings["Autoconnect"] == null || ConfigMapper.OnOff(section.Settings, "Autoconnect"))
                         {
                             Drivers[section.Name].Start();
                         }
@@ -251,6 +256,9 @@ namespace ozSMSServer
         }
 
         #region drivers, users, routes
+        /// <summary>
+        /// Creates the plugin and hands it its settings (the ones given, or none): DoInit, OnLoaded, OnConfigure.
+        /// </summary>
         public OperationResult CreateDriver(string name, string protocol, ozHashtable settings)
         {
             Type type;
@@ -267,6 +275,7 @@ namespace ozSMSServer
                 settings["Protocol"] = protocol;
                 Drivers[name] = new DriverHost(this, name, protocol, (OzConnectionEventsImpl)Activator.CreateInstance(type), settings, type.Assembly.Location);
             }
+            Drivers[name].Configure(null);
             Logger.Log("Driver " + name + " (" + protocol + ") created.");
             return OperationResult.OperationSuccessfulResult();
         }
