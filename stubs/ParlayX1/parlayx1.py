@@ -1,22 +1,22 @@
 #!/usr/bin/env python3
 """Stand-in for a ParlayX 1.0 operator (SOAP 1.1 over HTTP), the peer of 038_prireFen and 015_obdeTix.
 
-On 127.0.0.1:<port> it serves, by SOAPAction, with HTTP Basic authentication as <user:password>
+On 127.0.0.1:<port> it serves, by SOAPAction, under HTTP Basic authentication as <user> <password>
 (a request without it gets 401):
   SendSms#sendSms                       rpc/encoded sendSms; the text goes to the receivers
   SendMessage#sendMessage               rpc/encoded sendMessage with attachments (multipart/related)
   SendMessage#getMessageDeliveryStatus  rpc/encoded; each receiver's status, MessageWaiting until set
-An accepted message gets a fresh id, is printed as "submit <id> <user> <receivers> <sender> <parts>"
-(a text part as text, any other as content-type:hex) and answered <result>id</result>; a status
-query prints "status-query <id>". Unknown ids and malformed requests get a SOAP fault.
-Incoming side, on request, as stdin lines, posted to the connection's receive URL in the flavour
-given: "sms" = ParlayX 1.0 SMS notification (document/literal notifySmsReception), "mm" = ParlayX 1.0
-multimedia notification (rpc/encoded notifyMessageReception):
-  mo <sender> <service number> <text>   a message from <sender> to the connection's number
-  status <id> <status>                  the status later queries get (Delivered, DeliveryImpossible, ...)
-  report <id> <status>                  notifies "ID:<id> STAT:<status>" from the receiver (a delivery receipt)
-each printed as "notify-reply <HTTP status> <body>".
-Usage: python3 parlayx1.py <port> <user:password> <receive URL> <sms|mm>
+An accepted message gets a fresh id and is answered <result>id</result>; unknown ids and malformed
+requests get a SOAP fault.
+Control, for tests or by hand:
+- GET  /messages: one line per event: "submit <id> <user> <receivers> <sender> <parts>" (a text part
+  as text, any other as content-type:hex) and "status-query <id>".
+- POST /status?id=..&status=..: the status later queries get (Delivered, DeliveryImpossible, ...).
+- POST /mo?to=<url>&from=<number>&number=<service number>&text=..: a message to the connection's URL;
+- POST /report?to=<url>&id=..&status=..: a delivery receipt, the notification "ID:<id> STAT:<status>"
+  from the receiver; both answer the listener's status line and body. The notification is ParlayX 1.0
+  SMS (document/literal notifySmsReception) or multimedia (rpc/encoded notifyMessageReception), as given.
+Usage: python3 parlayx1.py <port> <user> <password> <sms|mm>
 """
 import base64
 import email
@@ -25,12 +25,15 @@ import http.server
 import itertools
 import sys
 import threading
+import urllib.error
+import urllib.parse
 import urllib.request
 import xml.etree.ElementTree as ET
 from xml.sax.saxutils import escape
 
 ids = itertools.count(7001)
 messages = {}  # id -> {"receivers": [...], "sender": str, "status": str}
+events = []
 lock = threading.Lock()
 ENV = ('<?xml version="1.0" encoding="utf-8"?><soapenv:Envelope xmlns:soapenv="http://schemas.xmlsoap.org/soap/envelope/" '
        'xmlns:soapenc="http://schemas.xmlsoap.org/soap/encoding/" xmlns:xsd="http://www.w3.org/2001/XMLSchema" '
@@ -58,12 +61,14 @@ def send(body, parts, user):
     with lock:
         messages[msg_id] = {"receivers": receivers, "sender": senders[0] if senders else "", "status": "MessageWaiting"}
     shown = " ".join(p.decode("utf-8", "replace") if t.startswith("text/") else "%s:%s" % (t, p.hex()) for t, p in parts)
-    print("submit %s %s %s %s %s" % (msg_id, user, ",".join(receivers), messages[msg_id]["sender"], shown), flush=True)
+    with lock:
+        events.append("submit %s %s %s %s %s" % (msg_id, user, ",".join(receivers), messages[msg_id]["sender"], shown))
     return msg_id
 
 
 class Handler(http.server.BaseHTTPRequestHandler):
     credentials = ""
+    flavour = "sms"
 
     def log_message(self, *args):
         pass
@@ -76,8 +81,24 @@ class Handler(http.server.BaseHTTPRequestHandler):
         self.end_headers()
         self.wfile.write(data)
 
+    def reply(self, text):
+        data = text.encode("utf-8")
+        self.send_response(200)
+        self.send_header("Content-Type", "text/plain; charset=utf-8")
+        self.send_header("Content-Length", str(len(data)))
+        self.end_headers()
+        self.wfile.write(data)
+
+    def do_GET(self):
+        with lock:
+            self.reply("".join(e + "\n" for e in events))
+
     def do_POST(self):
         data = self.rfile.read(int(self.headers.get("Content-Length", 0)))
+        url = urllib.parse.urlparse(self.path)
+        if url.path in ("/mo", "/status", "/report"):
+            self.reply(control(url.path, dict(urllib.parse.parse_qsl(url.query)), self.flavour))
+            return
         auth = self.headers.get("Authorization", "")
         user = base64.b64decode(auth[6:]).decode("utf-8", "replace") if auth.startswith("Basic ") else ""
         if user != self.credentials:
@@ -110,8 +131,8 @@ class Handler(http.server.BaseHTTPRequestHandler):
                             '</ns1:sendMessageResponse>' % msg_id)
             elif action == "SendMessage#getMessageDeliveryStatus":
                 msg_id = (texts(body, "requestIdentifier") or [""])[0]
-                print("status-query %s" % msg_id, flush=True)
                 with lock:
+                    events.append("status-query %s" % msg_id)
                     if msg_id not in messages:
                         raise Fault("SVC0004: unknown request identifier %s" % msg_id)
                     m = messages[msg_id]
@@ -150,30 +171,25 @@ def notification(flavour, regid, service, sender, text):
             % tuple(escape(v) for v in (regid, str(next(ids)), service, sender, text)))
 
 
-def incoming(receive_url, flavour):
-    for line in sys.stdin:
-        cmd = line.rstrip("\r\n").split(" ", 3)
-        if cmd[0] == "mo" and len(cmd) == 4:
-            note = notification(flavour, cmd[2].replace("tel:", ""), cmd[2], cmd[1], cmd[3])
-        elif cmd[0] in ("status", "report") and len(cmd) == 3:
-            with lock:
-                m = messages.get(cmd[1])
-                if m and cmd[0] == "status":
-                    m["status"] = cmd[2]
-            if not m or cmd[0] == "status":
-                print("%s %s %s" % (cmd[0], cmd[1], "set" if m else "unknown"), flush=True)
-                continue
-            note = notification(flavour, m["sender"].replace("tel:", ""), m["sender"], m["receivers"][0],
-                                "ID:%s STAT:%s" % (cmd[1], cmd[2]))
-        else:
-            continue
-        request = urllib.request.Request(receive_url, (ENV % note[1]).encode("utf-8"),
-                                         {"Content-Type": "text/xml; charset=utf-8", "SOAPAction": '"%s"' % note[0]})
-        try:
-            with urllib.request.urlopen(request, timeout=10) as r:
-                print("notify-reply %d %s" % (r.status, r.read().decode("utf-8", "replace").replace("\n", " ")), flush=True)
-        except Exception as e:
-            print("notify-reply error %s" % e, flush=True)
+def control(path, q, flavour):
+    if path == "/mo":
+        note = notification(flavour, q["number"].replace("tel:", ""), q["number"], q["from"], q["text"])
+    else:
+        with lock:
+            m = messages.get(q["id"])
+            if m and path == "/status":
+                m["status"] = q["status"]
+        if not m or path == "/status":
+            return "ok\n" if m else "unknown\n"
+        note = notification(flavour, m["sender"].replace("tel:", ""), m["sender"], m["receivers"][0],
+                            "ID:%s STAT:%s" % (q["id"], q["status"]))
+    request = urllib.request.Request(q["to"], (ENV % note[1]).encode("utf-8"),
+                                     {"Content-Type": "text/xml; charset=utf-8", "SOAPAction": '"%s"' % note[0]})
+    try:
+        with urllib.request.urlopen(request, timeout=10) as r:
+            return "%d\n%s" % (r.status, r.read().decode("utf-8", "replace"))
+    except urllib.error.HTTPError as e:
+        return "%d\n%s" % (e.code, e.read().decode("utf-8", "replace"))
 
 
 class Server(http.server.ThreadingHTTPServer):
@@ -182,8 +198,5 @@ class Server(http.server.ThreadingHTTPServer):
 
 
 if __name__ == "__main__":
-    Handler.credentials = sys.argv[2]
-    server = Server(("127.0.0.1", int(sys.argv[1])), Handler)
-    threading.Thread(target=incoming, args=(sys.argv[3], sys.argv[4]), daemon=True).start()
-    print("listening", server.server_address[1], flush=True)
-    server.serve_forever()
+    Handler.credentials, Handler.flavour = sys.argv[2] + ":" + sys.argv[3], sys.argv[4]
+    Server(("127.0.0.1", int(sys.argv[1])), Handler).serve_forever()

@@ -1,23 +1,23 @@
 #!/usr/bin/env python3
 """Stand-in for TDC's CPS, ParlayX 2.x SMS web services (SOAP 1.1, document/literal), the peer of 037_elroDex.
 
-On 127.0.0.1:<port>, each service at its path followed by the user id, with HTTP Basic
-authentication as <user:password> (a request without it gets 401):
-  /SendSmsService/<id>                 sendSms, sendSmsBinary: a fresh id per message, printed as
-                                       "submit <id> <user> <user id> <addresses> <sender> <text or udh:ud in hex>";
-                                       a receiptRequest is kept for "report"
-  /SmsNotificationManagerService/<id>  startSmsNotification ("start <correlator> <endpoint> <number>"),
-                                       stopSmsNotification ("stop <correlator>"; an unknown one gets a fault)
+On 127.0.0.1:<port>, each service at its path followed by the user id, under HTTP Basic
+authentication as <user> <password> (a request without it gets 401):
+  /SendSmsService/<id>                 sendSms, sendSmsBinary: a fresh id per message; a receiptRequest
+                                       is kept for /report
+  /SmsNotificationManagerService/<id>  startSmsNotification, stopSmsNotification (an unknown
+                                       correlator gets a fault)
   /ReceiveSmsService/<id>              getReceivedSms: the messages queued for the registration id, then none
-                                       ("poll <registration id> <count>")
-Incoming side, on request, as stdin lines:
-  mo <sender> <text>                                 notifySmsReception to every subscription, from <sender>
-  queue <registration id> <sender> <number> <text>   keeps a message for getReceivedSms
-  report <id> <status>                               notifySmsDeliveryReceipt for a message sent with a receiptRequest
-each notification printed as "notify-reply <HTTP status> <body>".
 UDH and UD arrive as text whose characters are the octets (control characters as character
 references, as XML 1.1 writes them).
-Usage: python3 tdccps.py <port> <user:password>
+Control, for tests or by hand:
+- GET  /messages: one line per event: "submit <id> <user> <user id> <addresses> <sender> <text or
+  udh:ud in hex>", "start <correlator> <endpoint> <number>", "stop <correlator>", "poll <registration id> <count>".
+- POST /mo?from=<address>&text=..: notifySmsReception to every subscription;
+- POST /report?id=..&status=<DeliveryStatus>: notifySmsDeliveryReceipt for a message sent with a
+  receiptRequest; both answer each listener's status line and body.
+- POST /queue?regid=..&from=<address>&number=<address>&text=..: a message kept for getReceivedSms.
+Usage: python3 tdccps.py <port> <user> <password>
 """
 import base64
 import datetime
@@ -26,6 +26,8 @@ import itertools
 import re
 import sys
 import threading
+import urllib.error
+import urllib.parse
 import urllib.request
 import xml.etree.ElementTree as ET
 from xml.sax.saxutils import escape
@@ -35,6 +37,7 @@ lock = threading.Lock()
 receipts = {}       # id -> (endpoint, correlator, address)
 subscriptions = {}  # correlator -> (endpoint, number)
 queued = {}         # registration id -> [(sender, number, text)]
+events = []
 ENV = ('<?xml version="1.0" encoding="utf-8"?><soapenv:Envelope xmlns:soapenv="http://schemas.xmlsoap.org/soap/envelope/">'
        '<soapenv:Body>%s</soapenv:Body></soapenv:Envelope>')
 LOCAL = "http://www.csapi.org/schema/parlayx/sms/%s/local"
@@ -54,6 +57,11 @@ def child(element, name):
 def text(element, name):
     e = child(element, name) if element is not None else None
     return e.text or "" if e is not None else ""
+
+
+def log(event):
+    with lock:
+        events.append(event)
 
 
 class Fault(Exception):
@@ -84,7 +92,7 @@ def operate(service, userid, user, op):
         if ref is not None:
             with lock:
                 receipts[msg_id] = (text(ref, "endpoint"), text(ref, "correlator"), addresses[0])
-        print("submit %s %s %s %s %s %s" % (msg_id, user, userid, ",".join(addresses), text(op, "senderName"), content), flush=True)
+        log("submit %s %s %s %s %s %s" % (msg_id, user, userid, ",".join(addresses), text(op, "senderName"), content))
         return "send", "%sResponse" % name, "<ns:result>%s</ns:result>" % msg_id
     if service == "SmsNotificationManagerService" and name == "startSmsNotification":
         ref = child(op, "reference")
@@ -93,13 +101,13 @@ def operate(service, userid, user, op):
             if correlator in subscriptions:
                 raise Fault("SVC0005: Duplicate correlator %s" % correlator)
             subscriptions[correlator] = (text(ref, "endpoint"), text(op, "smsServiceActivationNumber"))
-        print("start %s %s %s" % (correlator, text(ref, "endpoint"), text(op, "smsServiceActivationNumber")), flush=True)
+        log("start %s %s %s" % (correlator, text(ref, "endpoint"), text(op, "smsServiceActivationNumber")))
         return "notification_manager", "startSmsNotificationResponse", ""
     if service == "SmsNotificationManagerService" and name == "stopSmsNotification":
         correlator = text(op, "correlator")
         with lock:
             known = subscriptions.pop(correlator, None)
-        print("stop %s" % correlator, flush=True)
+        log("stop %s" % correlator)
         if known is None:
             raise Fault("SVC0002: Invalid input value for message part correlator")
         return "notification_manager", "stopSmsNotificationResponse", ""
@@ -107,7 +115,7 @@ def operate(service, userid, user, op):
         regid = text(op, "registrationIdentifier")
         with lock:
             batch = queued.pop(regid, [])
-        print("poll %s %d" % (regid, len(batch)), flush=True)
+        log("poll %s %d" % (regid, len(batch)))
         return "receive", "getReceivedSmsResponse", "".join(
             "<ns:result><message>%s</message><senderAddress>%s</senderAddress><smsServiceActivationNumber>%s</smsServiceActivationNumber>"
             "</ns:result>" % (escape(t), escape(s), escape(n)) for s, n, t in batch)
@@ -128,8 +136,24 @@ class Handler(http.server.BaseHTTPRequestHandler):
         self.end_headers()
         self.wfile.write(data)
 
+    def reply(self, text):
+        data = text.encode("utf-8")
+        self.send_response(200)
+        self.send_header("Content-Type", "text/plain; charset=utf-8")
+        self.send_header("Content-Length", str(len(data)))
+        self.end_headers()
+        self.wfile.write(data)
+
+    def do_GET(self):
+        with lock:
+            self.reply("".join(e + "\n" for e in events))
+
     def do_POST(self):
         data = self.rfile.read(int(self.headers.get("Content-Length", 0)))
+        url = urllib.parse.urlparse(self.path)
+        if url.path in ("/mo", "/queue", "/report"):
+            self.reply(control(url.path, dict(urllib.parse.parse_qsl(url.query))))
+            return
         auth = self.headers.get("Authorization", "")
         user = base64.b64decode(auth[6:]).decode("utf-8", "replace") if auth.startswith("Basic ") else ""
         if user != self.credentials:
@@ -157,36 +181,33 @@ def post(endpoint, body):
     request = urllib.request.Request(endpoint, (ENV % body).encode("utf-8"), {"Content-Type": "text/xml; charset=utf-8", "SOAPAction": '""'})
     try:
         with urllib.request.urlopen(request, timeout=10) as r:
-            print("notify-reply %d %s" % (r.status, r.read().decode("utf-8", "replace").replace("\n", " ")), flush=True)
-    except Exception as e:
-        print("notify-reply error %s" % e, flush=True)
+            return "%d\n%s\n" % (r.status, r.read().decode("utf-8", "replace"))
+    except urllib.error.HTTPError as e:
+        return "%d\n%s\n" % (e.code, e.read().decode("utf-8", "replace"))
 
 
-def incoming():
-    for line in sys.stdin:
-        cmd = line.rstrip("\r\n").split(" ")
+def control(path, q):
+    notify = LOCAL % "notification/v2_2"
+    if path == "/queue":
+        with lock:
+            queued.setdefault(q["regid"], []).append((q["from"], q["number"], q["text"]))
+        return "ok\n"
+    if path == "/mo":
+        with lock:
+            targets = list(subscriptions.items())
         now = datetime.datetime.now().strftime("%Y-%m-%dT%H:%M:%S")
-        if cmd[0] == "mo" and len(cmd) >= 3:
-            with lock:
-                targets = list(subscriptions.items())
-            for correlator, (endpoint, number) in targets:
-                post(endpoint, '<loc:notifySmsReception xmlns:loc="%s"><loc:correlator>%s</loc:correlator><loc:message><message>%s</message>'
-                     '<senderAddress>%s</senderAddress><smsServiceActivationNumber>%s</smsServiceActivationNumber><dateTime>%s</dateTime>'
-                     '</loc:message></loc:notifySmsReception>' % (LOCAL % "notification/v2_2", escape(correlator), escape(" ".join(cmd[2:])),
-                                                              escape(cmd[1]), escape(number), now))
-        elif cmd[0] == "queue" and len(cmd) >= 5:
-            with lock:
-                queued.setdefault(cmd[1], []).append((cmd[2], cmd[3], " ".join(cmd[4:])))
-            print("queued %s" % cmd[1], flush=True)
-        elif cmd[0] == "report" and len(cmd) == 3:
-            with lock:
-                receipt = receipts.get(cmd[1])
-            if receipt is None:
-                print("report %s unknown" % cmd[1], flush=True)
-                continue
-            post(receipt[0], '<loc:notifySmsDeliveryReceipt xmlns:loc="%s"><loc:correlator>%s</loc:correlator><loc:deliveryStatus><address>%s'
-                 '</address><deliveryStatus>%s</deliveryStatus></loc:deliveryStatus></loc:notifySmsDeliveryReceipt>'
-                 % (LOCAL % "notification/v2_2", escape(receipt[1]), escape(receipt[2]), escape(cmd[2])))
+        return "".join(post(endpoint, '<loc:notifySmsReception xmlns:loc="%s"><loc:correlator>%s</loc:correlator><loc:message><message>%s'
+                            '</message><senderAddress>%s</senderAddress><smsServiceActivationNumber>%s</smsServiceActivationNumber>'
+                            '<dateTime>%s</dateTime></loc:message></loc:notifySmsReception>'
+                            % (notify, escape(correlator), escape(q["text"]), escape(q["from"]), escape(number), now))
+                       for correlator, (endpoint, number) in targets)
+    with lock:
+        receipt = receipts.get(q["id"])
+    if receipt is None:
+        return "unknown\n"
+    return post(receipt[0], '<loc:notifySmsDeliveryReceipt xmlns:loc="%s"><loc:correlator>%s</loc:correlator><loc:deliveryStatus><address>%s'
+                '</address><deliveryStatus>%s</deliveryStatus></loc:deliveryStatus></loc:notifySmsDeliveryReceipt>'
+                % (notify, escape(receipt[1]), escape(receipt[2]), escape(q["status"])))
 
 
 class Server(http.server.ThreadingHTTPServer):
@@ -195,8 +216,5 @@ class Server(http.server.ThreadingHTTPServer):
 
 
 if __name__ == "__main__":
-    Handler.credentials = sys.argv[2]
-    server = Server(("127.0.0.1", int(sys.argv[1])), Handler)
-    threading.Thread(target=incoming, daemon=True).start()
-    print("listening", server.server_address[1], flush=True)
-    server.serve_forever()
+    Handler.credentials = sys.argv[2] + ":" + sys.argv[3]
+    Server(("127.0.0.1", int(sys.argv[1])), Handler).serve_forever()

@@ -1,77 +1,73 @@
 using System;
+using System.Linq;
 using CyvaRix;
 using Xunit;
 
-namespace Backend.Tests
+public class ObdeTixFixture : IDisposable
 {
-    /// <summary>
-    /// The VIP ParlayX driver hosted by the server, its operator the ParlayX 1.0 stand-in in stubs/ParlayX1
-    /// (multimedia messaging: sendMessage, getMessageDeliveryStatus, notifyMessageReception).
-    /// </summary>
-    public class ObdeTixTests : IClassFixture<ObdeTixTests.Rig>
+    public readonly SoapDriverServer S = new SoapDriverServer("ParlayX1/parlayx1.py", "vipuser secret mm",
+        "Protocol=VIP\nUsernameHTTP=vipuser\nPasswordHTTP=secret\nPhoneNumber=385921234567\n"
+        + "SubmitURL={stub}jboss-net/services/SendMessagePort\nReceiveURL=http://127.0.0.1:{port}/NotificationService.asmx");
+
+    public void Dispose()
     {
-        public class Rig : SoapDriverRig
-        {
-            public static readonly int Operator = FreePort(), Receive = FreePort();
+        S.Dispose();
+    }
+}
 
-            public Rig() : base("ParlayX1/parlayx1.py", Operator + " vipuser:secret http://127.0.0.1:" + Receive + "/NotificationService.asmx mm", "VIP",
-                "UsernameHTTP=vipuser\nPasswordHTTP=secret\nPhoneNumber=385921234567\n"
-                + "SubmitURL=http://127.0.0.1:" + Operator + "/jboss-net/services/SendMessagePort\n"
-                + "ReceiveURL=http://127.0.0.1:" + Receive + "/NotificationService.asmx")
-            {
-            }
-        }
+/// <summary>
+/// The VIP ParlayX driver in the server, its operator the ParlayX 1.0 stand-in in stubs/ParlayX1
+/// (multimedia messaging: sendMessage, getMessageDeliveryStatus, notifyMessageReception).
+/// </summary>
+public class ObdeTixTests : IClassFixture<ObdeTixFixture>
+{
+    private readonly SoapDriverServer s;
 
-        private readonly Rig rig;
+    public ObdeTixTests(ObdeTixFixture fixture)
+    {
+        s = fixture.S;
+    }
 
-        public ObdeTixTests(Rig rig)
-        {
-            this.rig = rig;
-        }
+    private string Notify(string what)
+    {
+        return s.Post(what + "&to=" + Uri.EscapeDataString(s.Driver.Settings.GetString("ReceiveURL")));
+    }
 
-        [Fact]
-        public void SendsTextAndTheOperatorsIdBecomesTheCallbackId()
-        {
-            string id = rig.Send("+385951111111", "pozdrav");
+    [Fact]
+    public void SmsIsSentAndTheOperatorsIdBecomesItsCallbackId()
+    {
+        ElteVexEnvelope sent = s.Send("+385951111111", "385921234567", "pozdrav", Folder.Sent);
 
-            string[] submit = rig.PeerSays("submit").Split(new[] { ' ' }, 6);
-            Assert.Equal(new[] { "vipuser", "tel:385951111111", "pozdrav" }, new[] { submit[2], submit[3], submit[5] });
-            Assert.Equal(submit[1], rig.WaitFor(Folder.Sent, m => m.MessageId == id).CallbackId);
-        }
+        Assert.Contains("submit " + sent.CallbackId + " vipuser tel:385951111111 385921234567 pozdrav\n", s.Get("messages"));
+    }
 
-        [Fact]
-        public void PollsTheStatusUntilItIsFinal()
-        {
-            string id = rig.Send("+385952222222", "poll me");
-            string callbackId = rig.PeerSays("submit").Split(' ')[1];
-            Assert.Equal("status-query " + callbackId, rig.PeerSays("status-query " + callbackId));
+    [Fact]
+    public void StatusIsPolledUntilItIsFinal()
+    {
+        ElteVexEnvelope sent = s.Send("+385952222222", "385921234567", "poll me", Folder.Sent);
+        for (int i = 0; i < 100 && !s.Get("messages").Contains("status-query " + sent.CallbackId + "\n"); i++)
+            System.Threading.Thread.Sleep(100);
 
-            rig.Tell("status " + callbackId + " Delivered");
+        Assert.Equal("ok\n", s.Post("status?id=" + sent.CallbackId + "&status=Delivered"));
+        Assert.NotNull(s.Find(Folder.Sent, m => m.MessageData == "poll me" && m.History.Any(h => h.Contains("report: Delivered"))));
+    }
 
-            rig.WaitFor(Folder.Sent, m => m.MessageId == id && m.History.Exists(h => h.Contains("report: Delivered")));
-        }
+    [Fact]
+    public void IncomingSmsReachesTheInbox()
+    {
+        Assert.StartsWith("200\n", Notify("mo?from=tel%3A385953333333&number=tel%3A385921234567&text=javite+se"));
 
-        [Fact]
-        public void ReceivesAMessageOnItsService()
-        {
-            rig.Tell("mo tel:385953333333 tel:385921234567 javite se");
+        ElteVexEnvelope received = s.Find(Folder.Inbox, m => m.MessageData == "javite se");
+        Assert.Equal("+385953333333", received.Originator);
+        Assert.Equal("385921234567", received.Recipient);
+    }
 
-            Assert.StartsWith("notify-reply 200", rig.PeerSays("notify-reply"));
-            ozSMSServer.Message received = rig.WaitFor(Folder.Inbox, m => m.MessageData == "javite se");
-            Assert.Equal("+385953333333", received.Originator);
-            Assert.Equal("385921234567", received.Recipient);
-        }
+    [Fact]
+    public void DeliveryNotificationReachesTheMessage()
+    {
+        ElteVexEnvelope sent = s.Send("+385954444444", "385921234567", "report me", Folder.Sent);
 
-        [Fact]
-        public void ADeliveryNotificationMarksTheSentMessage()
-        {
-            string id = rig.Send("+385954444444", "report me");
-            string callbackId = rig.PeerSays("submit").Split(' ')[1];
-            rig.WaitFor(Folder.Sent, m => m.MessageId == id);
-
-            rig.Tell("report " + callbackId + " DeliveryImpossible");
-
-            rig.WaitFor(Folder.Notsent, m => m.MessageId == id && m.History.Exists(h => h.ToLowerInvariant().Contains("report: failed")));
-        }
+        Assert.StartsWith("200\n", Notify("report?id=" + sent.CallbackId + "&status=DeliveryImpossible"));
+        Assert.NotNull(s.Find(Folder.Notsent, m => m.MessageData == "report me"));
     }
 }

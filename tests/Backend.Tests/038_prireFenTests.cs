@@ -1,78 +1,74 @@
 using System;
+using System.Linq;
 using CyvaRix;
 using ozConnectionAPI;
 using Xunit;
 
-namespace Backend.Tests
+public class PrireFenFixture : IDisposable
 {
-    /// <summary>
-    /// The T-Mobile ParlayX driver hosted by the server, its operator the ParlayX 1.0 stand-in in stubs/ParlayX1.
-    /// </summary>
-    public class PrireFenTests : IClassFixture<PrireFenTests.Rig>
+    public readonly SoapDriverServer S = new SoapDriverServer("ParlayX1/parlayx1.py", "tmuser secret sms",
+        "Protocol=TMobile\nUsernameHTTP=tmuser\nPasswordHTTP=secret\nPhoneNumber=385981234567\n"
+        + "SubmitURL={stub}parlay-server/services/SendSmsPort\nSubmitWAPURL={stub}parlay-server/services/SendMessagePort\n"
+        + "ReceiveURL=http://127.0.0.1:{port}/SmsNotificationPort");
+
+    public void Dispose()
     {
-        public class Rig : SoapDriverRig
-        {
-            public static readonly int Operator = FreePort(), Receive = FreePort();
+        S.Dispose();
+    }
+}
 
-            public Rig() : base("ParlayX1/parlayx1.py", Operator + " tmuser:secret http://127.0.0.1:" + Receive + "/SmsNotificationPort sms", "TMobile",
-                "UsernameHTTP=tmuser\nPasswordHTTP=secret\nPhoneNumber=385981234567\n"
-                + "SubmitURL=http://127.0.0.1:" + Operator + "/parlay-server/services/SendSmsPort\n"
-                + "SubmitWAPURL=http://127.0.0.1:" + Operator + "/parlay-server/services/SendMessagePort\n"
-                + "ReceiveURL=http://127.0.0.1:" + Receive + "/SmsNotificationPort")
-            {
-            }
-        }
+/// <summary>
+/// The T-Mobile ParlayX driver in the server, its operator the ParlayX 1.0 stand-in in stubs/ParlayX1.
+/// </summary>
+public class PrireFenTests : IClassFixture<PrireFenFixture>
+{
+    private readonly SoapDriverServer s;
 
-        private readonly Rig rig;
+    public PrireFenTests(PrireFenFixture fixture)
+    {
+        s = fixture.S;
+    }
 
-        public PrireFenTests(Rig rig)
-        {
-            this.rig = rig;
-        }
+    private string Notify(string what)
+    {
+        return s.Post(what + "&to=" + Uri.EscapeDataString(s.Driver.Settings.GetString("ReceiveURL")));
+    }
 
-        [Fact]
-        public void SendsTextAndTheOperatorsIdBecomesTheCallbackId()
-        {
-            string id = rig.Send("+385911111111", "hello Zagreb");
+    [Fact]
+    public void SmsIsSentAndTheOperatorsIdBecomesItsCallbackId()
+    {
+        ElteVexEnvelope sent = s.Send("+385911111111", "385981234567", "hello Zagreb", Folder.Sent);
 
-            string[] submit = rig.PeerSays("submit").Split(new[] { ' ' }, 6);
-            Assert.Equal(new[] { "tmuser", "tel:385911111111", "hello Zagreb" }, new[] { submit[2], submit[3], submit[5] });
-            Assert.Equal(submit[1], rig.WaitFor(Folder.Sent, m => m.MessageId == id).CallbackId);
-        }
+        Assert.Contains("submit " + sent.CallbackId + " tmuser tel:385911111111 385981234567 hello Zagreb\n", s.Get("messages"));
+    }
 
-        [Fact]
-        public void SendsBinaryAsAnAttachment()
-        {
-            OzConnectionSMS sms = new OzConnectionSMS { Receiver = "+385912222222", Sender = "", Encoded = true, UdhPlusUd = "\x06\x05\x04\x0B\x84\x23\xF0\x01" };
-            int code = 0;
-            string error = "";
+    [Fact]
+    public void BinarySmsGoesAsAnAttachment()
+    {
+        OzConnectionSMS sms = new OzConnectionSMS { Receiver = "+385912222222", Sender = "385981234567", Encoded = true, UdhPlusUd = "\x06\x05\x04\x0B\x84\x23\xF0\x01" };
+        int code = 0;
+        string error = "";
 
-            Assert.Equal(0, rig.Server.Drivers["d"].Plugin.OnSubmit(sms, ref code, ref error));
-            string[] submit = rig.PeerSays("submit").Split(' ');
-            Assert.Equal(new[] { sms.CallbackId, "tel:385912222222", "application/octet-stream:0605040b8423f001" }, new[] { submit[1], submit[3], submit[5] });
-        }
+        Assert.Equal(0, s.Driver.Plugin.OnSubmit(sms, ref code, ref error));
+        Assert.Contains("submit " + sms.CallbackId + " tmuser tel:385912222222 385981234567 application/octet-stream:0605040b8423f001\n", s.Get("messages"));
+    }
 
-        [Fact]
-        public void ReceivesAMessageOnItsService()
-        {
-            rig.Tell("mo tel:385913333333 tel:385981234567 reply from Split");
+    [Fact]
+    public void IncomingSmsReachesTheInbox()
+    {
+        Assert.StartsWith("200\n", Notify("mo?from=tel%3A385913333333&number=tel%3A385981234567&text=reply+from+Split"));
 
-            Assert.StartsWith("notify-reply 200", rig.PeerSays("notify-reply"));
-            ozSMSServer.Message received = rig.WaitFor(Folder.Inbox, m => m.MessageData == "reply from Split");
-            Assert.Equal("+385913333333", received.Originator);
-            Assert.Equal("385981234567", received.Recipient);
-        }
+        ElteVexEnvelope received = s.Find(Folder.Inbox, m => m.MessageData == "reply from Split");
+        Assert.Equal("+385913333333", received.Originator);
+        Assert.Equal("385981234567", received.Recipient);
+    }
 
-        [Fact]
-        public void ADeliveryReceiptMarksTheSentMessage()
-        {
-            string id = rig.Send("+385914444444", "report me");
-            string callbackId = rig.PeerSays("submit").Split(' ')[1];
-            rig.WaitFor(Folder.Sent, m => m.MessageId == id);
+    [Fact]
+    public void DeliveryReceiptReachesTheMessage()
+    {
+        ElteVexEnvelope sent = s.Send("+385914444444", "385981234567", "report me", Folder.Sent);
 
-            rig.Tell("report " + callbackId + " Delivered");
-
-            rig.WaitFor(Folder.Sent, m => m.MessageId == id && m.History.Exists(h => h.Contains("report: Delivered")));
-        }
+        Assert.StartsWith("200\n", Notify("report?id=" + sent.CallbackId + "&status=Delivered"));
+        Assert.NotNull(s.Find(Folder.Sent, m => m.MessageData == "report me" && m.History.Any(h => h.Contains("report: Delivered"))));
     }
 }
