@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using CyneTra;
@@ -362,7 +363,8 @@ namespace ozSMSServer
         }
 
         /// <summary>
-        /// Matches the report to the sent message by CallbackId; a final status moves it on to the user.
+        /// Matches the report to the sent message by CallbackId, or by the message's own id, which some drivers
+        /// name it by (037 sends it as the receipt's correlator); a final status moves it on to the user.
         /// </summary>
         public void DeliveryReportReceived(OzConnectionDeliveryReport report)
         {
@@ -374,12 +376,16 @@ namespace ozSMSServer
             {
                 if (report.ReferenceMessageId == null || !awaitingReport.TryGetValue(report.ReferenceMessageId, out item))
                 {
+                    item = awaitingReport.Values.FirstOrDefault(o => o.Message.MessageId == report.ReferenceMessageId);
+                }
+                if (item == null)
+                {
                     logger.Log("Delivery report for unknown message " + report.ReferenceMessageId);
                     return;
                 }
                 if (delivered || failed)
                 {
-                    awaitingReport.Remove(report.ReferenceMessageId);
+                    awaitingReport.Remove(item.Message.CallbackId);
                 }
             }
             item.Message.History.Add(DateTime.Now.ToString("s") + " report: " + report.StatusCode + " " + report.StatusMessage);
