@@ -39,6 +39,18 @@ namespace CyvaRix.Config.Driver
 		[DataMember, ConfigName("ReceiveSmsUserID")]
 		public string ReceiveSmsUserId;
 
+		/// <summary>
+		/// Base addresses of the three services; each user ID above is appended to its own.
+		/// </summary>
+		[DataMember, ConfigName("SmsNotificationURL")]
+		public string SmsNotificationUrl;
+
+		[DataMember, ConfigName("SendSmsURL")]
+		public string SendSmsUrl;
+
+		[DataMember, ConfigName("ReceiveSmsURL")]
+		public string ReceiveSmsUrl;
+
 		public ConfigDriverTdcCps() { }
 	}
 }
