@@ -10,7 +10,6 @@ public class ElroDexFixture : IDisposable
         "Protocol=TDC\nUsername=tdcuser\nPassword=secret\nPhonenumber=4512345678\nDeliveryReport=on\nPollingPeriod=1\n"
         + "SendSmsURL={stub}SendSmsService/\nSendSmsUserID=s1\nReceiveSmsURL={stub}ReceiveSmsService/\nReceiveSmsUserID=r1\n"
         + "SmsNotificationURL={stub}SmsNotificationManagerService/\nSmsNotificationUserID=n1\nLocalEndPoint=http://127.0.0.1:{port}");
-    public readonly DateTime Connected = DateTime.Now;
 
     public void Dispose()
     {
@@ -24,12 +23,10 @@ public class ElroDexFixture : IDisposable
 public class ElroDexTests : IClassFixture<ElroDexFixture>
 {
     private readonly SoapDriverServer s;
-    private readonly DateTime connected;
 
     public ElroDexTests(ElroDexFixture fixture)
     {
         s = fixture.S;
-        connected = fixture.Connected;
     }
 
     [Fact]
@@ -84,8 +81,9 @@ public class ElroDexTests : IClassFixture<ElroDexFixture>
     {
         Assert.Equal("ok\n", s.Post("queue?regid=op&from=tel%3A4584444444&number=tel%3A4512345678&text=kept+for+polling"));
 
-        // the first poll comes a minute (PollingPeriod) after connecting
-        while (DateTime.Now < connected.AddSeconds(65) && s.Find(Folder.Inbox, m => m.MessageData == "kept for polling") == null) { }
+        // the driver polls once a minute (PollingPeriod)
+        DateTime queued = DateTime.Now;
+        while (DateTime.Now < queued.AddSeconds(65) && s.Find(Folder.Inbox, m => m.MessageData == "kept for polling") == null) { }
         Assert.Equal("4584444444", s.Find(Folder.Inbox, m => m.MessageData == "kept for polling").Originator);
     }
 }
