@@ -57,12 +57,11 @@ def send(body, parts, user):
     senders = texts(body, "senderName") + texts(body, "senderAddress")
     if not receivers or not parts:
         raise Fault("SVC0002: no receiver or no content")
-    msg_id = str(next(ids))
-    with lock:
-        messages[msg_id] = {"receivers": receivers, "sender": senders[0] if senders else "", "status": "MessageWaiting"}
+    msg_id, sender = str(next(ids)), senders[0] if senders else ""
     shown = " ".join(p.decode("utf-8", "replace") if t.startswith("text/") else "%s:%s" % (t, p.hex()) for t, p in parts)
     with lock:
-        events.append("submit %s %s %s %s %s" % (msg_id, user, ",".join(receivers), messages[msg_id]["sender"], shown))
+        messages[msg_id] = {"receivers": receivers, "sender": sender, "status": "MessageWaiting"}
+        events.append("submit %s %s %s %s %s" % (msg_id, user, ",".join(receivers), sender, shown))
     return msg_id
 
 
