@@ -71,9 +71,11 @@ class Fault(Exception):
 def xml11(data):
     """Character references to control characters, allowed in XML 1.1, become private-use
     placeholders so an XML 1.0 parser takes them; octets() turns them back."""
-    return re.sub(rb"&#(x[0-9a-fA-F]+|[0-9]+);", lambda m: ("&#%d;" % (0xE000 + (int(m.group(1)[1:], 16) if m.group(1)[:1] == b"x"
-                  else int(m.group(1))))).encode() if (int(m.group(1)[1:], 16) if m.group(1)[:1] == b"x" else int(m.group(1))) < 32
-                  else m.group(0), data)
+    def placeholder(m):
+        ref = m.group(1)
+        code = int(ref[1:], 16) if ref[:1] == b"x" else int(ref)
+        return b"&#%d;" % (0xE000 + code) if code < 32 else m.group(0)
+    return re.sub(rb"&#(x[0-9a-fA-F]+|[0-9]+);", placeholder, data)
 
 
 def octets(value):
