@@ -1,88 +1,67 @@
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Xml.Linq;
 using CyneTra;
-using ozConnectionAPI;
+using CyvaRix;
+using ozSMSServer;
 using quareZo;
 using Xunit;
 
 namespace Backend.Tests
 {
     /// <summary>
-    /// The EAIF connection started as the server starts a driver (DoInit, OnConfigure, OnConnect),
-    /// its MMSC the stand-in in stubs/MMSC.
+    /// The server (temp config dir, service on a free port) with one EAIF driver, its MMSC the
+    /// stand-in in stubs/MMSC, and the user "mms" routed both ways through it. The tests submit and
+    /// read folders on the server object itself: a net.tcp client session would hold Mono pool
+    /// threads the driver's HTTP requests need.
     /// </summary>
-    public class TorneLioEaifTests : IClassFixture<MmscStub>, IDisposable
+    public class EaifServer : MmscStub
     {
-        /// <summary>
-        /// The server's side of one connection: its folders, and what the connection hands over.
-        /// </summary>
-        private class Host : IConnection
-        {
-            public readonly BlockingCollection<OzConnectionSMS> Received = new BlockingCollection<OzConnectionSMS>();
-            public readonly BlockingCollection<OzConnectionDeliveryReport> Reports = new BlockingCollection<OzConnectionDeliveryReport>();
-            public string Dir;
+        public readonly SmsServer Server;
+        public readonly string Listener = "http://127.0.0.1:" + FreePort() + "/";
 
-            public OzLogger Logwriter { get; } = new OzLogger("Backend.Tests", "1", "torneLioEAIF");
-            public bool CanLogComm { get { return true; } }
-            public bool CanLogMsgs { get { return true; } }
-            public string NiceName { get { return "EAIF"; } }
-            public string PhoneNum { get { return ""; } }
-            public string ProductName { get { return "Backend.Tests"; } }
-            public string ProductVersion { get { return "1"; } }
-            public string ProductUrl { get { return ""; } }
-            public string ExeDir { get { return Dir; } }
-            public string InstanceDir { get { return Dir; } }
-            public string InstanceId { get { return "eaif"; } }
-            public bool DeliveryReportRequest { get; set; }
-            public int SubmitTimeout { get; set; }
-            public int SubmitTimeoutAct { get { return 1; } }
-            public int WindowSize { get; set; }
-            public bool PollingEnabled { get { return false; } }
-            public IEnumerable<string> SentMessageId { get { return new string[0]; } }
-            public void StartPolling(int intervalSeconds) { }
-            public void StopPolling() { }
-            public void MessageReceived(OzConnectionSMS sms) { Received.Add(sms); }
-            public void DeliveryReportReceived(OzConnectionDeliveryReport report) { Reports.Add(report); }
-            public void OnSubmitAccepted(OzConnectionSMS sms) { }
-            public void OnSubmitRejected(OzConnectionSMS sms) { }
-            public void RequestDisconnection() { }
-            public void ConnectionBrokenRequestReconnect() { }
-            public bool ConnectionStateConnnected() { return true; }
-            public string Encrypt(string plainText) { return OzCypher.Encrypt(plainText, true); }
-            public string Decrypt(string cipherText) { return OzCypher.Decrypt(cipherText, true); }
+        public EaifServer()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "eaif" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n"
+                + "[driver EAIF]\nProtocol=EAIFMMS\ntbListeningAddress=" + Listener + "\nTbTerminatingAA=" + Url + "eaif\n"
+                + "[user mms]\nType=Standard\nUsername=mms\nPassword=pw\n"
+                + "[route mms-out]\nDirection=Outbund\nUsername=mms\nOperator=EAIF\n"
+                + "[route mms-in]\nDirection=Inbound\nUsername=mms\nOperator=EAIF\n");
+            Server = new SmsServer(dir);
+            Server.Start();
         }
 
-        private readonly MmscStub mmsc;
-        private readonly Host host = new Host { Dir = Path.Combine(Path.GetTempPath(), "eaif" + Guid.NewGuid().ToString("N")) };
-        private readonly torneLioEAIF.Main plugin = new torneLioEAIF.Main();
-        private readonly string listener = "http://127.0.0.1:" + MmscStub.FreePort() + "/";
+        /// <summary>The first message of the user's folder that matches, waiting up to 10 s for it.</summary>
+        public Message WaitFor(Folder folder, Func<Message, bool> match)
+        {
+            for (int i = 0; i < 100 && !Server.Users["mms"].List(folder).Any(match); i++)
+                Thread.Sleep(100);
+            return Server.Users["mms"].List(folder).FirstOrDefault(match);
+        }
+
+        public override void Dispose()
+        {
+            Server.Stop();
+            base.Dispose();
+        }
+    }
+
+    [Collection("MMS")]
+    public class TorneLioEaifTests : IClassFixture<EaifServer>
+    {
+        private readonly EaifServer f;
         private readonly byte[] picture = { 0x89, 0x50, 0x4E, 0x47, 0x00, 0x0D, 0x80, 0xFF };
-        private readonly string picturePath;
+        private readonly string picturePath = Path.Combine(Path.GetTempPath(), "eaif" + Guid.NewGuid().ToString("N") + ".png");
 
-        public TorneLioEaifTests(MmscStub mmsc)
+        public TorneLioEaifTests(EaifServer fixture)
         {
-            this.mmsc = mmsc;
-            Directory.CreateDirectory(host.Dir);
-            picturePath = Path.Combine(host.Dir, "picture.png");
+            f = fixture;
             File.WriteAllBytes(picturePath, picture);
-
-            plugin.DoInit(host);
-            ozHashtable settings = new ozHashtable();
-            settings.Add("tbListeningAddress", listener);
-            settings.Add("TbTerminatingAA", mmsc.Url + "eaif");
-            StringBuilder error = new StringBuilder();
-            plugin.OnConfigure(settings, error);
-            Assert.Equal(1, plugin.OnConnect());
-        }
-
-        public void Dispose()
-        {
-            plugin.OnDisconnect();
         }
 
         private string MmsXml(string text)
@@ -91,39 +70,37 @@ namespace Backend.Tests
                 + "<attachment><filename>" + picturePath + "</filename><content-type>image/png</content-type></attachment></MMS>";
         }
 
-        private OzConnectionSMS Submit()
+        /// <summary>Sends an MMS as the user "mms"; returns it from the Sent folder.</summary>
+        private Message Send(string text)
         {
-            OzConnectionSMS sms = new OzConnectionSMS { MessageId = Guid.NewGuid().ToString("N"), Sender = "+3610000001", Receiver = "+3620000002", MessageType = "MMS:XML", MessageData = MmsXml("to the MMSC") };
-            int errorCode = 0;
-            string errorMessage = "";
-            Assert.Equal(0, plugin.OnSubmit(sms, ref errorCode, ref errorMessage));
-            return sms;
+            f.Server.Submit(f.Server.Users["mms"], new Message { Recipient = "+3620000002", Originator = "+3610000001", MessageData = MmsXml(text), MessageType = "MMS:XML" });
+            Message sent = f.WaitFor(Folder.Sent, m => m.MessageData == MmsXml(text));
+            Assert.NotNull(sent);
+            return sent;
         }
 
         [Fact]
-        public void SubmitIsPostedToTheMmsc()
+        public void SentMmsIsPostedToTheMmsc()
         {
-            OzConnectionSMS sms = Submit();
-            Assert.Contains(sms.MessageId + " stored eaif +3620000002/TYPE=PLMN\n", mmsc.Messages());
+            Message sent = Send("to the MMSC");
+            Assert.Contains(sent.MessageId + " stored eaif +3620000002/TYPE=PLMN", f.Messages().Split('\n'));
         }
 
         [Fact]
-        public void MmsEncodedByQuareZoArrivesDecoded()
+        public void MmsEncodedByQuareZoReachesTheInbox()
         {
             string pdu, error;
-            Assert.True(new MMSMessage(host.Dir, "+3610000001", "+3620000002", MmsXml("from a phone")).encode(out pdu, out error), error);
-            mmsc.Post("mms", CyneTraStrings.StringToByteArray(pdu));
-            string id = mmsc.Messages().TrimEnd('\n').Split('\n').Last().Split(' ')[0];
+            Assert.True(new MMSMessage(Path.GetTempPath(), "+3610000001", "+3620000002", MmsXml("from a phone")).encode(out pdu, out error), error);
+            string id = f.StoredId(f.Post("mms", CyneTraStrings.StringToByteArray(pdu)));
 
-            Assert.Equal("204\n", Encoding.ASCII.GetString(mmsc.Post("deliver?id=" + id + "&to=" + listener, new byte[0])));
+            Assert.Equal("204\n", Encoding.ASCII.GetString(f.Post("deliver?id=" + id + "&to=" + f.Listener, new byte[0])));
 
-            OzConnectionSMS sms;
-            Assert.True(host.Received.TryTake(out sms, 10000));
-            Assert.Equal("MMS:XML", sms.MessageType);
-            Assert.Equal("+3610000001", sms.Sender);
-            Assert.Equal("+3620000002", sms.Receiver);
-            Assert.Equal(id, sms.CallbackId);
-            XElement mms = XElement.Parse(sms.MessageData);
+            Message received = f.WaitFor(Folder.Inbox, m => m.CallbackId == id);
+            Assert.NotNull(received);
+            Assert.Equal("MMS:XML", received.MessageType);
+            Assert.Equal("+3610000001", received.Originator);
+            Assert.Equal("+3620000002", received.Recipient);
+            XElement mms = XElement.Parse(received.MessageData);
             Assert.Equal("Greetings", mms.Element("subject").Value);
             Assert.Equal("from a phone", mms.Element("messagetext").Value.Trim());
             XElement png = mms.Descendants("attachment").Single(a => a.Element("contenttype").Value == "image/png");
@@ -131,16 +108,14 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void DeliveryReportReachesTheServer()
+        public void DeliveryReportMovesTheSentMms()
         {
-            OzConnectionSMS sms = Submit();
-            Assert.Equal("204\n", Encoding.ASCII.GetString(mmsc.Post("report?id=" + sms.MessageId + "&to=" + listener, new byte[0])));
+            Message sent = Send("to be rejected");
+            Assert.Equal("204\n", Encoding.ASCII.GetString(f.Post("report?status=rejected&id=" + sent.CallbackId + "&to=" + f.Listener, new byte[0])));
 
-            OzConnectionDeliveryReport report;
-            Assert.True(host.Reports.TryTake(out report, 10000));
-            Assert.Equal(sms.CallbackId, report.ReferenceMessageId);
-            Assert.Equal("+3620000002", report.Receiver);
-            Assert.Equal(DeliveryStatus.Sended, report.StatusCode);
+            Message failed = f.WaitFor(Folder.Notsent, m => m.CallbackId == sent.CallbackId);
+            Assert.NotNull(failed);
+            Assert.Contains("the network rejected this message", failed.ErrorMessage);
         }
     }
 }

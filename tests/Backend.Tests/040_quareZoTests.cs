@@ -23,17 +23,16 @@ namespace Backend.Tests
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "stubs", "MMSC", "mmsc.py")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            process = StartProcess("python3", "\"" + Path.Combine(dir, "stubs", "MMSC", "mmsc.py") + "\" " + Port);
-            WaitFor(() => Messages() != null);
+            process = StartProcess("python3 '" + Path.Combine(dir, "stubs", "MMSC", "mmsc.py") + "' " + Port, Path.Combine(Path.GetTempPath(), "mmsc" + Port + ".log"));
+            WaitFor(() => Listening(Port));
         }
 
         public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 
-        /// <summary>One line per stored message: id, state, kind, recipients; null while down.</summary>
+        /// <summary>One line per stored message: id, state, kind, recipients.</summary>
         public string Messages()
         {
-            try { using (WebClient wc = new WebClient()) return wc.DownloadString(Url + "messages"); }
-            catch (WebException) { return null; }
+            using (WebClient wc = new WebClient()) return wc.DownloadString(Url + "messages");
         }
 
         public byte[] Post(string path, byte[] body)
@@ -45,6 +44,13 @@ namespace Backend.Tests
             }
         }
 
+        /// <summary>The Message-ID of an M-Send.conf (its last field).</summary>
+        public string StoredId(byte[] sendConf)
+        {
+            string conf = CyneTraStrings.ByteArrayToString(sendConf);
+            return conf.Substring(conf.LastIndexOf('\u008B') + 1).TrimEnd('\0');
+        }
+
         public static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
@@ -54,15 +60,24 @@ namespace Backend.Tests
             return port;
         }
 
-        public static Process StartProcess(string file, string args)
+        /// <summary>
+        /// Runs the command with its output going to the log file: under Mono each stream
+        /// redirected into this process would hold one of its few pool threads.
+        /// </summary>
+        public static Process StartProcess(string command, string log)
         {
-            ProcessStartInfo psi = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            Process p = Process.Start(psi);
-            p.OutputDataReceived += (s, e) => { };
-            p.ErrorDataReceived += (s, e) => { };
-            p.BeginOutputReadLine();
-            p.BeginErrorReadLine();
-            return p;
+            return Process.Start(new ProcessStartInfo("/bin/sh", "-c \"exec " + command + " >'" + log + "' 2>&1\"") { UseShellExecute = false });
+        }
+
+        public static void Kill(Process process)
+        {
+            if (!process.HasExited) process.Kill();
+        }
+
+        public static bool Listening(int port)
+        {
+            try { using (new TcpClient("127.0.0.1", port)) return true; }
+            catch (SocketException) { return false; }
         }
 
         public static void WaitFor(Func<bool> ready)
@@ -73,7 +88,7 @@ namespace Backend.Tests
 
         public virtual void Dispose()
         {
-            if (!process.HasExited) process.Kill();
+            Kill(process);
         }
     }
 
@@ -90,30 +105,28 @@ namespace Backend.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "wapgw" + Port);
             Directory.CreateDirectory(dir);
-            int admin = FreePort();
+            int box = FreePort();
             string conf = Path.Combine(dir, "kannel.conf");
-            File.WriteAllText(conf, "group = core\nadmin-port = " + admin + "\nadmin-password = test\nadmin-interface = 127.0.0.1\n"
-                + "admin-allow-ip = \"127.0.0.1\"\nwapbox-port = " + FreePort() + "\nwdp-interface-name = \"127.0.0.1\"\n"
+            File.WriteAllText(conf, "group = core\nadmin-port = " + FreePort() + "\nadmin-password = test\nadmin-interface = 127.0.0.1\n"
+                + "admin-allow-ip = \"127.0.0.1\"\nwapbox-port = " + box + "\nwdp-interface-name = \"127.0.0.1\"\n"
                 + "udp-allow-ip = \"127.0.0.1\"\nudp-deny-ip = \"*.*.*.*\"\nbox-allow-ip = \"127.0.0.1\"\nlog-file = \"" + dir + "/bearerbox.log\"\n\n"
                 + "group = wapbox\nbearerbox-host = 127.0.0.1\nlog-file = \"" + dir + "/wapbox.log\"\n");
-            bearerbox = StartProcess("/usr/sbin/bearerbox", "-v 2 " + conf);
-            Thread.Sleep(500);
-            wapbox = StartProcess("/usr/sbin/wapbox", "-v 2 " + conf);
-            WaitFor(() =>
-            {
-                try { using (WebClient wc = new WebClient()) return wc.DownloadString("http://127.0.0.1:" + admin + "/status.txt?password=test").Contains("wapbox,"); }
-                catch (WebException) { return false; }
-            });
+            bearerbox = StartProcess("/usr/sbin/bearerbox " + conf, Path.Combine(dir, "bearerbox.out"));
+            string log = Path.Combine(dir, "bearerbox.log");
+            WaitFor(() => File.Exists(log) && File.ReadAllText(log).Contains("wapboxc_run"));
+            wapbox = StartProcess("/usr/sbin/wapbox " + conf, Path.Combine(dir, "wapbox.out"));
+            WaitFor(() => File.ReadAllText(log).Contains("setting up systems for new wapbox"));
         }
 
         public override void Dispose()
         {
-            foreach (Process p in new[] { wapbox, bearerbox })
-                if (!p.HasExited) p.Kill();
+            Kill(wapbox);
+            Kill(bearerbox);
             base.Dispose();
         }
     }
 
+    [Collection("MMS")]
     public class QuareZoTests : IClassFixture<WapGateway>
     {
         private readonly WapGateway gateway;
@@ -186,9 +199,7 @@ namespace Backend.Tests
         [Fact]
         public void ReceiveFetchesSavesAndAcknowledges()
         {
-            gateway.Post("mms", CyneTraStrings.StringToByteArray(Encode(NewMessage("fetch me"))));
-            string[] lines = gateway.Messages().TrimEnd('\n').Split('\n');
-            string id = lines[lines.Length - 1].Split(' ')[0];
+            string id = gateway.StoredId(gateway.Post("mms", CyneTraStrings.StringToByteArray(Encode(NewMessage("fetch me")))));
 
             MMSTransport transport = new MMSTransport(logger, gateway.Url + "mms", "127.0.0.1", 9201);
             string into = dir + "in/";
