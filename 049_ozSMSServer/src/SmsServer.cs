@@ -13,6 +13,7 @@ using CyvaRix.Config.Driver;
 using CyvaRix.Config.User;
 using ozApplicationAPI;
 using ozConnectionAPI;
+using ozReportingAPI;
 
 namespace ozSMSServer
 {
@@ -69,7 +70,11 @@ namespace ozSMSServer
             Engine = ConfigMapper.FromSettings(EngineSettings, new ConfigEngine());
             Logger = NewLogger("ozSMSServer");
             Logger.Log("Starting with " + ConfigDir);
-            FindPlugins();
+            // Servers in one process (the tests) search one after the other: plugins build forms as they are made.
+            lock (typeof(SmsServer))
+            {
+                FindPlugins();
+            }
             StartAddressbook();
             foreach (ServerConfigFile.Section section in config.Sections)
             {
@@ -85,6 +90,7 @@ namespace ozSMSServer
             serviceHost.Description.Behaviors.Add(new WebserviceAPI.Provider(this));
             serviceHost.Open();
             Logger.Log("Serving " + ServiceUri);
+            StartAdmin();
         }
 
         public void Stop()
@@ -93,6 +99,7 @@ namespace ozSMSServer
             {
                 serviceHost.Abort();
             }
+            StopAdmin();
             lock (Lock)
             {
                 foreach (UserHost user in Users.Values)
@@ -177,6 +184,10 @@ namespace ozSMSServer
                             {
                                 UserPlugins[userType] = type;
                             }
+                        }
+                        else if (type.IsSubclassOf(typeof(OzReportingEventsImpl)))
+                        {
+                            reportingPlugins.Add(type);
                         }
                     }
                     catch (Exception e)
