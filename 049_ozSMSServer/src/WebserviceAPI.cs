@@ -542,7 +542,12 @@ namespace ozSMSServer
         /// </summary>
         public OperationResult<List<string>> GetMmsProviders()
         {
-            return Admin(() => new OperationResult<List<string>>(OperationResult.OperationFailedResult("No MMS provider list is installed.")));
+            return Admin(() =>
+            {
+                quareZo.quareZoSettings settings = new quareZo.quareZoSettings();
+                quareZo.WSP.processSettings(settings);
+                return Ok(settings.operatorNames.Cast<string>().ToList());
+            });
         }
 
         public OperationResult<List<string>> GetComPorts()

@@ -83,7 +83,7 @@ namespace Backend.Tests
 
         public TwilioFixture()
         {
-            api = MmscStub.StartProcess("python3", "\"" + DriverServer.StubPath("TwilioServer", "twilio_server.py") + "\" " + new Uri(Api).Port + " " + Sid + " secret");
+            api = MmscStub.StartProcess("python3 '" + DriverServer.StubPath("TwilioServer", "twilio_server.py") + "' " + new Uri(Api).Port + " " + Sid + " secret", Path.GetTempFileName());
             MmscStub.WaitFor(() => Get("messages") != null);
             Environment.SetEnvironmentVariable(Twilio.TwilioRestClient.BaseUrlSetting, Api);
             Server = new DriverServer("twilio", "Protocol=Twilio\nAccountSID=" + Sid + "\nAuthToken=secret\nWSURL=" + Webhook + "\n");

@@ -20,7 +20,7 @@ namespace Backend.Tests
 
         public InfoBlastFixture()
         {
-            stub = MmscStub.StartProcess("python3", "\"" + DriverServer.StubPath("InfoBlast", "infoblast.py") + "\" " + new Uri(Url).Port + " ibuser ibpass");
+            stub = MmscStub.StartProcess("python3 '" + DriverServer.StubPath("InfoBlast", "infoblast.py") + "' " + new Uri(Url).Port + " ibuser ibpass", Path.GetTempFileName());
             MmscStub.WaitFor(() => Messages() != null);
             Server = new DriverServer("infoblast", Settings("ibpass", ListenUrl));
         }
