@@ -20,14 +20,6 @@ namespace Backend.Tests
 	[Collection("ozSMSServer")]
 	public class DraneTecTests
 	{
-		static int FreePort()
-		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
-		}
 
 		static string WaitForFile(string file)
 		{
@@ -53,7 +45,7 @@ namespace Backend.Tests
 				SnmpPeers.Run("/bin/chown", "ftp " + Path.Combine(root, folder));
 			}
 			Directory.CreateDirectory(Path.Combine(dir, "empty"));
-			int ftpPort = FreePort();
+			int ftpPort = ConnectionServer.FreePort();
 			File.WriteAllText(Path.Combine(dir, "vsftpd.conf"), "listen=YES\nlisten_address=127.0.0.1\nlisten_port=" + ftpPort
 				+ "\nbackground=NO\nanonymous_enable=YES\nlocal_enable=NO\nno_anon_password=YES\nanon_root=" + root
 				+ "\nwrite_enable=YES\nanon_upload_enable=YES\nanon_other_write_enable=YES\nanon_world_readable_only=NO\nanon_umask=022"
@@ -62,7 +54,7 @@ namespace Backend.Tests
 			Thread.Sleep(500);
 			File.WriteAllText(Path.Combine(root, "outbox", "+4511111111"), "meet at noon");
 
-			string operatorUrl = "http://127.0.0.1:" + FreePort() + "/";
+			string operatorUrl = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
 			ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
 			HttpListener listener = IxneRioTests.Serve(operatorUrl, path => { requests.Enqueue(path); return "OK"; });
 			SmsServer server = null;

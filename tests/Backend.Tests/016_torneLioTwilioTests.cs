@@ -24,7 +24,7 @@ namespace Backend.Tests
         public DriverServer(string driver, string settings)
         {
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + MmscStub.FreePort() + "\n"
+            File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + ConnectionServer.FreePort() + "\n"
                 + "[user alice]\nType=Standard\nUsername=alice\nPassword=pw\n"
                 + "[driver " + driver + "]\n" + settings
                 + "[route out]\nDirection=Outbund\nUsername=alice\nOperator=" + driver + "\n"
@@ -33,14 +33,6 @@ namespace Backend.Tests
             Server.Start();
             Alice = new ChannelFactory<IWebserviceAPI>(new NetTcpBinding(SecurityMode.None), Server.ServiceUri.ToString()).CreateChannel();
             Assert.True(Alice.Login("alice", "pw").Result);
-        }
-
-        public static string StubPath(string folder, string file)
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs", folder, file)))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            return Path.Combine(dir, "stubs", folder, file);
         }
 
         /// <summary>
@@ -76,14 +68,14 @@ namespace Backend.Tests
     public class TwilioFixture : IDisposable
     {
         public const string Sid = "AC0123456789abcdef0123456789abcdef";
-        public readonly string Api = "http://127.0.0.1:" + MmscStub.FreePort() + "/";
-        public readonly string Webhook = "http://127.0.0.1:" + MmscStub.FreePort() + "/";
+        public readonly string Api = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
+        public readonly string Webhook = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
         public readonly DriverServer Server;
         private readonly System.Diagnostics.Process api;
 
         public TwilioFixture()
         {
-            api = MmscStub.StartProcess("python3 '" + DriverServer.StubPath("TwilioServer", "twilio_server.py") + "' " + new Uri(Api).Port + " " + Sid + " secret", Path.GetTempFileName());
+            api = MmscStub.StartProcess("python3 '" + StandIn.Script("TwilioServer", "twilio_server.py") + "' " + new Uri(Api).Port + " " + Sid + " secret", Path.GetTempFileName());
             MmscStub.WaitFor(() => Get("messages") != null);
             Environment.SetEnvironmentVariable(Twilio.TwilioRestClient.BaseUrlSetting, Api);
             Server = new DriverServer("twilio", "Protocol=Twilio\nAccountSID=" + Sid + "\nAuthToken=secret\nWSURL=" + Webhook + "\n");

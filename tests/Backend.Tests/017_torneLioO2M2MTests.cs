@@ -14,7 +14,7 @@ namespace Backend.Tests
     /// </summary>
     public class O2M2MFixture : IDisposable
     {
-        public readonly string Url = "https://127.0.0.1:" + MmscStub.FreePort() + "/";
+        public readonly string Url = "https://127.0.0.1:" + ConnectionServer.FreePort() + "/";
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "o2m2m" + Guid.NewGuid().ToString("N"));
         private readonly Process stub;
         public readonly DriverServer Server;
@@ -24,7 +24,7 @@ namespace Backend.Tests
             Directory.CreateDirectory(Dir);
             Run("req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 2 -subj /CN=127.0.0.1");
             Run("pkcs12 -export -in cert.pem -inkey key.pem -out client.p12 -passout pass:certpw -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
-            stub = MmscStub.StartProcess("python3 '" + DriverServer.StubPath("O2M2M", "o2m2m.py") + "' " + new Uri(Url).Port + " 90123 signpw "
+            stub = MmscStub.StartProcess("python3 '" + StandIn.Script("O2M2M", "o2m2m.py") + "' " + new Uri(Url).Port + " 90123 signpw "
                 + Path.Combine(Dir, "cert.pem") + " " + Path.Combine(Dir, "key.pem"), Path.Combine(Dir, "o2m2m.log"));
             MmscStub.WaitFor(() => Get("messages") != null);
             Server = new DriverServer("o2", Settings(false));

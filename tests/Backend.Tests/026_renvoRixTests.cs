@@ -57,10 +57,7 @@ namespace Backend.Tests
 		[Fact]
 		public void OutlookDeliveryBecomesSmsPerRecipient()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
+			int port = ConnectionServer.FreePort();
 			string certs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "httplistener");
 			string pem = Path.Combine(Path.GetTempPath(), "oms" + port);
 			Directory.CreateDirectory(certs);

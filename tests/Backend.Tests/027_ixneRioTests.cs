@@ -60,10 +60,7 @@ namespace Backend.Tests
 		[Fact]
 		public void NewItemsBecomeSmsAndNewFeedSendsItsNewest()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-			free.Stop();
+			string url = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
 			HttpListener listener = Serve(url, path => path == "/news.xml"
 				? Feed(Item("old news", "Mon, 01 Jan 2018 08:00:00 GMT"), Item("quake", "Tue, 02 Jan 2024 10:00:00 GMT"), Item("flood", "Wed, 03 Jan 2024 10:00:00 GMT"))
 				: Feed(Item("second", "Fri, 05 Jan 2024 10:00:00 GMT"), Item("first", "Thu, 04 Jan 2024 10:00:00 GMT")));

@@ -30,7 +30,7 @@ public class TestDatabases : IDisposable {
   public TestDatabases() {
     Directory.CreateDirectory(dir);
     String my = Path.Combine(dir, "my"), pg = Path.Combine(dir, "pg"), asRoot = root ? " --user=root" : "";
-    Int32 myPort = FreePort(), pgPort = FreePort();
+    Int32 myPort = ConnectionServer.FreePort(), pgPort = ConnectionServer.FreePort();
     MariaDb = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=" + myPort + ";Uid=root;Pwd=;Database=";
     PostgreSql = "Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=" + pgPort + ";Uid=postgres;Pwd=;Database=";
     try {
@@ -76,14 +76,6 @@ public class TestDatabases : IDisposable {
     if (File.Exists(Path.Combine(dir, "pg", "postmaster.pid")))
       RunPg("pg_ctl", "-w -m fast -D " + Path.Combine(dir, "pg") + " stop");
     Directory.Delete(dir, true);
-  }
-
-  static Int32 FreePort() {
-    TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-    l.Start();
-    Int32 port = ((IPEndPoint)l.LocalEndpoint).Port;
-    l.Stop();
-    return port;
   }
 
   // PostgreSQL refuses to run as root, so its tools then run as the postgres user.

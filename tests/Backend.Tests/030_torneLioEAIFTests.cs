@@ -21,13 +21,13 @@ namespace Backend.Tests
     public class EaifServer : MmscStub
     {
         public readonly SmsServer Server;
-        public readonly string Listener = "http://127.0.0.1:" + FreePort() + "/";
+        public readonly string Listener = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
 
         public EaifServer()
         {
             string dir = Path.Combine(Path.GetTempPath(), "eaif" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n"
+            File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + ConnectionServer.FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n"
                 + "[driver EAIF]\nProtocol=EAIFMMS\ntbListeningAddress=" + Listener + "\nTbTerminatingAA=" + Url + "eaif\n"
                 + "[user mms]\nType=Standard\nUsername=mms\nPassword=pw\n"
                 + "[route mms-out]\nDirection=Outbund\nUsername=mms\nOperator=EAIF\n"

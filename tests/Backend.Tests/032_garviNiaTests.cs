@@ -13,14 +13,14 @@ namespace Backend.Tests
     /// </summary>
     public class InfoBlastFixture : IDisposable
     {
-        public readonly string Url = "http://127.0.0.1:" + MmscStub.FreePort() + "/";
-        public readonly string ListenUrl = "http://127.0.0.1:" + MmscStub.FreePort() + "/Receive/";
+        public readonly string Url = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
+        public readonly string ListenUrl = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/Receive/";
         public readonly DriverServer Server;
         private readonly Process stub;
 
         public InfoBlastFixture()
         {
-            stub = MmscStub.StartProcess("python3 '" + DriverServer.StubPath("InfoBlast", "infoblast.py") + "' " + new Uri(Url).Port + " ibuser ibpass", Path.GetTempFileName());
+            stub = MmscStub.StartProcess("python3 '" + StandIn.Script("InfoBlast", "infoblast.py") + "' " + new Uri(Url).Port + " ibuser ibpass", Path.GetTempFileName());
             MmscStub.WaitFor(() => Messages() != null);
             Server = new DriverServer("infoblast", Settings("ibpass", ListenUrl));
         }
@@ -83,7 +83,7 @@ namespace Backend.Tests
         [Fact]
         public void RefusedLoginAndSendAreNotSent()
         {
-            using (DriverServer server = new DriverServer("wrongpass", f.Settings("wrong", "http://127.0.0.1:" + MmscStub.FreePort() + "/Receive/")))
+            using (DriverServer server = new DriverServer("wrongpass", f.Settings("wrong", "http://127.0.0.1:" + ConnectionServer.FreePort() + "/Receive/")))
             {
                 ElteVexEnvelope notSent = Send(server, new ElteVexEnvelope("+60123456780", "IB", "Refused"), Folder.Notsent);
                 Assert.Contains("Login error", notSent.ErrorMessage);

@@ -19,7 +19,7 @@ using Xunit;
 /// </summary>
 public sealed class SoapDriverServer : IDisposable
 {
-    public readonly string StubUrl = "http://127.0.0.1:" + FreePort() + "/";
+    public readonly string StubUrl = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
     public readonly SmsServer Server;
     public readonly IWebserviceAPI Alice;
     private readonly Process stub;
@@ -35,9 +35,9 @@ public sealed class SoapDriverServer : IDisposable
         for (int i = 0; i < 100 && Get("messages") == null; i++)
             Thread.Sleep(100);
         Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n"
+        File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + ConnectionServer.FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n"
             + "[user alice]\nType=Standard\nUsername=alice\nPassword=pw\n"
-            + "[driver op]\n" + driverSettings.Replace("{stub}", StubUrl).Replace("{port}", FreePort().ToString()) + "\n"
+            + "[driver op]\n" + driverSettings.Replace("{stub}", StubUrl).Replace("{port}", ConnectionServer.FreePort().ToString()) + "\n"
             + "[route out]\nDirection=Outbund\nUsername=alice\nOperator=op\n"
             + "[route in]\nDirection=Inbound\nUsername=alice\nOperator=op\n");
         Server = new SmsServer(dir);
@@ -50,15 +50,6 @@ public sealed class SoapDriverServer : IDisposable
         IWebserviceAPI api = new ChannelFactory<IWebserviceAPI>(new NetTcpBinding(SecurityMode.None), Server.ServiceUri.ToString()).CreateChannel();
         Assert.True(api.Login(user, password).Result);
         return api;
-    }
-
-    public static int FreePort()
-    {
-        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
     }
 
     public DriverHost Driver { get { return Server.Drivers["op"]; } }

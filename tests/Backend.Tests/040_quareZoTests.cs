@@ -15,7 +15,7 @@ namespace Backend.Tests
     /// </summary>
     public class MmscStub : IDisposable
     {
-        public readonly int Port = FreePort();
+        public readonly int Port = ConnectionServer.FreePort();
         private readonly Process process;
 
         public MmscStub()
@@ -49,15 +49,6 @@ namespace Backend.Tests
         {
             string conf = CyneTraStrings.ByteArrayToString(sendConf);
             return conf.Substring(conf.LastIndexOf('\u008B') + 1).TrimEnd('\0');
-        }
-
-        public static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint) l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
 
         /// <summary>
@@ -105,9 +96,9 @@ namespace Backend.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "wapgw" + Port);
             Directory.CreateDirectory(dir);
-            int box = FreePort();
+            int box = ConnectionServer.FreePort();
             string conf = Path.Combine(dir, "kannel.conf");
-            File.WriteAllText(conf, "group = core\nadmin-port = " + FreePort() + "\nadmin-password = test\nadmin-interface = 127.0.0.1\n"
+            File.WriteAllText(conf, "group = core\nadmin-port = " + ConnectionServer.FreePort() + "\nadmin-password = test\nadmin-interface = 127.0.0.1\n"
                 + "admin-allow-ip = \"127.0.0.1\"\nwapbox-port = " + box + "\nwdp-interface-name = \"127.0.0.1\"\n"
                 + "udp-allow-ip = \"127.0.0.1\"\nudp-deny-ip = \"*.*.*.*\"\nbox-allow-ip = \"127.0.0.1\"\nlog-file = \"" + dir + "/bearerbox.log\"\n\n"
                 + "group = wapbox\nbearerbox-host = 127.0.0.1\nlog-file = \"" + dir + "/wapbox.log\"\n");

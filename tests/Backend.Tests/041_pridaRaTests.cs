@@ -18,7 +18,7 @@ public class pridaRaTests
     public void RemoteClientLogsInSendsAndGetsDeliveryEvent()
     {
         HttpListener operatorSite = new HttpListener();
-        string operatorUrl = "http://127.0.0.1:" + AdminPages.FreePort() + "/";
+        string operatorUrl = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
         operatorSite.Prefixes.Add(operatorUrl);
         operatorSite.Start();
         ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
@@ -35,7 +35,7 @@ public class pridaRaTests
                 catch (Exception) { }
             }
         }) { IsBackground = true }.Start();
-        int port = AdminPages.FreePort();
+        int port = ConnectionServer.FreePort();
         SmsServer server = AdminPages.Start("RemotingPort=" + port + "\n[driver op]\nProtocol=HTTPClient\nTargetURL=" + operatorUrl + "send?to=$recipient&text=$messagedata\nRequestMethod=Get\n"
             + "[user bob]\nType=Standard\nUsername=bob\nPassword=pw\n[route out]\nDirection=Outbund\nUsername=bob\nOperator=op\n");
         try

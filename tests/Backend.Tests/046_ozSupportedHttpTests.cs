@@ -15,10 +15,7 @@ namespace Backend.Tests
         [Fact]
         public void ListenerServesRequestAndItsBodyCanBeReadTwice()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = ConnectionServer.FreePort();
 
             ozSupportedHttpListener listener = new ozSupportedHttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");

@@ -92,10 +92,7 @@ namespace Backend.Tests
 				Directory.CreateDirectory(Path.GetDirectoryName(file));
 				form = new ozHashtable();
 			}
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + ((IPEndPoint)free.LocalEndpoint).Port + "\n" + conf);
-			free.Stop();
+			File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + ConnectionServer.FreePort() + "\n" + conf);
 			SmsServer server = new SmsServer(dir);
 			server.Start();
 			return server;

@@ -24,10 +24,7 @@ public class ozSMSServerAddressbookTests
 
     static SmsServer Start(string engine)
     {
-        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
+        int port = ConnectionServer.FreePort();
         string dir = Path.Combine(Path.GetTempPath(), "ozBook" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + port + "\nAdminUsername=admin\nAdminPassword=secret\n" + engine);

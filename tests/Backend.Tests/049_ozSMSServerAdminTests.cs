@@ -13,21 +13,13 @@ using Xunit;
 /// </summary>
 public static class AdminPages
 {
-    public static int FreePort()
-    {
-        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
 
     public static SmsServer Start(string conf)
     {
         string dir = Path.Combine(Path.GetTempPath(), "ozAdmin" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName),
-            "APIPort=" + FreePort() + "\nListenGUI=" + FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n" + conf);
+            "APIPort=" + ConnectionServer.FreePort() + "\nListenGUI=" + ConnectionServer.FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n" + conf);
         SmsServer server = new SmsServer(dir);
         server.Start();
         return server;
@@ -103,7 +95,7 @@ public class OzSMSServerAdminTests
             Assert.Contains("NAME=\"OZFORM_tbSnmpAgentPort\" value=\"161\"", AdminPages.Open(server, item));
 
             string page = AdminPages.Open(server, "/default", "CONTENT=CUSTOMFORM&target=query&editMenuItem=SNMP+Query+settings"
-                + "&OZFORM_tbSnmpAgentHost=127.0.0.1&OZFORM_tbSnmpAgentPort=" + AdminPages.FreePort() + "&OZFORM_tbQueryInterval=3600"
+                + "&OZFORM_tbSnmpAgentHost=127.0.0.1&OZFORM_tbSnmpAgentPort=" + ConnectionServer.FreePort() + "&OZFORM_tbQueryInterval=3600"
                 + "&OZFORM_chbSendSms1=off&OZFORM_chbSendSms1=on&OZFORM_chbSendSms2=off&OZFORM_BUTTON=Ok");
             Assert.Contains("NAME=\"OZFORM_tbQueryInterval\" value=\"3600\"", page);
             Assert.Contains("NAME=\"OZFORM_chbSendSms1\" CHECKED", page);

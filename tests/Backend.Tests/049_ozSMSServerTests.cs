@@ -30,13 +30,13 @@ public class OzSMSServerFixture : IDisposable
         // Operator, server and client share this process, and the test host leaves few pool threads
         // free; Mono adds more only slowly, so HTTP requests could wait longer than the tests do.
         ThreadPool.SetMinThreads(32, 32);
-        OperatorUrl = "http://127.0.0.1:" + FreePort() + "/";
+        OperatorUrl = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
         listener.Prefixes.Add(OperatorUrl);
         listener.Start();
         new Thread(Serve) { IsBackground = true }.Start();
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName),
-            "APIPort=" + FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n[user alice]\nType=Standard\nUsername=alice\nPassword=pw\n");
+            "APIPort=" + ConnectionServer.FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n[user alice]\nType=Standard\nUsername=alice\nPassword=pw\n");
         Server = new SmsServer(dir);
         Server.Start();
     }
@@ -60,15 +60,6 @@ public class OzSMSServerFixture : IDisposable
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
         }
-    }
-
-    private static int FreePort()
-    {
-        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
     }
 
     public IWebserviceAPI Client()
