@@ -416,7 +416,11 @@ namespace ozSMSServer
 
         public void ConnectionBrokenRequestReconnect()
         {
-            new Thread(() => { Stop(); Start(); }) { IsBackground = true }.Start();
+            // a request that the disconnection itself broke (an aborted poll) asks for nothing
+            if (connected && !stopping)
+            {
+                new Thread(() => { Stop(); Start(); }) { IsBackground = true }.Start();
+            }
         }
 
         public bool ConnectionStateConnnected()
