@@ -87,6 +87,7 @@ public class ozSMSServerAddressbookTests
                 Assert.True(api.Import("book." + format, format).Result);
                 Assert.Equal("Alice", Assert.Single(api.GetContactGroups().Data[0].Contacts).Name);
                 alice = Assert.Single(api.GetContacts().Data);
+                Assert.True(api.Export("book." + format, format, null).Result);
             }
 
             File.WriteAllText(Path.Combine(server.ConfigDir, "bad.csv"), "Name;Mobile\nBob;+3633\nCarl\n");

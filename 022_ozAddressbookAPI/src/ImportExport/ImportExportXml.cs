@@ -18,12 +18,12 @@ namespace ozAddressbookAPI.ImportExport
         {
             try
             {
-                // The stream and reader are not disposed on any path.
-                FileStream fs = File.Open(fileName, FileMode.Open, FileAccess.Read);
-                XmlReader mReader = XmlReader.Create(fs);
-
                 XmlDocument mXml = new XmlDocument();
-                mXml.Load(mReader);
+                using (FileStream fs = File.Open(fileName, FileMode.Open, FileAccess.Read))
+                using (XmlReader mReader = XmlReader.Create(fs))
+                {
+                    mXml.Load(mReader);
+                }
 
                 XmlNodeList myNodeList = mXml.GetElementsByTagName("Contact");
 
