@@ -78,7 +78,9 @@ namespace ozSMSServer
 
         public ConfigDriver GetConfig()
         {
-            return ConfigMapper.FromSettings(Settings, ConfigDriver.Create(Protocol));
+            ConfigDriver config = ConfigMapper.FromSettings(Settings, ConfigDriver.Create(Protocol));
+            config.Connected = connected;
+            return config;
         }
 
         public bool Start()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,6 +7,7 @@ using System.Reflection;
 using System.ServiceModel;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using CyneTra;
 using CyvaRix;
 using CyvaRix.Config;
@@ -64,6 +66,8 @@ namespace ozSMSServer
 
         public void Start()
         {
+            // Mono adds pool threads only slowly: drivers' HTTP requests would wait in its ServicePointScheduler.
+            ThreadPool.SetMinThreads(32, 32);
             string file = Path.Combine(ConfigDir, SettingsFileName);
             ServerConfigFile config = File.Exists(file) ? ServerConfigFile.Load(file) : new ServerConfigFile();
             EngineSettings = config.Engine;
@@ -264,14 +268,24 @@ namespace ozSMSServer
 
         #region drivers, users, routes
         /// <summary>
-        /// Creates the plugin and hands it its settings (the ones given, or none): DoInit, OnLoaded, OnConfigure.
+        /// Creates the plugin and hands it its settings (its ConfigDriver class's values, the ones given on top):
+        /// DoInit, OnLoaded, OnConfigure.
         /// </summary>
-        public OperationResult CreateDriver(string name, string protocol, ozHashtable settings)
+        public OperationResult CreateDriver(string name, string protocol, ozHashtable given)
         {
             Type type;
             if (protocol == null || !DriverPlugins.TryGetValue(protocol, out type))
             {
                 return OperationResult.OperationFailedResult("No driver plugin for protocol '" + protocol + "'.");
+            }
+            ozHashtable settings = new ozHashtable();
+            if (DriverTypeOf(protocol) != null)
+            {
+                ConfigMapper.ToSettings(ConfigDriver.Create(protocol), settings);
+            }
+            foreach (DictionaryEntry entry in given)
+            {
+                settings[entry.Key] = entry.Value;
             }
             lock (Lock)
             {

@@ -114,6 +114,7 @@ namespace ozSMSServer
 
         /// <summary>
         /// Runs the action on the named user ("" = the user logged in); a user may name only itself.
+        /// null is the user logged in too, or for the admin no user (the action sees null).
         /// </summary>
         private OperationResult<T> AsUser<T>(string username, Func<UserHost, OperationResult<T>> action) where T : new()
         {
@@ -121,6 +122,10 @@ namespace ozSMSServer
             if (refused != null)
             {
                 return new OperationResult<T>(refused);
+            }
+            if (username == null && isAdmin)
+            {
+                return Run(() => action(null));
             }
             if (string.IsNullOrEmpty(username))
             {
@@ -213,7 +218,13 @@ namespace ozSMSServer
 
         public OperationResult<ConfigUser> UserGetConfig(string name)
         {
-            return Admin(() => { UserHost user = User(name); return Ok(ConfigMapper.FromSettings(user.Settings, ConfigUser.Create(user.Type))); });
+            return Admin(() =>
+            {
+                UserHost user = User(name);
+                ConfigUser config = ConfigMapper.FromSettings(user.Settings, ConfigUser.Create(user.Type));
+                config.Connected = user.Started;
+                return Ok(config);
+            });
         }
 
         public OperationResult UserDelete(string name)

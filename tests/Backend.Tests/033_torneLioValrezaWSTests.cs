@@ -27,7 +27,6 @@ public sealed class SoapDriverServer : IDisposable
 
     public SoapDriverServer(string stubFile, string stubArguments, string driverSettings)
     {
-        ThreadPool.SetMinThreads(32, 32);
         string script = AppDomain.CurrentDomain.BaseDirectory;
         while (!File.Exists(Path.Combine(script, "stubs", stubFile)))
             script = Path.GetDirectoryName(script.TrimEnd('/'));

@@ -27,16 +27,14 @@ public class OzSMSServerFixture : IDisposable
 
     public OzSMSServerFixture()
     {
-        // Operator, server and client share this process, and the test host leaves few pool threads
-        // free; Mono adds more only slowly, so HTTP requests could wait longer than the tests do.
-        ThreadPool.SetMinThreads(32, 32);
         OperatorUrl = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
         listener.Prefixes.Add(OperatorUrl);
         listener.Start();
         new Thread(Serve) { IsBackground = true }.Start();
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName),
-            "APIPort=" + ConnectionServer.FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n[user alice]\nType=Standard\nUsername=alice\nPassword=pw\n");
+            "APIPort=" + ConnectionServer.FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n[user alice]\nType=Standard\nUsername=alice\nPassword=pw\n"
+            + "[driver file]\nProtocol=HTTPClient\nTargetURL=" + OperatorUrl + "file/?to=$recipient&text=$messagedata\n[route alice-out]\nDirection=Outbund\nUsername=alice\nOperator=file\n");
         Server = new SmsServer(dir);
         Server.Start();
     }
@@ -200,6 +198,31 @@ public class OzSMSServerTests : IClassFixture<OzSMSServerFixture>
         WaitFor(() => f.Requests.ToArray(), r => r.Any(u => u.StartsWith("/forwarded/")));
         Assert.Contains("/forwarded/?to=%2b3620555&from=%2b3630999&text=pass+it+on", f.Requests);
         Assert.Equal("pass it on", api.ListFolder(Folder.Inbox, 0, "forwarder").Data.Single().MessageData);
+    }
+
+    [Fact]
+    public void DriverFromTheFileSendsWithItsClassValuesAndShowsItsState()
+    {
+        IWebserviceAPI api = f.Admin();
+        Assert.True(api.UserGetConfig("alice").Data.Connected);
+        Assert.True(api.DriverStop("file").Result);
+        Assert.False(api.DriverGetConfig("file").Data.Connected);
+        Assert.True(api.DriverStart("file").Result);
+        Assert.True(api.DriverGetConfig("file").Data.Connected);
+        Assert.True(api.SendMessage(new ElteVexEnvelope("+3620444", "+3620222", "from the file"), "alice").Result);
+        WaitFor(() => api.ListFolder(Folder.Sent, 0, "alice").Data, l => l.Any(m => m.MessageData == "from the file"));
+        Assert.Contains("/file/?to=%2b3620444&text=from+the+file", f.Requests);
+    }
+
+    [Fact]
+    public void AdminGetsAndDeletesAUsersMessage()
+    {
+        IWebserviceAPI api = f.Admin();
+        Assert.True(api.SendMessage(new ElteVexEnvelope("+3620555", "+3620222", "for the admin"), "alice").Result);
+        string id = WaitFor(() => api.ListFolder(Folder.Sent, 0, "alice").Data, l => l.Any(m => m.MessageData == "for the admin")).Single(m => m.MessageData == "for the admin").MessageId;
+        Assert.Equal("for the admin", api.GetMessage(id).Data.MessageData);
+        Assert.True(api.DelMessage(id).Result);
+        Assert.False(api.GetMessage(id).Result);
     }
 
     [Fact]
