@@ -57,12 +57,12 @@ namespace ozConnectionAPI
         bool DeliveryReportRequest { get; set; }
 
         /// <summary>
-        /// Seconds a submit may take.
+        /// Seconds a submit may take; a pending one (OnSubmit returned 2) unanswered by then ends as SubmitTimeoutAct.
         /// </summary>
         int SubmitTimeout { get; set; }
 
         /// <summary>
-        /// The OnSubmit result to give when a submit timed out (0 sent, 1 failed, 2 pending).
+        /// The OnSubmit result to give when a submit timed out (0 sent, 1 failed).
         /// </summary>
         int SubmitTimeoutAct { get; }
 

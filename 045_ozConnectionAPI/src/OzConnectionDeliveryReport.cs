@@ -4,7 +4,7 @@ namespace ozConnectionAPI
 {
     /// <summary>
     /// The state of a sent message as the operator reports it. Failed/FAILED and
-    /// Delivered/DELIVERED are the same values under two spellings.
+    /// Delivered/DELIVERED are the same values under two spellings. Sended is delivered to the destination too.
     /// </summary>
     public enum DeliveryStatus
     {

@@ -43,6 +43,9 @@ namespace ozConnectionAPI
         public DateTime Firstdeliveryabs;
         public DateTime SentTime;
         public string TagOptional;
+        /// <summary>
+        /// The server numbers each connection's submits from 1.
+        /// </summary>
         public int SequenceNumber;
         public int ErrorCode;
         public string ErrorMessage;

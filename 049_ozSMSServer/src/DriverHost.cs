@@ -32,6 +32,7 @@ namespace ozSMSServer
         private bool stopping;
         private Thread worker;
         private Timer pollTimer;
+        private int sequenceNumber;
         private readonly Queue<Outgoing> queue = new Queue<Outgoing>();
         // submits the plugin answered with 2, by the OzConnectionSMS it was given
         private readonly Dictionary<OzConnectionSMS, Outgoing> pending = new Dictionary<OzConnectionSMS, Outgoing>();
@@ -183,6 +184,7 @@ namespace ozSMSServer
         private void Submit(Outgoing item)
         {
             OzConnectionSMS sms = item.Message.ToConnection(DeliveryReportRequest);
+            sms.SequenceNumber = Interlocked.Increment(ref sequenceNumber);
             int errorCode = 0;
             string errorMessage = "";
             int result;
@@ -201,6 +203,14 @@ namespace ozSMSServer
             }
             if (result == 2)
             {
+                // unanswered within SubmitTimeout seconds, the submit counts as SubmitTimeoutAction says
+                Timer timeout = null;
+                timeout = new Timer(state =>
+                {
+                    timeout.Dispose();
+                    sms.ErrorMessage = "No answer to the submit in " + SubmitTimeout + " s.";
+                    Complete(sms, SubmitTimeoutAct == 0);
+                }, null, SubmitTimeout * 1000, Timeout.Infinite);
                 return;
             }
             sms.ErrorCode = errorCode;
@@ -294,7 +304,7 @@ namespace ozSMSServer
         }
 
         /// <summary>
-        /// Seconds; 30 when not set.
+        /// Seconds; 30 when not set. A pending submit (OnSubmit gave 2) ends after it as SubmitTimeoutAct says.
         /// </summary>
         public int SubmitTimeout
         {
@@ -371,7 +381,7 @@ namespace ozSMSServer
         public void DeliveryReportReceived(OzConnectionDeliveryReport report)
         {
             string status = report.StatusCode.ToString().ToUpperInvariant();
-            bool delivered = status == "SUCCESS" || status == "DELIVERED";
+            bool delivered = status == "SUCCESS" || status == "DELIVERED" || status == "SENDED";
             bool failed = status == "NOTDELIVERED" || status == "FAILED" || status == "FAILEDANDNOMORERETRIED" || status == "EXPIRED" || status == "REJECTED";
             Outgoing item;
             lock (awaitingReport)

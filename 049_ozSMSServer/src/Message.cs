@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using CyneTra;
 using CyvaRix;
 using ozApplicationAPI;
 using ozConnectionAPI;
@@ -10,7 +11,8 @@ namespace ozSMSServer
 {
     /// <summary>
     /// A message as the server keeps it in a user's folder; converts to the folder record, the service's
-    /// envelope and the plugins' message classes.
+    /// envelope and the plugins' message classes. A binary SMS is of type SMS:BINARY, its MessageData the
+    /// user data header and the user data in hex, header first.
     /// </summary>
     public class Message
     {
@@ -101,17 +103,26 @@ namespace ozSMSServer
         {
             return new Message
             {
-                Recipient = sms.Receiver ?? "", Originator = sms.Sender ?? "", MessageData = sms.MessageData ?? "",
-                MessageType = string.IsNullOrEmpty(sms.MessageType) ? "SMS:TEXT" : sms.MessageType, CallbackId = sms.CallbackId ?? ""
+                Recipient = sms.Receiver ?? "", Originator = sms.Sender ?? "",
+                MessageData = sms.Encoded ? CyneTraStrings.ToHexString(sms.Udh + sms.Ud) : sms.MessageData ?? "",
+                MessageType = sms.Encoded ? "SMS:BINARY" : string.IsNullOrEmpty(sms.MessageType) ? "SMS:TEXT" : sms.MessageType,
+                CallbackId = sms.CallbackId ?? ""
             };
         }
 
+        /// <summary>
+        /// An SMS:BINARY message goes Encoded as 8-bit data: its header is the bytes its first byte counts, and that byte.
+        /// </summary>
         public OzConnectionSMS ToConnection(bool deliveryReportRequest)
         {
+            bool binary = MessageType == "SMS:BINARY";
+            string data = binary ? CyneTraStrings.FromHexString(MessageData) : "";
+            int headerLength = data.Length > 0 ? Math.Min(data.Length, data[0] + 1) : 0;
             return new OzConnectionSMS
             {
                 MessageId = MessageId, MessageType = MessageType, Sender = Originator, Receiver = Recipient,
-                MessageData = MessageData, CallbackId = "", Udtext = "", Udh = "", Ud = "", UdhPlusUd = "",
+                MessageData = MessageData, CallbackId = "", Udtext = "", Udh = data.Substring(0, headerLength), Ud = data.Substring(headerLength),
+                UdhPlusUd = data, Encoded = binary, Dcs = binary ? '\x04' : '\0',
                 Username = "", Userpassword = "", Userstr = "", Deliveryreportrequest = deliveryReportRequest
             };
         }

@@ -7,7 +7,8 @@ It serves the two sides the back end talks to:
   GET /mms/<id> answers the stored message as an M-Retrieve.conf;
   POST of an M-NotifyResp.ind marks the message retrieved.
 - EAIF, a VASP connection's side (a POST carrying X-NOKIA-MMSC-Message-Type: MultiMediaMessage):
-  the message is stored under the sender's X-NOKIA-MMSC-Message-Id and answered with 204.
+  the message is stored under the sender's X-NOKIA-MMSC-Message-Id and answered with 204;
+  a POST to a path under /fail is answered 500, as by an MMSC in trouble.
 Control, for tests or by hand:
 - GET /messages: one line per stored message: id, state, kind, recipients.
 - POST /deliver?id=<id>&to=<url>: hands a stored message to a VASP listener over EAIF.
@@ -157,6 +158,8 @@ class Handler(BaseHTTPRequestHandler):
             except Exception as e:
                 return self.answer(502, ("%s\n" % e).encode())
             return self.answer(200, ("%d\n" % code).encode())
+        if url.path.startswith("/fail"):
+            return self.answer(500, b"MMSC error\n")
         eaif = self.headers.get("X-NOKIA-MMSC-Message-Type")
         if len(body) < 2 or body[0] != 0x8C:
             return self.answer(400, b"not an MMS PDU\n")

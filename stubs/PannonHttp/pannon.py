@@ -9,6 +9,7 @@ is printed as "submit <ServiceCenterTS> <DestAddr> <dcs> <text or udh:ud hex>" o
 answered status=0&DestAddr=..&ServiceCenterTS=..
 Incoming side, on request, to the connection's receive URL (stdin lines):
 - "mo <OrigAddr> <DestAddr> <text>": action=DeliverMsg with UserData;
+- "mob <OrigAddr> <DestAddr> <udh hex> <ud hex>": action=DeliverMsg with UserDataHeader and UserDataBin (8-bit);
 - "dr <ServiceCenterTS> [StatusCode]": action=StatusRep for that submit (StatusCode 4 = delivered);
 each prints "reply <HTTP status> <body>".
 Usage: python3 pannon.py <port> <client id> <password> <receive URL of the connection>
@@ -77,6 +78,10 @@ def incoming(receive_url):
         if parts[0] == "mo" and len(parts) == 4:
             q = {"action": "DeliverMsg", "ClientID": client, "OrigAddr": parts[1], "DestAddr": parts[2],
                  "UserData": parts[3], "ProtocolID": "0", "DataCodingScheme": "0"}
+        elif parts[0] == "mob" and len(parts) == 4:
+            udh, ud = parts[3].split(" ")
+            q = {"action": "DeliverMsg", "ClientID": client, "OrigAddr": parts[1], "DestAddr": parts[2],
+                 "UserDataHeader": udh, "UserDataBin": ud, "ProtocolID": "0", "DataCodingScheme": "4"}
         elif parts[0] == "dr" and len(parts) >= 2 and parts[1] in submits:
             q = {"action": "StatusRep", "ClientID": client, "DestAddr": submits[parts[1]],
                  "ServiceCenterTS": parts[1], "StatusCode": parts[2] if len(parts) > 2 else "4",

@@ -52,9 +52,9 @@ public sealed class ConnectionServer : IDisposable
     /// <summary>
     /// Sends as alice and returns the message once it has left the Outbox (the only one in Sent or Notsent).
     /// </summary>
-    public ElteVexEnvelope Send(string recipient, string text, Folder expected)
+    public ElteVexEnvelope Send(string recipient, string text, Folder expected, string type = "")
     {
-        Assert.True(Api.SendMessage(new ElteVexEnvelope(recipient, "+4570000000", text), "alice").Result);
+        Assert.True(Api.SendMessage(new ElteVexEnvelope(recipient, "+4570000000", text, type), "alice").Result);
         return Single(expected);
     }
 
@@ -171,7 +171,7 @@ public class TorneLioSonofonDenmarkTests
         {
             ElteVexEnvelope sent = s.Send("+4512345678", "Hej Søren & co", Folder.Sent);
             string[] submit = sonofon.Line("submit").Split(new[] { ' ' }, 7);
-            Assert.Equal(new[] { "cpauser", "+4512345678", "TEXT", "Hej Søren & co" }, new[] { submit[2], submit[3], submit[5], submit[6] });
+            Assert.Equal(new[] { "cpauser", "+4512345678", "1", "TEXT", "Hej Søren & co" }, new[] { submit[2], submit[3], submit[4], submit[5], submit[6] });
             Assert.Equal("+4512345678:" + submit[4], sent.CallbackId);
 
             ConfigDriverSonofonDenmark config = (ConfigDriverSonofonDenmark)s.Api.DriverGetConfig("sonofon").Data;

@@ -30,6 +30,8 @@ namespace Backend.Tests
             File.WriteAllText(Path.Combine(dir, SmsServer.SettingsFileName), "APIPort=" + ConnectionServer.FreePort() + "\nAdminUsername=admin\nAdminPassword=secret\n"
                 + "[driver EAIF]\nProtocol=EAIFMMS\ntbListeningAddress=" + Listener + "\nTbTerminatingAA=" + Url + "eaif\n"
                 + "[user mms]\nType=Standard\nUsername=mms\nPassword=pw\n"
+                + "[driver EAIFfail]\nProtocol=EAIFMMS\ntbListeningAddress=http://127.0.0.1:" + ConnectionServer.FreePort() + "/\nTbTerminatingAA=" + Url + "fail\nSubmitTimeout=1\nSubmitTimeoutAction=Failed\n"
+                + "[route mms-fail]\nDirection=Outbund\nUsername=mms\nRecipient=+3629*\nOperator=EAIFfail\n"
                 + "[route mms-out]\nDirection=Outbund\nUsername=mms\nOperator=EAIF\n"
                 + "[route mms-in]\nDirection=Inbound\nUsername=mms\nOperator=EAIF\n");
             Server = new SmsServer(dir);
@@ -105,6 +107,27 @@ namespace Backend.Tests
             Assert.Equal("from a phone", mms.Element("messagetext").Value.Trim());
             XElement png = mms.Descendants("attachment").Single(a => a.Element("contenttype").Value == "image/png");
             Assert.Equal(picture, File.ReadAllBytes(png.Element("filename").Value));
+        }
+
+        [Fact]
+        public void MmsTheMmscAnswersWithAnErrorIsNotSentAfterTheSubmitTimeout()
+        {
+            foreach (string text in new[] { "refused", "refused too" })
+                f.Server.Submit(f.Server.Users["mms"], new Message { Recipient = "+3629000009", Originator = "+3610000001", MessageData = MmsXml(text), MessageType = "MMS:XML" });
+
+            Message notSent = f.WaitFor(Folder.Notsent, m => m.MessageData == MmsXml("refused too"));
+            Assert.NotNull(notSent);
+            Assert.Equal("No answer to the submit in 1 s.", notSent.ErrorMessage);
+        }
+
+        [Fact]
+        public void RetrievedReportMarksTheSentMmsDelivered()
+        {
+            Message sent = Send("to be retrieved");
+            Assert.Equal("204\n", Encoding.ASCII.GetString(f.Post("report?id=" + sent.CallbackId + "&to=" + f.Listener, new byte[0])));
+
+            Assert.NotNull(f.WaitFor(Folder.Sent, m => m.CallbackId == sent.CallbackId && m.History.Any(h => h.Contains("report: Sended"))));
+            Assert.DoesNotContain(sent.CallbackId, f.Server.Drivers["EAIF"].SentMessageId);
         }
 
         [Fact]

@@ -70,9 +70,9 @@ public sealed class SoapDriverServer : IDisposable
     /// <summary>
     /// Sends as alice and returns the message once it is in the folder (null after 10 s).
     /// </summary>
-    public ElteVexEnvelope Send(string recipient, string originator, string text, Folder folder)
+    public ElteVexEnvelope Send(string recipient, string originator, string text, Folder folder, string type = "")
     {
-        Assert.True(Alice.SendMessage(new ElteVexEnvelope(recipient, originator, text)).Result);
+        Assert.True(Alice.SendMessage(new ElteVexEnvelope(recipient, originator, text, type)).Result);
         return Find(folder, m => m.MessageData == text);
     }
 

@@ -1,5 +1,5 @@
 using CyvaRix;
-using ozConnectionAPI;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -51,12 +51,15 @@ public class TorneLioPannonTests
             ElteVexEnvelope received = s.Single(Folder.Inbox);
             Assert.Equal("+36301111111", received.Originator);
             Assert.Equal("jó reggelt", received.MessageData);
+
+            pannon.Send("mob +36301111111 +36209999999 050003010201 48656c6c6f");
+            Assert.Equal("reply 200 status=0&ClientID=cid", pannon.Line("reply"));
+            Assert.Equal("05000301020148656C6C6F", s.Api.ListFolder(Folder.Inbox, 0, "alice").Data.Single(m => m.MessageType == "SMS:BINARY").MessageData);
         }
     }
 
     /// <summary>
-    /// The server hands over text only, so the binary message goes to the plugin the server hosts as the
-    /// server would hand it: the DataCodingScheme and ProtocolID tags must come out as decimal numbers.
+    /// A binary message goes as header and user data in hex, its DataCodingScheme (8-bit data) a decimal number.
     /// </summary>
     [Fact]
     public void BinaryMessageCarriesDecimalDataCodingScheme()
@@ -65,13 +68,8 @@ public class TorneLioPannonTests
         using (StandIn pannon = Pannon(gatewayPort, receivePort))
         using (ConnectionServer s = Start(pannon, gatewayPort, receivePort))
         {
-            OzConnectionSMS sms = new OzConnectionSMS { Receiver = "+36301234567", Encoded = true, Udh = "\x05\x00\x03\x01\x02\x01",
-                Ud = "\x00\x41\x00\x42", Dcs = '\x08', Pid = '\x00', Udtext = "", MessageData = "" };
-            sms.UdhPlusUd = sms.Udh + sms.Ud;
-            int errorCode = 0;
-            string errorMessage = "";
-            Assert.Equal(0, s.Server.Drivers["pannon"].Plugin.OnSubmit(sms, ref errorCode, ref errorMessage));
-            Assert.Matches("^submit [0-9]+ \\+36301234567 8 050003010201:00410042$", pannon.Line("submit"));
+            s.Send("+36301234567", "05000301020100410042", Folder.Sent, "SMS:BINARY");
+            Assert.Matches("^submit [0-9]+ \\+36301234567 4 050003010201:00410042$", pannon.Line("submit"));
         }
     }
 }

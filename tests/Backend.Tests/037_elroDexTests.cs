@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CyvaRix;
-using ozConnectionAPI;
 using Xunit;
 
 public class ElroDexFixture : IDisposable
@@ -40,12 +39,9 @@ public class ElroDexTests : IClassFixture<ElroDexFixture>
     [Fact]
     public void BinarySmsGoesAsUdhAndUd()
     {
-        OzConnectionSMS sms = new OzConnectionSMS { MessageId = "bin1", Receiver = "4512222222", Encoded = true, Udh = "\x06\x05\x04\x15\x81\x00\x00", Ud = "\x01\x02\xFF" };
-        int code = 0;
-        string error = "";
+        ElteVexEnvelope sent = s.Send("4512222222", "4512345678", "060504158100000102FF", Folder.Sent, "SMS:BINARY");
 
-        Assert.Equal(0, s.Driver.Plugin.OnSubmit(sms, ref code, ref error));
-        Assert.Contains("submit " + sms.CallbackId + " tdcuser s1 tel:4512222222 tdcuser 06050415810000:0102ff\n", s.Get("messages"));
+        Assert.Contains("submit " + sent.CallbackId + " tdcuser s1 tel:4512222222 tdcuser 06050415810000:0102ff\n", s.Get("messages"));
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CyvaRix;
-using ozConnectionAPI;
 using Xunit;
 
 public class PrireFenFixture : IDisposable
@@ -45,12 +44,9 @@ public class PrireFenTests : IClassFixture<PrireFenFixture>
     [Fact]
     public void BinarySmsGoesAsAnAttachment()
     {
-        OzConnectionSMS sms = new OzConnectionSMS { Receiver = "+385912222222", Sender = "385981234567", Encoded = true, UdhPlusUd = "\x06\x05\x04\x0B\x84\x23\xF0\x01" };
-        int code = 0;
-        string error = "";
+        ElteVexEnvelope sent = s.Send("+385912222222", "385981234567", "0605040B8423F001", Folder.Sent, "SMS:BINARY");
 
-        Assert.Equal(0, s.Driver.Plugin.OnSubmit(sms, ref code, ref error));
-        Assert.Contains("submit " + sms.CallbackId + " tmuser tel:385912222222 385981234567 application/octet-stream:0605040b8423f001\n", s.Get("messages"));
+        Assert.Contains("submit " + sent.CallbackId + " tmuser tel:385912222222 385981234567 application/octet-stream:0605040b8423f001\n", s.Get("messages"));
     }
 
     [Fact]

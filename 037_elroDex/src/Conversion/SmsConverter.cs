@@ -100,7 +100,7 @@ namespace elroDex.Conversion
                     dlr.StatusCode = DeliveryStatus.Failed;
                     break;
                 case CPS.DeliveryStatus.DeliveredToNetwork:
-                    dlr.StatusCode = DeliveryStatus.Sended;
+                    dlr.StatusCode = DeliveryStatus.WAITING;
                     break;
                 case CPS.DeliveryStatus.MessageWaiting:
                     dlr.StatusCode = DeliveryStatus.Buffered;
