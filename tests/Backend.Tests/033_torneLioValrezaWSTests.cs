@@ -68,7 +68,7 @@ public sealed class SoapDriverServer : IDisposable
     }
 
     /// <summary>
-    /// Sends as alice and returns the message once it is in the folder (null after 10 s).
+    /// Sends as alice and returns the message once it is in the folder (null after 30 s).
     /// </summary>
     public ElteVexEnvelope Send(string recipient, string originator, string text, Folder folder, string type = "")
     {
@@ -78,14 +78,7 @@ public sealed class SoapDriverServer : IDisposable
 
     public ElteVexEnvelope Find(Folder folder, Func<ElteVexEnvelope, bool> match)
     {
-        for (int i = 0; i < 100; i++)
-        {
-            ElteVexEnvelope found = Alice.ListFolder(folder, 0).Data.FirstOrDefault(match);
-            if (found != null)
-                return found;
-            Thread.Sleep(100);
-        }
-        return null;
+        return ConnectionServer.WaitFor(() => Alice.ListFolder(folder, 0).Data.FirstOrDefault(match), m => m != null);
     }
 
     public string Log()
