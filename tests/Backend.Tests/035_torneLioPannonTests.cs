@@ -1,5 +1,5 @@
-using CyvaRix;
 using System.Linq;
+using CyvaRix;
 using Xunit;
 
 /// <summary>
