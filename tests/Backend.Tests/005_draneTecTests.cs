@@ -85,7 +85,7 @@ namespace Backend.Tests
 				{
 					SnmpPeers.StopServer(server);
 				}
-				listener.Close();
+				listener.Stop();
 				SnmpPeers.Stop(vsftpd);
 				Directory.Delete(dir, true);
 			}

@@ -101,7 +101,7 @@ namespace Backend.Tests
 				{
 					SnmpPeers.StopServer(server);
 				}
-				listener.Close();
+				listener.Stop();
 			}
 		}
 	}

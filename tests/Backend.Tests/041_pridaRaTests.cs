@@ -59,7 +59,7 @@ public class pridaRaTests
         finally
         {
             AdminPages.Stop(server);
-            operatorSite.Close();
+            operatorSite.Stop();
         }
     }
 }
