@@ -110,6 +110,7 @@ public class OzSMSServerTests : IClassFixture<OzSMSServerFixture>
         Assert.True(api.RouteCreate(new RouteEntry { Name = name, Direction = direction, Username = user, Operator = driver }).Result);
     }
 
+    // The sends are awaited on the server object: calls over the API session meanwhile keep Mono's pool from adding the thread the driver's HTTP request waits for.
     private static T WaitFor<T>(Func<T> get, Func<T, bool> done)
     {
         T value = get();
@@ -144,14 +145,14 @@ public class OzSMSServerTests : IClassFixture<OzSMSServerFixture>
         Assert.True(api.UserCreate("sender", UserTypes.Standard).Result);
         Route(api, "sender-out", RouteDirection.Outbund, "sender", HttpDriver(api, "send/"));
         Assert.True(api.SendMessage(new ElteVexEnvelope("+3620111", "+3620222", "Hello world"), "sender").Result);
-        ElteVexEnvelope sent = WaitFor(() => api.ListFolder(Folder.Sent, 0, "sender").Data, l => l.Count > 0).Single();
+        Message sent = WaitFor(() => f.Server.Users["sender"].List(Folder.Sent), l => l.Count > 0).Single();
         Assert.Equal("Hello world", sent.MessageData);
         Assert.Contains("/send/?to=%2b3620111&from=%2b3620222&text=Hello+world", f.Requests);
 
         Assert.True(api.UserCreate("failer", UserTypes.Standard).Result);
         Route(api, "failer-out", RouteDirection.Outbund, "failer", HttpDriver(api, "fail/"));
         Assert.True(api.SendMessage(new ElteVexEnvelope("+3620333", "+3620222", "Hi"), "failer").Result);
-        ElteVexEnvelope notSent = WaitFor(() => api.ListFolder(Folder.Notsent, 0, "failer").Data, l => l.Count > 0).Single();
+        Message notSent = WaitFor(() => f.Server.Users["failer"].List(Folder.Notsent), l => l.Count > 0).Single();
         Assert.Contains("500", notSent.ErrorMessage);
         Assert.Equal(0, api.FolderSize(Folder.Sent, "failer").Data);
     }
@@ -210,7 +211,7 @@ public class OzSMSServerTests : IClassFixture<OzSMSServerFixture>
         Assert.True(api.DriverStart("file").Result);
         Assert.True(api.DriverGetConfig("file").Data.Connected);
         Assert.True(api.SendMessage(new ElteVexEnvelope("+3620444", "+3620222", "from the file"), "alice").Result);
-        WaitFor(() => api.ListFolder(Folder.Sent, 0, "alice").Data, l => l.Any(m => m.MessageData == "from the file"));
+        WaitFor(() => f.Server.Users["alice"].List(Folder.Sent), l => l.Any(m => m.MessageData == "from the file"));
         Assert.Contains("/file/?to=%2b3620444&text=from+the+file", f.Requests);
     }
 
@@ -219,7 +220,7 @@ public class OzSMSServerTests : IClassFixture<OzSMSServerFixture>
     {
         IWebserviceAPI api = f.Admin();
         Assert.True(api.SendMessage(new ElteVexEnvelope("+3620555", "+3620222", "for the admin"), "alice").Result);
-        string id = WaitFor(() => api.ListFolder(Folder.Sent, 0, "alice").Data, l => l.Any(m => m.MessageData == "for the admin")).Single(m => m.MessageData == "for the admin").MessageId;
+        string id = WaitFor(() => f.Server.Users["alice"].List(Folder.Sent), l => l.Any(m => m.MessageData == "for the admin")).Single(m => m.MessageData == "for the admin").MessageId;
         Assert.Equal("for the admin", api.GetMessage(id).Data.MessageData);
         Assert.True(api.DelMessage(id).Result);
         Assert.False(api.GetMessage(id).Result);
