@@ -517,6 +517,7 @@ namespace Evvofen.SIP
 
             call.CallStateChanged += callStateChanged;
             call.DtmfReceived += callDtmfReceived;
+            call.CallErrorOccured += callErrorOccured;
         }
 
         private void unsubscribeFromCallEvents(IPhoneCall call)
@@ -526,6 +527,7 @@ namespace Evvofen.SIP
 
             call.CallStateChanged -= callStateChanged;
             call.DtmfReceived -= callDtmfReceived;
+            call.CallErrorOccured -= callErrorOccured;
         }
 
         private void callCleanup()

@@ -124,6 +124,17 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void CallToAnUnregisteredExtensionRaisesOutgoingCallFail()
+        {
+            RegisteredPhone();
+            CallFailReasonEnum? reason = null;
+            phone.OutgoingCallFail += (s, e) => reason = e;
+
+            phone.Call("nobody" + user);
+            Assert.Equal(CallFailReasonEnum.ExtensionNotFound, reason);
+        }
+
+        [Fact]
         public void IncomingCallIsAnsweredAndASecondOneGetsBusy()
         {
             RegisteredPhone();

@@ -373,7 +373,7 @@ namespace Ozeki.VoIP
                 lock (SipNetwork.Registered) SipNetwork.Registered.TryGetValue(OtherParty.UserName, out callee);
                 if (callee == null)
                 {
-                    fail(CallError.ProtocolError_NotFound);
+                    fail(CallError.ProtocolError_BadRequest);
                     return;
                 }
 
