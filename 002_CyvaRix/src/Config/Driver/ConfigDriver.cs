@@ -122,8 +122,8 @@ namespace CyvaRix.Config.Driver
         public bool IdOverride;
 
         /// <summary>
-        /// Loopback builds a plain ConfigDriver, not ConfigDriverLoopback, even though that class
-        /// is registered as a known type. Other unmapped values throw ArgumentException.
+        /// Loopback builds ConfigDriverLoopback, the subclass registered as a known type.
+        /// Unmapped values throw ArgumentException.
         /// </summary>
         public static ConfigDriver Create(DriverTypes type)
         {
@@ -162,7 +162,7 @@ namespace CyvaRix.Config.Driver
                 case DriverTypes.HttpServer:
                     return new ConfigDriverHttpServer();
                 case DriverTypes.Loopback:
-                    return new ConfigDriver();
+                    return new ConfigDriverLoopback();
                 case DriverTypes.Smpp:
                     return new ConfigDriverSmpp();
                 case DriverTypes.Ucp:
