@@ -225,11 +225,12 @@ namespace draneTec
             try
             {
                 if (timer != null && timer.Enabled)
-                    timer.Close();
+                    timer.Stop();
 
                 if (timer != null && period > 0)
                 {
                     timer.Interval = period * 1000;
+                    timer.Elapsed -= TimerTick;
                     timer.Elapsed += TimerTick;
                     timer.Start();
                     if (timer.Enabled)
@@ -308,12 +309,17 @@ namespace draneTec
 
         private void ProcessDelivered()
         {
-            var callbackIds = new LinkedList<OzApplicationSMS>(deliveredQueue);
-            deliveredQueue.Clear();
+            LinkedList<OzApplicationSMS> callbackIds;
+            lock (deliveredQueue)
+            {
+                callbackIds = new LinkedList<OzApplicationSMS>(deliveredQueue);
+                deliveredQueue.Clear();
+            }
             IEnumerable<string> fileList = GetFileList(sent);
             foreach (string fileName in fileList)
             {
                 string content = Download(fileName, sent);
+                if (content == null) continue;
                 var mhlist = new LinkedList<OzApplicationSMS>();
                 var newContent = new StringBuilder();
                 if (fileFormat == "List")
@@ -357,7 +363,7 @@ namespace draneTec
                             lf2 = "";
                             for (int s = 1; s < lineLF.Length - 1; s++)
                             {
-                                lf2 += lineLF[s];
+                                lf2 += (s > 1 ? listsep : "") + lineLF[s];
                             }
                             if (lf1.Length > 2 && lf1[0] == '\"')
                             {
@@ -408,12 +414,17 @@ namespace draneTec
 
         private void ProcessFailed()
         {
-            var callbackIds = new LinkedList<OzApplicationSMS>(failedQueue);
-            failedQueue.Clear();
+            LinkedList<OzApplicationSMS> callbackIds;
+            lock (failedQueue)
+            {
+                callbackIds = new LinkedList<OzApplicationSMS>(failedQueue);
+                failedQueue.Clear();
+            }
             IEnumerable<string> fileList = GetFileList(sent);
             foreach (string fileName in fileList)
             {
                 string content = Download(fileName, sent);
+                if (content == null) continue;
                 var mhlist = new LinkedList<OzApplicationSMS>();
                 var newContent = new StringBuilder();
                 if (fileFormat == "List")
@@ -457,7 +468,7 @@ namespace draneTec
                             lf2 = "";
                             for (int s = 1; s < lineLF.Length - 1; s++)
                             {
-                                lf2 += lineLF[s];
+                                lf2 += (s > 1 ? listsep : "") + lineLF[s];
                             }
                             if (lf1.Length > 2 && lf1[0] == '\"')
                             {
@@ -510,6 +521,11 @@ namespace draneTec
         {
             LockFile(fileName, directory, "sending");
             string body = Download(fileName, outbox);
+            if (body == null)
+            {
+                UnlockFile(fileName, directory, "sending");
+                return;
+            }
             switch (fileFormat)
             {
                 case "Simple":
@@ -596,7 +612,7 @@ namespace draneTec
                     lineMessageData = "";
                     for (int s = 1; s < lineLF.Length - 1; s++)
                     {
-                        lineMessageData += lineLF[s];
+                        lineMessageData += (s > 1 ? listsep : "") + lineLF[s];
                     }
                     if (lineReceiver.Length > 2 && lineReceiver[0] == '\"')
                     {
@@ -702,7 +718,7 @@ namespace draneTec
                     case "List":
                     case "CSV":
                         {
-                            deliveredQueue.AddLast(sms);
+                            lock (deliveredQueue) deliveredQueue.AddLast(sms);
                             break;
                         }
                 }
@@ -746,7 +762,7 @@ namespace draneTec
                     case "List":
                     case "CSV":
                         {
-                            failedQueue.AddLast(sms);
+                            lock (failedQueue) failedQueue.AddLast(sms);
                             break;
                         }
                 }
@@ -899,15 +915,15 @@ namespace draneTec
                     WebProxy p = newP;
                     ftpRequest.Proxy = p;
                 }
-                var ftpResponse = (FtpWebResponse)ftpRequest.GetResponse();
-                var reader = new StreamReader(ftpResponse.GetResponseStream(), FileEncoding);
-                return reader.ReadToEnd();
+                using (var ftpResponse = (FtpWebResponse)ftpRequest.GetResponse())
+                using (var reader = new StreamReader(ftpResponse.GetResponseStream(), FileEncoding))
+                    return reader.ReadToEnd();
             }
             catch (Exception err)
             {
                 Log(String.Format("Exception @ Download({0}): {1}", uri, err.Message));
                 LogLow(String.Format("StackTrace @ Download({0}): {1}", uri, err.StackTrace));
-                return "";
+                return null;
             }
         }
 
