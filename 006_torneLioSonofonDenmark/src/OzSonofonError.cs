@@ -79,7 +79,7 @@ namespace torneLioSonofonDenmark
 		/// </param>
 		public override bool IsWarning(int errorCode)
 		{
-			return (errorCode >= WARN_BASE_SONOFON && errorCode < INFO_BASE_SONOFON) || base.IsWarning(errorCode);
+			return (errorCode >= WARN_BASE_SONOFON && errorCode < INFO_DRIVER_TCPCONNECTING) || base.IsWarning(errorCode);
 		}
 
 
@@ -90,7 +90,7 @@ namespace torneLioSonofonDenmark
 		/// </param>
         public override bool IsInfo(int errorCode)
         {
-            return (errorCode >= INFO_BASE_SONOFON) || base.IsInfo(errorCode);
+            return (errorCode >= INFO_DRIVER_TCPCONNECTING) || base.IsInfo(errorCode);
         }
 	}
 }
