@@ -266,9 +266,9 @@ namespace telsaTo
 				Socket snmpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 				snmpSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 5000);
 
-				// Only the first address that DNS returns for the host is used.
+				// Only the first IPv4 address that DNS returns for the host is used.
 				IPHostEntry snmpDest = Dns.GetHostEntry(snmpTrapHost);
-				IPEndPoint snmpEndp = new IPEndPoint(snmpDest.AddressList[0], Convert.ToInt32(snmpTrapPort));
+				IPEndPoint snmpEndp = new IPEndPoint(Array.Find(snmpDest.AddressList, a => a.AddressFamily == AddressFamily.InterNetwork), Convert.ToInt32(snmpTrapPort));
 
 				snmpSocket.SendTo(snmpTrapMessage.GetBerEncoding(), snmpTrapMessage.GetBerEncoding().Length, SocketFlags.None, snmpEndp);
 
@@ -308,7 +308,7 @@ namespace telsaTo
 				// 3.3 = trapOid
 				SnmpOid snmpTrapOid = new SnmpOid(trapOid);
 				// 3.4
-				SnmpIpAddress snmpSenderIpAddress = new SnmpIpAddress(Dns.GetHostEntry(Dns.GetHostName()).AddressList[0].ToString());
+				SnmpIpAddress snmpSenderIpAddress = new SnmpIpAddress(Array.Find(Dns.GetHostEntry(Dns.GetHostName()).AddressList, a => a.AddressFamily == AddressFamily.InterNetwork).ToString());
 
 				snmpTrapMessage.AddSnmpObject(snmpVersion);
 				snmpTrapMessage.AddSnmpObject(snmpCommunityRW);
