@@ -53,6 +53,7 @@ namespace fenreRaSnmpAgent
 			// 
 			this.bOk.Location = new System.Drawing.Point(187, 138);
 			this.bOk.Margin = new System.Windows.Forms.Padding(4);
+			this.bOk.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.bOk.Name = "bOk";
 			this.bOk.Size = new System.Drawing.Size(99, 34);
 			this.bOk.TabIndex = 6;
