@@ -21,6 +21,7 @@ namespace telveRix
         private System.IO.StreamWriter streamWriter;
         private DateTime lastMessage;
         private int interval;
+        private readonly object sync = new object();
 
         public override Form OnGetConfigformControl()
         {
@@ -59,8 +60,9 @@ namespace telveRix
             {
                 Log("Connecting...");
                 
-                // The handler is attached before connecting. Each failure path that reaches the
-                // catch detaches it again.
+                // Any handler left by an earlier attempt is detached, then the handler is attached
+                // before connecting. Each failure path that reaches the catch detaches it again.
+                timer.Elapsed -= TimerTick;
                 timer.Elapsed += TimerTick;
 
                 tcpClient = new TcpClient();
@@ -81,7 +83,7 @@ namespace telveRix
 
                 var response = streamReader.ReadLine();
 
-                if (response == null) return 1;
+                if (response == null) return 0;
 
                 LogLow(true, response);
 
@@ -121,27 +123,30 @@ namespace telveRix
 
         private void TimerTick(object sender, EventArgs e)
         {
-            // A reset is sent only when the session has been idle longer than two thirds of the
-            // keepalive period, for example 30 s for 45. Firing at half the period means an idle
-            // session gets a reset before the full period passes.
-            if (DateTime.Now - lastMessage <= TimeSpan.FromSeconds(interval*2.0/3.0)) return;
-
-            try
+            lock (sync)
             {
-                LogLow(false, "RESE");
+                // A reset is sent only when the session has been idle at least one timer interval,
+                // about half the keepalive period. Firing at half the period means an idle
+                // session gets a reset before the full period passes.
+                if (DateTime.Now - lastMessage < TimeSpan.FromMilliseconds(timer.Interval)) return;
 
-                streamWriter.WriteLine("RESE");
+                try
+                {
+                    LogLow(false, "RESE");
 
-                var response = streamReader.ReadLine();
+                    streamWriter.WriteLine("RESE");
 
-                LogLow(true, response);
-            }
-            catch (Exception ex)
-            {
-                Log(ex.Message);
-                // After any I/O failure the host is asked to drop the connection instead of
-                // reusing a stream in an unknown state.
-                SmsServer.RequestDisconnection();
+                    var response = streamReader.ReadLine();
+
+                    LogLow(true, response);
+                }
+                catch (Exception ex)
+                {
+                    Log(ex.Message);
+                    // After any I/O failure the host is asked to drop the connection instead of
+                    // reusing a stream in an unknown state.
+                    SmsServer.RequestDisconnection();
+                }
             }
         }
 
@@ -195,6 +200,7 @@ namespace telveRix
             // Submitting counts as activity, so the next timer tick skips the reset.
             lastMessage = DateTime.Now;
             
+            lock (sync)
             try
             {
                 // A page is three steps, PAGE then MESS then SEND. Each step must get a reply

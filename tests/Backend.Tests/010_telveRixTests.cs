@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using CyvaRix;
 using Xunit;
 
@@ -20,5 +22,22 @@ public class TelveRixTests
                 Assert.Matches("^page [0-9]+ 5551234 Server room  too hot$", snpp.Line("page"));
             }
         }
+    }
+
+    /// <summary>
+    /// A server that closes the session before its greeting leaves the driver unconnected.
+    /// </summary>
+    [Fact]
+    public void SessionClosedBeforeGreetingIsNoConnection()
+    {
+        TcpListener snpp = new TcpListener(IPAddress.Loopback, 0);
+        snpp.Start();
+        snpp.BeginAcceptTcpClient(r => snpp.EndAcceptTcpClient(r).Close(), null);
+        using (ConnectionServer s = new ConnectionServer("pager", "Protocol=SNPP\nSNPPServer=127.0.0.1\nSNPPPort=" +
+            ((IPEndPoint)snpp.LocalEndpoint).Port + "\nSNPPKeepAlive=0\n"))
+        {
+            Assert.False(s.Server.Drivers["pager"].ConnectionStateConnnected());
+        }
+        snpp.Stop();
     }
 }
