@@ -218,13 +218,13 @@ namespace ozRepReporting
       string dateFormat = (Server.GetParameter("dateFormat")).ToString();
       string defaultStartTime = DateTime.Now.AddMonths(-1).ToString(dateFormat);
       if (actionParams.ContainsKey("repStartTime")) defaultStartTime = (string)actionParams["repStartTime"];
-      str.Append("<Input type=text name=repStartTime size=16 value='" + defaultStartTime + "'>");
+      str.Append("<Input type=text name=repStartTime size=16 value='" + System.Net.WebUtility.HtmlEncode(defaultStartTime) + "'>");
       str.Append("</td>");
       str.Append("<td>-</td><td>");
       
       string defaultStopTime=DateTime.Now.ToString(dateFormat);
       if(actionParams.ContainsKey("repStopTime")) defaultStopTime=(string)actionParams["repStopTime"];
-      str.Append("<Input type=text name=repStopTime size=16 value='"+defaultStopTime+"'>");
+      str.Append("<Input type=text name=repStopTime size=16 value='"+System.Net.WebUtility.HtmlEncode(defaultStopTime)+"'>");
       str.Append("</td>");
 
       str.Append("<td>");
