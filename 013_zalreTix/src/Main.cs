@@ -99,8 +99,9 @@ namespace zalreTix
                         String readLine = allLines[lineIdx].Trim();
                         if (readLine.Length > 0)
                         {
-                            if (readLine[0] == 'n' || readLine[0] == 'k' ||
-                                readLine[0] == 'm' || readLine[0] == 's')
+                            if ((readLine[0] == 'n' || readLine[0] == 'k' ||
+                                readLine[0] == 'm' || readLine[0] == 's') &&
+                                !readLine.ToLower().StartsWith("select"))
                             {
                                 String pattern = readLine.Substring(1);
                                 String patternData = "";
