@@ -331,34 +331,31 @@ namespace fenreRaSnmpTrap
 				// further. Everything else is logged and dropped.
 				if (oid.Equals(snmpTrap.GetOid()) && snmpTrap.ContainsKey(key)) 
 				{
-					bool matching = false;
+					bool matching = true;
 
 					if (!agentHost.Equals("")) 
 					{
-						if (agentHost.Equals(snmpTrap.GetAgentAddress())) 
+						if (!agentHost.Equals(snmpTrap.GetAgentAddress())) 
 						{
-							matching = true;
+							matching = false;
 						}
 					}
-					else matching = true;
 
 					if (!gtc.Equals("")) 
 					{
-						if (gtc.Equals(snmpTrap.GetGtc())) 
+						if (!gtc.Equals(snmpTrap.GetGtc())) 
 						{
-							matching = true;
+							matching = false;
 						}
 					}
-					else matching = true;
 
 					if (!stc.Equals("")) 
 					{
-						if (stc.Equals(snmpTrap.GetStc())) 
+						if (!stc.Equals(snmpTrap.GetStc())) 
 						{
-							matching = true;
+							matching = false;
 						}
 					}
-					else matching = true;
 
 
 

@@ -40,5 +40,32 @@ namespace Backend.Tests
 				SnmpPeers.StopServer(server);
 			}
 		}
+
+		/// <summary>
+		/// With the agent host filter set, a trap from another agent is dropped although its trap
+		/// codes match.
+		/// </summary>
+		[Fact]
+		public void TrapFromAnotherAgentIsDropped()
+		{
+			int port = SnmpPeers.FreeUdpPort();
+			SmsServer server = SnmpPeers.StartServer("[user traps]\nType=SnmpTrap\n", "@traps/snmptrap.txt",
+				"tbSnmpAgentPort=" + port, "tbOid=1.3.6.1.4.1.33355", "tbKey=1.3.6.1.4.1.33355.1", "chbSendSms1=on", "cbSmsOption1==",
+				"tbSms1Value=hello", "tbAgentHost=127.0.0.1", "tbGtc=6", "tbStc=1", "tbSmsAlertText=trap $GTC/$STC", "tbTelephoneNumbers=+4533333333");
+			try
+			{
+				System.Threading.Thread.Sleep(500);
+				string target = " -c public 127.0.0.1:" + port + " ";
+				SnmpPeers.Run("/usr/bin/snmptrap", "-v1" + target + "1.3.6.1.4.1.33355 127.0.0.2 6 1 '' 1.3.6.1.4.1.33355.1 s hello");
+				SnmpPeers.Run("/usr/bin/snmptrap", "-v1" + target + "1.3.6.1.4.1.33355 127.0.0.1 6 1 '' 1.3.6.1.4.1.33355.1 s hello");
+				SnmpPeers.WaitForMessages(server, "traps", Folder.Notsent, 1);
+				System.Threading.Thread.Sleep(300);
+				Assert.Single(server.Users["traps"].List(Folder.Notsent));
+			}
+			finally
+			{
+				SnmpPeers.StopServer(server);
+			}
+		}
 	}
 }
