@@ -73,7 +73,7 @@ namespace torneLioTwilio
         /// </summary>
         public override bool IsError(int errorCode)
         {
-            if (errorCode >= ERROR_BASE && errorCode < WARN_BASE)
+            if (errorCode >= ERROR_BASE)
                 return true;
             return false;
         }
@@ -87,7 +87,7 @@ namespace torneLioTwilio
 
         public override bool IsInfo(int errorCode)
         {
-            if (errorCode >= INFO_BASE)
+            if (errorCode >= INFO_BASE && errorCode < ERROR_BASE)
                 return true;
             return false;
         }
