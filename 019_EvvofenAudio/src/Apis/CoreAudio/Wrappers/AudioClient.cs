@@ -557,8 +557,10 @@ namespace Evvofen.Audio.Apis.CoreAudio.Wrappers
             }
             // The COM object is released on both paths, so it is freed even when the wrapper is
             // only finalized. Disposed is set last, and later calls return at the check above.
-            int remainingRefs = Marshal.ReleaseComObject(RCW);
-            System.Diagnostics.Trace.WriteLineIf(remainingRefs!=0, "AudioClient.Dispose() -> RCW Refs: "+remainingRefs);
+            if(RCW!=null) {
+                int remainingRefs = Marshal.ReleaseComObject(RCW);
+                System.Diagnostics.Trace.WriteLineIf(remainingRefs!=0, "AudioClient.Dispose() -> RCW Refs: "+remainingRefs);
+            }
             Disposed=true;
         }
         #endregion
