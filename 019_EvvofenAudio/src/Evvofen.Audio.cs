@@ -434,9 +434,9 @@ namespace Evvofen.Audio
             int max = Math.Max(n2, n1);
             byte[] totalInfo = new byte[max];
 
-            // Steps one stereo frame at a time. If max is not a multiple of 4, the writes at i + 1
-            // to i + 3 run past the end of the array and throw.
-            for (int i = 0; i < totalInfo.Length; i += 4)
+            // Steps one stereo frame at a time. If max is not a multiple of 4, the trailing partial
+            // frame is left as zeros.
+            for (int i = 0; i + 3 < totalInfo.Length; i += 4)
             {
                 int idx = i;
                 if (idx < returnInfo1.Length)
