@@ -119,6 +119,8 @@ namespace Evvofen.Audio.Wave
                         Pool[id].Taken = true;
                         return Pool[id].Buffer;
                     }
+                    // No buffer is free, so any earlier signal is stale; clear it before waiting.
+                    ReturnedSignal.Reset();
                 }
                 // Allows one scan, then at most one wait and one rescan. A waitTimeout of 0 gives
                 // only the single scan, and a timed-out wait returns null without rescanning.
