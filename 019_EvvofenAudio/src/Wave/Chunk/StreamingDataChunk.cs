@@ -161,12 +161,22 @@ namespace Evvofen.Audio.Wave.Chunk
             if (Disposed)
                 return;
 
-            Writer.Close();
+            if (Writer != null)
+                Writer.Close();
 
             // Writes the chunk header, the id then the little-endian size, followed by the raw
             // scratch data.
             destination.Write(ChunkId, 0, 4);
             destination.Write(BitConverter.GetBytes(this.Size), 0, 4);
+
+            if (Writer == null)
+            {
+                byte[] buffer = new byte[4096];
+                int read;
+                while ((read = Read(buffer, 0, buffer.Length)) > 0)
+                    destination.Write(buffer, 0, read);
+                return;
+            }
 
             using (FileStream input = File.OpenRead(ScratchFile))
             {
