@@ -292,6 +292,9 @@ namespace Evvofen.Audio.Wave
 
             audioClient.Reset();
 
+            if (errorCode != HResult.S_OK)
+                return false;
+
             errorCode = HResult.S_OK;
 
             return true;
@@ -372,12 +375,15 @@ namespace Evvofen.Audio.Wave
             if (this.Disposed == true)
                 return false;
 
-            // A compare-exchange of 1 with 1 is an atomic read of Playing. Stop() blocks until the
-            // play thread exits and returns true even when nothing is playing.
+            // A compare-exchange of 1 with 1 is an atomic read of Playing. Called from another
+            // thread, Stop() blocks until the play thread exits; it returns true even when nothing
+            // is playing.
             if (Interlocked.CompareExchange(ref this.Playing, 1, 1) == 1)
             {
                 this.StopRequested = true;
-                this.PlayThread.Join();
+
+                if (Thread.CurrentThread != this.PlayThread)
+                    this.PlayThread.Join();
             }
 
             return true;
