@@ -50,7 +50,7 @@ namespace Evvofen.Audio.Wave {
             _Header->lpData = _Data;
 
             if (bufferId == null)
-                throw new ArgumentNullException("bufferId");
+                return;
 
             // The id goes in the header's user field. A negative id wraps on the uint cast.
             _Header->dwUser = new UIntPtr((uint)bufferId);
