@@ -198,10 +198,11 @@ namespace ozAddressbookAPI
         {
             get { return fax; }
             set {
-                // Clearing first means assigning the getter's own list to this setter empties it
-                // before the loop reads it.
+                // The items are copied before clearing, so assigning the getter's own list to this
+                // setter keeps its entries.
+                var items = new List<string>(value);
                 fax.Clear();
-                foreach (var item in value)
+                foreach (var item in items)
                 {
                     if (item != string.Empty)
                     {
@@ -229,8 +230,9 @@ namespace ozAddressbookAPI
             get { return email; }
             set
             {
+                var items = new List<string>(value);
                 email.Clear();
-                foreach (var item in value)
+                foreach (var item in items)
                 {
                     if (item != string.Empty)
                     {
@@ -257,8 +259,9 @@ namespace ozAddressbookAPI
         {
             get { return im; }
             set { 
+                var items = new List<string>(value);
                 im.Clear();
-                foreach (var item in value)
+                foreach (var item in items)
                 {
                     if (item != string.Empty)
                     {

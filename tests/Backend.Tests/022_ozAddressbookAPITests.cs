@@ -41,6 +41,21 @@ public class ozAddressbookAPITests
         Assert.Empty(vip.Contacts);
     }
 
+    /// <summary>
+    /// A list read from a contact, changed and assigned back, keeps its entries.
+    /// </summary>
+    [Fact]
+    public void ListReadFromContactIsAssignedBack()
+    {
+        var alice = new ozContact("Alice") { FaxStr = "+3611", EmailStr = "a@example.org", ImStr = "alice" };
+        var email = alice.Email;
+        email.Add("b@example.org");
+        alice.Email = email;
+        alice.Fax = alice.Fax;
+        alice.Im = alice.Im;
+        Assert.Equal(new[] { "fax://+3611", "email://a@example.org,email://b@example.org", "im://alice" }, new[] { alice.FaxStr, alice.EmailStr, alice.ImStr });
+    }
+
     [Theory]
     [InlineData(DataType.Csv)]
     [InlineData(DataType.Xml)]
