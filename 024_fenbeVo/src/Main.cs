@@ -224,7 +224,7 @@ namespace fenbeVo
 					return DisplayFile(this.scriptFileName, VIEW_TEXT);
 
 				case "Last output":
-					return DisplayFile(outputFileName, VIEW_HTML);
+					return DisplayFile(outputFileName, VIEW_TEXT);
 			}
 			
 			return "";
