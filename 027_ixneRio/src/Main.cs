@@ -149,7 +149,10 @@ namespace ixneRio
 					// The default DateTime is the smallest value, so every dated item counts as
 					// newer.
 					DateTime rewind = new DateTime();
-					ParseRss(rssUrl, ref rewind, true);
+					if (!ParseRss(rssUrl, ref rewind, true))
+					{
+						rewind = DateTime.Now;
+					}
 
 					TextWriter file = new StreamWriter(timestampfile, false);
 					file.WriteLine(rewind);
@@ -378,8 +381,15 @@ namespace ixneRio
 				}
 				if (justLastNews)
 				{
-					SmsServer.SendMessage(lastNewsSMS); // SMS
-					from = theLastNews;
+					if (theLastNews > from)
+					{
+						SmsServer.SendMessage(lastNewsSMS); // SMS
+						from = theLastNews;
+					}
+					else
+					{
+						from = DateTime.Now;
+					}
 					Log(String.Format("Modified RSS URL, downloaded {0} news entries, sending latest news entry as SMS. Last news entry was published at {1}.", newsCount, theLastNews));
 				}
 				else

@@ -55,7 +55,8 @@ namespace Backend.Tests
 
 		/// <summary>
 		/// Items newer than the stored stamp go out, each as one SMS, and the stamp moves to the
-		/// newest; a new feed address sends only its newest item.
+		/// newest; a new feed address sends only its newest item, and one that can't be read keeps
+		/// the later items from going out at once.
 		/// </summary>
 		[Fact]
 		public void NewItemsBecomeSmsAndNewFeedSendsItsNewest()
@@ -63,7 +64,7 @@ namespace Backend.Tests
 			string url = "http://127.0.0.1:" + ConnectionServer.FreePort() + "/";
 			HttpListener listener = Serve(url, path => path == "/news.xml"
 				? Feed(Item("old news", "Mon, 01 Jan 2018 08:00:00 GMT"), Item("quake", "Tue, 02 Jan 2024 10:00:00 GMT"), Item("flood", "Wed, 03 Jan 2024 10:00:00 GMT"))
-				: Feed(Item("second", "Fri, 05 Jan 2024 10:00:00 GMT"), Item("first", "Thu, 04 Jan 2024 10:00:00 GMT")));
+				: path == "/other.xml" ? Feed(Item("second", "Fri, 05 Jan 2024 10:00:00 GMT"), Item("first", "Thu, 04 Jan 2024 10:00:00 GMT")) : "gone");
 			string stampDir = Path.Combine(Path.GetTempPath(), "rss" + Guid.NewGuid().ToString("N"));
 			SmsServer server = null;
 			try
@@ -94,6 +95,12 @@ namespace Backend.Tests
 				Assert.Equal(3, sent.Length);
 				Assert.Single(sent, s => s.EndsWith(" - second"));
 				Assert.Equal(DateTime.Parse("Fri, 05 Jan 2024 10:00:00 GMT"), DateTime.Parse(File.ReadAllText(stamp)));
+
+				server.Users["rss"].Plugin.OnFormPost(new System.Collections.Hashtable
+				{
+					{ "TBFEEDURL", url + "gone.xml" }, { "TBRECIPIENT", "+4530303030" }, { "TBREFRESHINTERVAL", "60" }, { "CBPROXYUSE", "off" }
+				}, "RSS to SMS settings");
+				Assert.True(DateTime.Parse(File.ReadAllText(stamp)) > new DateTime(2024, 1, 5));
 			}
 			finally
 			{
