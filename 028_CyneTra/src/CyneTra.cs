@@ -11,14 +11,13 @@ namespace CyneTra
     {
         static public int DaySecCount = 24 * 60 * 60;
         static public string[] Days = new string[] { "Sun", "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Sun" };
-        static public string[] Months = new string[] { "jan", "feb", "mar", "apr", "may", "jun", "jul", "aug", "sep", "okt", "nov", "dec" };
+        static public string[] Months = new string[] { "jan", "feb", "mar", "apr", "may", "jun", "jul", "aug", "sep", "oct", "nov", "dec" };
 
         static public double UnixNow()
         {
-            // DateTime.Now is local time, while the epoch here has Kind Unspecified and no offset
-            // is applied, so the result counts seconds from midnight 1970-01-01 local time, not
-            // UTC.
-            TimeSpan t = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+            // DateTime.UtcNow is UTC and the epoch here is midnight 1970-01-01, so the result
+            // counts seconds from midnight 1970-01-01 UTC.
+            TimeSpan t = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
 
             return t.TotalSeconds;
         }
