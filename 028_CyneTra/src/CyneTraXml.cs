@@ -18,9 +18,9 @@ namespace CyneTra
             {
                 string name = inXmlNode.ChildNodes[i].Name;
 
-                // Hashtable.Add throws on a duplicate key, so two children with the same name make
-                // this fail partway through.
-                outNameList.Add(name, i);
+                // Only the first child with a given name is recorded.
+                if (!outNameList.ContainsKey(name))
+                    outNameList.Add(name, i);
             }
         }
 
@@ -86,12 +86,12 @@ namespace CyneTra
                 .Replace(">", "&gt;")
                 .Replace("'", "&apos;")
                 .Replace("\"", "&quot;")
-                .Replace("æ", "&aelig;")
-                .Replace("Æ", "&AElig;")
-                .Replace("ø", "&oslash;")
-                .Replace("Ø", "&Oslash;")
-                .Replace("å", "&aring;")
-                .Replace("Å", "&Aring;");
+                .Replace("æ", "&#230;")
+                .Replace("Æ", "&#198;")
+                .Replace("ø", "&#248;")
+                .Replace("Ø", "&#216;")
+                .Replace("å", "&#229;")
+                .Replace("Å", "&#197;");
         }
 
     }
