@@ -75,7 +75,7 @@ namespace CyneTra
 
 			string[] ret = new string[strArray.Count];
 			for (int j=0; j<strArray.Count; j++)
-				ret[j]=((string)strArray[j]).Replace("__OZ_DOUBLE_PRAN__", "\"");
+				ret[j]=((string)strArray[j]) == "__OZ_DOUBLE_PRAN__" ? "" : ((string)strArray[j]).Replace("__OZ_DOUBLE_PRAN__", "\"");
 
 			return ret;
 		}
