@@ -41,7 +41,7 @@ namespace CyneTra
             try
             {
                 string strMemFree = CyneTraStrings.OzReadFile("/proc/meminfo");
-                Match mat1 = Regex.Match(strMemFree, "^MemFree:[^0-9]*([0-9]*).*");
+                Match mat1 = Regex.Match(strMemFree, "^MemFree:[^0-9]*([0-9]*).*", RegexOptions.Multiline);
                 if (mat1.Success)
                 {
                     GroupCollection gc = mat1.Groups;
