@@ -483,6 +483,10 @@ namespace CyneTra
             if ( useZip )
             {
                 Zip( Filename );
+                if ( !File.Exists( Filename + ".zip" ) )
+                {
+                    ending = "";
+                }
             }
 
             // With LogHistoryCount 0 nothing is kept, and the file is reopened below with append
@@ -510,6 +514,13 @@ namespace CyneTra
             }
             catch ( Exception )
             {
+                try
+                {
+                    File.Delete( fileName + ".zip" );
+                }
+                catch ( Exception )
+                {
+                }
             }
         }
 
