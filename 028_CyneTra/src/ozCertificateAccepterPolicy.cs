@@ -6,6 +6,6 @@ namespace CyneTra
 	public class ozCertificateAccepterPolicy : ICertificatePolicy
 	{
 		public bool CheckValidationResult(ServicePoint srvPoint, X509Certificate certificate, WebRequest request, int certificateProblem)
-		{return true;}
+		{return certificateProblem == 0;}
 	}
 }
