@@ -243,9 +243,8 @@ namespace ozDatabase {
 
       id = temp.id;
 
-      // The path is built by plain concatenation, so the directory must end with a separator.
-      // Without one, the file is written beside the directory with the directory name as a prefix.
-      temp.fileName = fDirectoryName + temp.id + ".rec";
+      // The path is built with Path.Combine, so the directory may end with a separator or not.
+      temp.fileName = Path.Combine(fDirectoryName, temp.id + ".rec");
 
       // The record is added to memory only after the file is saved, so a failed save leaves the
       // store unchanged.

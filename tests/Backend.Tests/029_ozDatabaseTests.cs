@@ -206,9 +206,11 @@ public class ozDataStoreTests {
     return rec;
   }
 
-  [Fact]
-  public void RecordFileStoreKeepsRecordsAcrossInstances() {
-    String dir = Path.Combine(Path.GetTempPath(), "ozrec-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+  [Theory]
+  [InlineData("/")]
+  [InlineData("")]
+  public void RecordFileStoreKeepsRecordsAcrossInstances(String separator) {
+    String dir = Path.Combine(Path.GetTempPath(), "ozrec-" + Guid.NewGuid().ToString("N")) + separator;
     try {
       ozDataStoreRecordFile store = new ozDataStoreRecordFile(dir, null);
       String id1, id2, err;
