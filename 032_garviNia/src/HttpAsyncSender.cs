@@ -119,9 +119,8 @@ namespace garviNia
                 }
                 if (uri.StartsWith("https:"))
                 {
-                    // Added to the process-wide callback each time, so handlers pile up across
-                    // requests.
-                    ServicePointManager.ServerCertificateValidationCallback += delegate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors errors)
+                    // This handler is set on this request only, so it applies to this call alone.
+                    _request.ServerCertificateValidationCallback = delegate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors errors)
                     {
                         return errors == System.Net.Security.SslPolicyErrors.None;
                     };
@@ -173,6 +172,7 @@ namespace garviNia
             }
             catch (Exception)
             {
+                OnRequestTimedOut();
                 return;
             }
 
@@ -190,9 +190,6 @@ namespace garviNia
 
                     // Register the timeout callback
                     ThreadPool.RegisterWaitForSingleObject(result.AsyncWaitHandle, TimeoutCallback, _request, _defaultTimeout, true);
-                    // Abort runs right after the request begins, so the response callback sees a
-                    // cancelled request.
-                    _request.Abort();
                 }
                 catch
                 {
