@@ -114,9 +114,8 @@ namespace garviNia
                 }
                 if (uri.StartsWith("https:"))
                 {
-                    // This handler is added to the process-wide callback on every HTTPS call, so
-                    // handlers accumulate across requests.
-                    ServicePointManager.ServerCertificateValidationCallback += delegate(object sender, X509Certificate certificate, X509Chain chain, System.Net.Security.SslPolicyErrors errors)
+                    // This handler is set on this request only, so it applies to this call alone.
+                    request.ServerCertificateValidationCallback = delegate(object sender, X509Certificate certificate, X509Chain chain, System.Net.Security.SslPolicyErrors errors)
                     {
                         return errors == System.Net.Security.SslPolicyErrors.None;
                     };
