@@ -85,8 +85,8 @@ namespace garviNia
         }
 
         /// <summary>
-        /// Values are not URL-decoded, and a name with no matching public field makes GetField
-        /// return null and throw.
+        /// Values are URL-decoded when encoding is on, and a name with no matching public field
+        /// makes GetField return null and throw.
         /// </summary>
         private T DeserializeAmpersand(string response)
         {
@@ -99,7 +99,10 @@ namespace garviNia
             {
                 // "a" alone sets a to null; "a=1=2" keeps only "1", dropping text after a second
                 // "=".
-                instance.GetType().GetField(val[0]).SetValue(instance, val.Length == 1 ? null : val[1].Trim());
+                var field = instance.GetType().GetField(val[0]);
+                var text = val.Length == 1 ? null : val[1].Trim();
+                if (text != null && _htmlEncode) text = HttpUtility.UrlDecode(text);
+                field.SetValue(instance, text == null ? null : Convert.ChangeType(text, field.FieldType));
             }
             return instance;
         }
