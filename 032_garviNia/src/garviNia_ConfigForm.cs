@@ -606,6 +606,7 @@ namespace garviNia
 			this.PasswordProxy.Name = "PasswordProxy";
 			this.PasswordProxy.Size = new System.Drawing.Size(157, 20);
 			this.PasswordProxy.TabIndex = 14;
+			this.PasswordProxy.UseSystemPasswordChar = true;
 			// 
 			// MM7ListenerUrl_LABEL
 			// 
@@ -862,6 +863,7 @@ namespace garviNia
 			this.PasswordCert.Name = "PasswordCert";
 			this.PasswordCert.Size = new System.Drawing.Size(188, 20);
 			this.PasswordCert.TabIndex = 25;
+			this.PasswordCert.UseSystemPasswordChar = true;
 			// 
 			// CERTFILE_LABEL
 			// 
@@ -967,6 +969,7 @@ namespace garviNia
 			this.PasswordHTTP.Name = "PasswordHTTP";
 			this.PasswordHTTP.Size = new System.Drawing.Size(107, 20);
 			this.PasswordHTTP.TabIndex = 10;
+			this.PasswordHTTP.UseSystemPasswordChar = true;
 			// 
 			// HTTPAUTHORIZATIONMETHOD_LABEL
 			// 
