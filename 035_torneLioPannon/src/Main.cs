@@ -91,8 +91,8 @@ namespace torneLioPannon
             if (!host.EndsWith("/"))
                 host += "/";
 
-            String targetUrl = host+"get?ClientID=" + WsClientId + "&Password=" + WsPassword + "&action=Submit&DestAddr=$recipient&UserData=$messagedataprep&UserDataHeader=$udhHEX&ValidityPeriodRel=255&StatusReportReq=14";
-            String targetUrl_bin = host+"get?ClientID=" + WsClientId + "&Password=" + WsPassword + "&action=Submit&DestAddr=$recipient&UserDataHeader=$udhHEX&UserDataBin=$udHEX&MoreMessToSend=0&ValidityPeriodRel=255&ProtocolID=$pidDEC&DataCodingScheme=$dcsDEC&StatusReportReq=14";
+            String targetUrl = host+"get?ClientID=" + Uri.EscapeDataString(WsClientId) + "&Password=" + Uri.EscapeDataString(WsPassword) + "&action=Submit&DestAddr=$recipient&UserData=$messagedataprep&UserDataHeader=$udhHEX&ValidityPeriodRel=255&StatusReportReq=14";
+            String targetUrl_bin = host+"get?ClientID=" + Uri.EscapeDataString(WsClientId) + "&Password=" + Uri.EscapeDataString(WsPassword) + "&action=Submit&DestAddr=$recipient&UserDataHeader=$udhHEX&UserDataBin=$udHEX&MoreMessToSend=0&ValidityPeriodRel=255&ProtocolID=$pidDEC&DataCodingScheme=$dcsDEC&StatusReportReq=14";
 
 
             String[] parts = targetUrl.Split("?".ToCharArray(), 2);
@@ -206,6 +206,7 @@ namespace torneLioPannon
                 if(data.ContainsKey("ErrorCode")) errorMessage += " CIMD code:" + data["ErrorCode"] +",";
                 if(data.ContainsKey("ErrorText")) errorMessage += " CIMD msg:" + data["ErrorText"];
                 errorMessage = MyError.Report(4605, "MSG", errorMessage);                
+                return 1;
             }
             
             return 0;            
@@ -328,9 +329,9 @@ namespace torneLioPannon
 
                 lock (requestLock)
                 {
-                    context = dispatcher.EndGetContext(result);
-
                     Listener.BeginGetContext(ListenerCallback, Listener);
+
+                    context = dispatcher.EndGetContext(result);
 
                     try
                     {

@@ -8,16 +8,16 @@ using Xunit;
 /// </summary>
 public class TorneLioPannonTests
 {
-    private static ConnectionServer Start(StandIn pannon, int gatewayPort, int receivePort)
+    private static ConnectionServer Start(StandIn pannon, int gatewayPort, int receivePort, string password = "pw")
     {
         pannon.Line("listening");
         return new ConnectionServer("pannon", "Protocol=Pannon\nPhoneNumber=+36209999999\nWSHost=http://127.0.0.1:" + gatewayPort +
-            "\nWSUserName=cid\nPassword=pw\nWSURL=http://127.0.0.1:" + receivePort + "/\n");
+            "\nWSUserName=cid\nPassword=" + password + "\nWSURL=http://127.0.0.1:" + receivePort + "/\n");
     }
 
-    private static StandIn Pannon(int gatewayPort, int receivePort)
+    private static StandIn Pannon(int gatewayPort, int receivePort, string password = "pw")
     {
-        return new StandIn(StandIn.Script("PannonHttp", "pannon.py") + " " + gatewayPort + " cid pw http://127.0.0.1:" + receivePort + "/");
+        return new StandIn(StandIn.Script("PannonHttp", "pannon.py") + " " + gatewayPort + " cid " + password + " http://127.0.0.1:" + receivePort + "/");
     }
 
     [Fact]
@@ -36,6 +36,20 @@ public class TorneLioPannonTests
             Assert.Equal("reply 200 status=0&ClientID=cid", pannon.Line("reply"));
             sent = ConnectionServer.WaitFor(() => s.Single(Folder.Sent), m => m.History.Exists(h => h.Contains("report: Success")));
             Assert.Contains(sent.History, h => h.Contains("report: Success Successful delivery"));
+        }
+    }
+
+    /// <summary>
+    /// A password with an ampersand reaches the gateway whole.
+    /// </summary>
+    [Fact]
+    public void PasswordWithAmpersandIsAccepted()
+    {
+        int gatewayPort = ConnectionServer.FreePort(), receivePort = ConnectionServer.FreePort();
+        using (StandIn pannon = Pannon(gatewayPort, receivePort, "p&w"))
+        using (ConnectionServer s = Start(pannon, gatewayPort, receivePort, "p&w"))
+        {
+            s.Send("+36301234567", "Szia", Folder.Sent);
         }
     }
 
