@@ -100,7 +100,7 @@ namespace torneLioSunrise
                 receiveNotificationHost = new OzWebServiceHost_notifySmsDeliveryReceipt() { MyError = myError };
 
                 Main.Instance = this;
-                Main.Instances = new Dictionary<string, Main>();
+                Main.Instances = Main.Instances ?? new Dictionary<string, Main>();
             }
         }
 
