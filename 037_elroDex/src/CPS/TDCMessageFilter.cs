@@ -89,24 +89,26 @@ namespace elroDex.CPS {
 			return ValidateMessage(message.ToString());
 		}
 		public bool ValidateMessage(string message) {
-			StringReader xmlReader = null;
-			try {
-				xmlReader = new StringReader(message);
-				xml.Load(xmlReader);
+			lock (xml) {
+				StringReader xmlReader = null;
+				try {
+					xmlReader = new StringReader(message);
+					xml.Load(xmlReader);
+				}
+				finally {
+					if(xmlReader != null)
+						xmlReader.Close();
+				}
+				// Reset first because the same instance is reused for every message.
+				xmlIsValid = true;
+				xml.Validate(new System.Xml.Schema.ValidationEventHandler(SchemaValidationError));
+				if (!xmlIsValid) {
+					return false;
+				}
+				// Requiring exactly one distinct operation lets TDCOperationSelector take the first
+				// name.
+				return AppropriateTDCOperations(xml).Count() == 1;
 			}
-			finally {
-				if(xmlReader != null)
-					xmlReader.Close();
-			}
-			// Reset first because the same instance is reused for every message.
-			xmlIsValid = true;
-			xml.Validate(new System.Xml.Schema.ValidationEventHandler(SchemaValidationError));
-			if (!xmlIsValid) {
-				return false;
-			}
-			// Requiring exactly one distinct operation lets TDCOperationSelector take the first
-			// name.
-			return AppropriateTDCOperations(xml).Count() == 1;
 		}
 	}
 }
