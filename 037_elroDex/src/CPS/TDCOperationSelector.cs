@@ -13,6 +13,7 @@ namespace elroDex.CPS {
 		/// </summary>
 		public string SelectOperation(ref System.ServiceModel.Channels.Message message) {
 			var txt = message.ToString();
+			XmlDocument xml = new XmlDocument { XmlResolver = null };
 			StringReader stringReader = null;
 			try {
 				stringReader = new StringReader(message.ToString());
