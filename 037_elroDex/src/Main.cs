@@ -639,13 +639,20 @@ namespace elroDex
                         polled += smsMessages.Length;
                         TDCError.Report((int)ReportType.OZ_POLLING, "Polled " + smsMessages.Length + "sms from TDC server.");
 
-                        // Messages are handed to the core one by one as they are converted. If an
-                        // exception occurs, messages from earlier in the batch have already been
+                        // Messages are handed to the core one by one as they are converted. A
+                        // message that fails is logged, and the rest of the batch is still
                         // delivered.
                         foreach (CPS.ReveiceSmsService.SmsMessage smsMessage in smsMessages)
                         {
-                            OzConnectionSMS ozSms = Conversion.SmsConverter.ToOzConnectionSMS(smsMessage);
-                            SmsServer.MessageReceived(ozSms);
+                            try
+                            {
+                                OzConnectionSMS ozSms = Conversion.SmsConverter.ToOzConnectionSMS(smsMessage);
+                                SmsServer.MessageReceived(ozSms);
+                            }
+                            catch (System.Exception e)
+                            {
+                                TDCError.Report((int)ReportType.OZ_EXCEPTION, "Poll sms " + e.Message);
+                            }
                         }
                     }
 
