@@ -172,7 +172,7 @@ namespace elroDex
         throw new ArgumentException("Too many matched TDC services in contain survivalence, impossible situation");
       }
 
-      return false;
+      return true;
     }
 
     /// <summary>
@@ -216,8 +216,8 @@ namespace elroDex
         {
           TDCServiceHost newHost = new TDCServiceHost(ExecPath, new Uri[] { newAddress }, oldPaths);
           TDCServiceHosts.Add(newHost);
-          TDCproviderHostRelation[provider] = newHost;
         }
+        TDCproviderHostRelation.Remove(provider);
         TDCServiceHosts.Remove(oldHost);
         oldHost.Closed += oldOne_Closed;
         oldHost.Abort();
