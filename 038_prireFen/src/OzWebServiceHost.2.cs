@@ -33,13 +33,14 @@ namespace prireFen
                 HostWithServiceHost(baseAddress);
                 running = true;
             }
-            catch
+            catch (Exception e)
             {
                 running = false;
                 if (host != null)
                 {
                     host.Abort();
                 }
+                MyError.Report(OzError.ERROR_VIP_NOTIFICATIONSERVER_CANNOTSTART, "MSG", e.Message);
             }
         }
 
