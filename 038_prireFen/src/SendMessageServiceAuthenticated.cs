@@ -172,7 +172,7 @@ namespace prireFen
 				return groups[1].ToString();
 			}
 			
-			return CyneTraStrings.RandomIntString();
+			throw new Exception("SMSC returned no message reference");
  		}
 	}
 }
