@@ -122,8 +122,8 @@ namespace quareZo
 		public const char		MESSAGE_STATUS_UNRECOGNISED = (char)0x84;
 
 		// SENDER_VISIBILITY code values
-		public const char		SENDER_VISIBILITY_SHOW		= (char)0x80;
-		public const char		SENDER_VISIBILITY_HIDE		= (char)0x81;
+		public const char		SENDER_VISIBILITY_SHOW		= (char)0x81;
+		public const char		SENDER_VISIBILITY_HIDE		= (char)0x80;
 
 		// DELIVERY_REPORT and READ_REPLY code values
 		public const char		REPORT_REQUEST_ON			= (char)0x80;
