@@ -262,7 +262,7 @@ namespace quareZo
 		}
 
 		/// <summary>
-		/// GET PDU: type, URL length as one char, the URL, then the headers. A GET carries no
+		/// GET PDU: type, URL length as a uintvar, the URL, then the headers. A GET carries no
 		/// separate headers-length field.
 		/// </summary>
 		private string buildPDUGet(string URL)
@@ -277,7 +277,7 @@ namespace quareZo
 			// WSP encoding for GET requests
 			StringBuilder tmp = new StringBuilder();
 			tmp.Append(WSP_PDUTYPE_GET); // Encoding="WSP_PDUTYPE_GET
-			tmp.Append((char)(URL.Length));
+			tmp.Append(MMSMessage.encodeUintVarNumber(URL.Length));
 			tmp.Append(URL);
 			tmp.Append(headers);
 
