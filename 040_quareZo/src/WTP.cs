@@ -246,11 +246,11 @@ namespace quareZo
 
 
         /// <summary>
-        /// Unlike the other short overloads, this one sets con to 1.
+        /// Like the other short overloads, this one sets con to 0.
         /// </summary>
         private string PDU_Build_NACK(int rid, int tid, int[] missingPacketList)
         {
-            return PDU_Build_NACK(1, rid, tid, missingPacketList);
+            return PDU_Build_NACK(CON_OFF_no_more_tpi_elements, rid, tid, missingPacketList);
         }
 
         private string  PDU_Build_NACK(int con, int rid, int tid,int[] missingPacketList)
@@ -511,10 +511,10 @@ namespace quareZo
                                         else
                                             break;
                                     }
-                                    // Runs only once the retry budget is used up exactly, as the
-                                    // counter reaches 0 through the else branch. After that an
-                                    // empty NACK is sent and one more receive is tried.
-                                    if (repeat == 0)
+                                    // Runs only once the retry budget is used up and no data has
+                                    // arrived. After that an empty NACK is sent and one more receive
+                                    // is tried.
+                                    if (repeat <= 0 && wtpRespPDU == "")
                                     {
 
                                         Nack(new int[0], retransmission, false, out errorMessage);
