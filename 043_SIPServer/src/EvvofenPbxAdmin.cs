@@ -97,6 +97,8 @@ namespace SIPServer
                     remoteIpEndPoint = new IPEndPoint(IPAddress.Any, 0);
                     byte[] receiveBytes = receivingUdpClient.Receive(ref remoteIpEndPoint);
                     string receivedMessage = Encoding.ASCII.GetString(receiveBytes);
+                    if (!IPAddress.IsLoopback(remoteIpEndPoint.Address) && !remoteIpEndPoint.Address.Equals(localIPAddressToUse))
+                        continue;
                     Task.Factory.StartNew(() => { processMessage(receivedMessage); });
                 }
                 catch (SocketException e)
