@@ -73,14 +73,14 @@ namespace WPClientSDK.Utils
         }
 
         /// <summary>
-        /// The enumerator is created under the lock but used after it is released, so a later
-        /// Enqueue or dequeue invalidates it.
+        /// The enumerator walks a copy taken under the lock, so a later Enqueue or dequeue
+        /// does not invalidate it.
         /// </summary>
         public IEnumerator<T> GetEnumerator()
         {
             lock (this.sync)
             {
-                return this.innerQueue.GetEnumerator();
+                return new List<T>(this.innerQueue).GetEnumerator();
             }
         }
 
