@@ -99,7 +99,7 @@ namespace Evvofen.Audio.Apis.CoreAudio.Wrappers
             System.GC.SuppressFinalize(this);
         }
         protected virtual void Dispose(bool explicitlyDisposing) {
-            if(Disposed) return;
+            if(Disposed || RCW==null) return;
             int remainingRefs = Marshal.ReleaseComObject(RCW);
             System.Diagnostics.Trace.WriteLineIf(remainingRefs!=0, "MMDevice.Dispose() -> RCW Refs: "+remainingRefs);
             Disposed=true;
