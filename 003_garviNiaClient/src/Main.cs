@@ -704,9 +704,9 @@ namespace garviNiaClient
 		    urlData.Replace("$dbid", UrlEnc(env.Userstr, this.EncodingSelected));
 		    urlData.Replace("$extraid", UrlEnc(env.Userstr, this.EncodingSelected));
 
-			// Milliseconds since 1970-01-01 measured against local time, plus the relative
+			// Milliseconds since 1970-01-01 UTC, plus the relative
 			// validity. A one-hour validity adds 3,600,000.
-			TimeSpan timespan = (DateTime.Now - new DateTime(1970, 1, 1)) + env.Validityperiodrel;
+			TimeSpan timespan = (DateTime.UtcNow - new DateTime(1970, 1, 1)) + env.Validityperiodrel;
 			
 			//Replace the Unix TimeStamp 
 			urlData.Replace("$validitytime", ((long) (timespan.TotalMilliseconds)).ToString());
