@@ -433,9 +433,9 @@ protected void ListenerCallback(IAsyncResult result)
         lock (this.requestLock)
         {
             ozSupportedHttpListenerContext context;
-            context = listener.EndGetContext(result);
             Listener.BeginGetContext(new
                AsyncCallback(ListenerCallback), Listener);
+            context = listener.EndGetContext(result);
             try
             {
                 this.ProcessRequest(context);

@@ -221,15 +221,15 @@ namespace torneLioTwilio
             }
             try
             {
-                ozSupportedHttp.ozSupportedHttpListenerContext context = httpListener.EndGetContext(ar);
-
-                ozSupportedHttp.ozSupportedHttpListenerRequest request = context.Request;
-                ozSupportedHttp.ozSupportedHttpListenerResponse response = context.Response;
-
                 if (httpListener.IsListening)
                 {
                     httpListener.BeginGetContext(new AsyncCallback(RequestReceivedCallback), null);
                 }
+
+                ozSupportedHttp.ozSupportedHttpListenerContext context = httpListener.EndGetContext(ar);
+
+                ozSupportedHttp.ozSupportedHttpListenerRequest request = context.Request;
+                ozSupportedHttp.ozSupportedHttpListenerResponse response = context.Response;
 
                 // Process the request
                 ProcessRequest(request);

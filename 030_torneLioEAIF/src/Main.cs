@@ -244,8 +244,8 @@ namespace torneLioEAIF
                 Monitor.Enter(requestLock);
                 try
                 {
-                    var httpListenerContext = listener.EndGetContext(result);
                     Listener.BeginGetContext(ListenerCallback, Listener);
+                    var httpListenerContext = listener.EndGetContext(result);
                     try
                     {
                         ProcessRequest(httpListenerContext);
