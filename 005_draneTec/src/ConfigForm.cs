@@ -408,6 +408,7 @@ namespace draneTec
             this.tbFtpPassword.Location = new Point(0x12f, 0x3d);
             this.tbFtpPassword.Margin = new Padding(5, 5, 5, 5);
             this.tbFtpPassword.Name = "tbFtpPassword";
+            this.tbFtpPassword.PasswordChar = '*';
             this.tbFtpPassword.Size = new Size(0x59, 0x16);
             this.tbFtpPassword.TabIndex = 40;
             this.tbFtpPassword_LABEL.AutoSize = true;
@@ -511,6 +512,7 @@ namespace draneTec
             this.tbProxyPassword.Location = new Point(0x128, 0x31);
             this.tbProxyPassword.Margin = new Padding(5, 5, 5, 5);
             this.tbProxyPassword.Name = "tbProxyPassword";
+            this.tbProxyPassword.PasswordChar = '*';
             this.tbProxyPassword.Size = new Size(0x63, 0x16);
             this.tbProxyPassword.TabIndex = 0x21;
             this.tbProxyUsername.Location = new Point(0x6d, 0x31);

@@ -302,6 +302,7 @@ namespace obdeTix
             this.PasswordHTTP.Location = new System.Drawing.Point(170, 100);
             this.PasswordHTTP.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
             this.PasswordHTTP.Name = "PasswordHTTP";
+            this.PasswordHTTP.PasswordChar = '*';
             this.PasswordHTTP.Size = new System.Drawing.Size(116, 22);
             this.PasswordHTTP.TabIndex = 12;
             // 

@@ -171,6 +171,7 @@ namespace renvoRix
 			this.tbPassword.Location = new System.Drawing.Point(201, 132);
 			this.tbPassword.Margin = new System.Windows.Forms.Padding(4);
 			this.tbPassword.Name = "tbPassword";
+			this.tbPassword.PasswordChar = '*';
 			this.tbPassword.Size = new System.Drawing.Size(143, 22);
 			this.tbPassword.TabIndex = 8;
 			this.tbPassword.Text = "omspass";

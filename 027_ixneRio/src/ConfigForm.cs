@@ -266,6 +266,7 @@ namespace ixneRio
 			this.tbProxyPassword.Location = new System.Drawing.Point(114, 76);
 			this.tbProxyPassword.Margin = new System.Windows.Forms.Padding(5);
 			this.tbProxyPassword.Name = "tbProxyPassword";
+			this.tbProxyPassword.PasswordChar = '*';
 			this.tbProxyPassword.Size = new System.Drawing.Size(99, 22);
 			this.tbProxyPassword.TabIndex = 33;
 			// 

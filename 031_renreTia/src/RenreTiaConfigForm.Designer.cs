@@ -259,6 +259,7 @@ namespace renreTia {
             // 
             this.thProxyPassword.Location = new System.Drawing.Point(381, 42);
             this.thProxyPassword.Name = "thProxyPassword";
+            this.thProxyPassword.PasswordChar = '*';
             this.thProxyPassword.Size = new System.Drawing.Size(126, 20);
             this.thProxyPassword.TabIndex = 7;
             // 
@@ -342,6 +343,7 @@ namespace renreTia {
             // 
             this.tbAuthPassword.Location = new System.Drawing.Point(381, 42);
             this.tbAuthPassword.Name = "tbAuthPassword";
+            this.tbAuthPassword.PasswordChar = '*';
             this.tbAuthPassword.Size = new System.Drawing.Size(126, 20);
             this.tbAuthPassword.TabIndex = 7;
             // 
@@ -407,6 +409,7 @@ namespace renreTia {
             // 
             this.tbCertPass.Location = new System.Drawing.Point(126, 68);
             this.tbCertPass.Name = "tbCertPass";
+            this.tbCertPass.PasswordChar = '*';
             this.tbCertPass.Size = new System.Drawing.Size(241, 20);
             this.tbCertPass.TabIndex = 4;
             // 
