@@ -148,8 +148,8 @@ namespace zennoZa
                 timer.Enabled = false;
                 // Minutes become milliseconds: 1 gives 60000.
                 timer.Interval = (updateInterval * 1000 * 60);//(minutes * 1000 * 60)
-                // Each call adds one more handler. Calling it twice would run Update twice per
-                // tick.
+                // Detaching first keeps repeated calls from attaching the handler twice.
+                timer.Elapsed -= TimerTick;
                 timer.Elapsed += TimerTick;
                 timer.Start();
             }
