@@ -60,8 +60,8 @@ namespace WPClientSDK.Utils
             }
         }
         /// <summary>
-        /// The lock covers only fetching the live key view; reading or enumerating it later runs
-        /// without the lock.
+        /// The keys are copied under the lock, so reading or enumerating them later is not
+        /// disturbed by a concurrent add or remove.
         /// </summary>
         public ICollection<TKey> Keys
         {
@@ -69,7 +69,7 @@ namespace WPClientSDK.Utils
             {
                 lock (sync)
                 {
-                    return innerDictionary.Keys;
+                    return new List<TKey>(innerDictionary.Keys);
                 }
             }
         }

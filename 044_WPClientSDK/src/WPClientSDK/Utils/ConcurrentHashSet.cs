@@ -42,8 +42,8 @@ namespace WPClientSDK.Utils
 
 
         /// <summary>
-        /// Enumerates the live key view outside any lock, so a concurrent add or remove can make
-        /// enumeration throw.
+        /// Enumerates a copy of the keys, so a concurrent add or remove does not make enumeration
+        /// throw.
         /// </summary>
         public IEnumerator<T> GetEnumerator()
         {
