@@ -248,8 +248,8 @@ namespace quareZo
 			StringBuilder tmp = new StringBuilder();
 
 			tmp.Append(WSP_PDUTYPE_POST);
-			// The URL length is written as one char, before the fixed headers-length char 0x05.
-			tmp.Append((char)(mmscurl.Length));
+			// The URL length is written as a uintvar, before the fixed headers-length char 0x05.
+			tmp.Append(MMSMessage.encodeUintVarNumber(mmscurl.Length));
 			tmp.Append((char)(0x05));
 			tmp.Append(mmscurl);
 			tmp.Append((char)(0xBE));
