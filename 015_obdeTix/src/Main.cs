@@ -96,7 +96,7 @@ namespace obdeTix
 			if (SmsServer != null)
 			{
 				MyError = new OzError(SmsServer.Logwriter);
-				MyError.Report(4886);
+				MyError.Report(OzError.INFO_VIP_PREREQUISITES);
 				wshost = new OzWebServiceHost { MyError = MyError };
 			}		
 		}
@@ -126,21 +126,21 @@ namespace obdeTix
 			// A failure is logged and the remaining files are still written.
 			if (!myNotificationListener.addCGI(domains, out message))
 			{
-				MyError.Report(4873, "PATH", dllPath, "MSG", message);
+				MyError.Report(OzError.ERROR_VIP_CANNOTADDCGI, "PATH", dllPath, "MSG", message);
 			}
 
 			string path = root + CyneTraStrings.FileSep + "Global.asax";
 			string content = "<%@ Application Codebehind=\"Global.asax.cs\" Inherits=\"MGWClientApiWS.Global\" %>";
 			if (!WriteFile(path, content, out message))
 			{
-				MyError.Report(4873, "PATH", path, "MSG", message);
+				MyError.Report(OzError.ERROR_VIP_CANNOTADDCGI, "PATH", path, "MSG", message);
 			}
 
 			path = root + CyneTraStrings.FileSep + "NotificationService.asmx";
 			content = "<%@ WebService Language=\"c#\" Codebehind=\"NotificationService.asmx.cs\" Class=\"hr.tis.mgw.client.message.notification.NotificationService\" %>";
 			if (!WriteFile(path, content, out message))
 			{
-				MyError.Report(4873, "PATH", path, "MSG", message);
+				MyError.Report(OzError.ERROR_VIP_CANNOTADDCGI, "PATH", path, "MSG", message);
 			}
 
 			content =
@@ -260,7 +260,7 @@ namespace obdeTix
 			path = root + CyneTraStrings.FileSep + "Web.config";
 			if (!WriteFile(path, content, out message))
 			{
-				MyError.Report(4873, "PATH", path, "MSG", message);
+				MyError.Report(OzError.ERROR_VIP_CANNOTADDCGI, "PATH", path, "MSG", message);
 			}
 		}
 #endif
@@ -381,7 +381,7 @@ namespace obdeTix
 				{
 					if (SmsServer.CanLogComm)
 					{
-						MyError.Report(4884, "MSGID", item.Key);
+						MyError.Report(OzError.INFO_VIP_QUERY_STATUS, "MSGID", item.Key);
 					}
 					removeList.Add(item.Key);
 				}
@@ -390,7 +390,7 @@ namespace obdeTix
 					removeList.Add(item.Key);
 					if (SmsServer.CanLogComm)
 					{
-						MyError.Report(4883, "MSGID", item.Key);						
+						MyError.Report(OzError.INFO_VIP_MESSAGEREMOVED_TIMEOUT, "MSGID", item.Key);						
 					}
 				}
 			}
@@ -490,12 +490,12 @@ namespace obdeTix
 			}
 			catch (Exception e)
 			{
-				MyError.Report(4879,"MSGID",messageId,"MSG",e.Message);
+				MyError.Report(OzError.WARN_VIP_STATUSPOLL,"MSGID",messageId,"MSG",e.Message);
 				return false;
 			}
 			if (sendStatusInfo == null)
 			{
-				MyError.Report(4880,"MSGID",messageId);
+				MyError.Report(OzError.WARN_VIP_STATUSEMPTY,"MSGID",messageId);
 				return false;
 			}
 			foreach (hr.tis.mgw.client.message.DeliveryStatusInfo sinfo in sendStatusInfo)

@@ -60,7 +60,7 @@ namespace torneLioTwilio
         {
             if (string.IsNullOrEmpty(config.AccountSID) || string.IsNullOrEmpty(config.AuthToken))
             {
-                logger.Report(4899);
+                logger.Report(Logger.WARN_DRIVER_CANNOTCONNECT_UNCONFIGURED);
                 return 0;
             }
 
@@ -73,7 +73,7 @@ namespace torneLioTwilio
             
             if (account.RestException != null)
             {
-                logger.Report(4903, "MSG", account.RestException.Message, "MINFO", account.RestException.MoreInfo);
+                logger.Report(Logger.INFO_TWILIO_CONNECTION_FAILED, "MSG", account.RestException.Message, "MINFO", account.RestException.MoreInfo);
                 return 0;
             }
 
@@ -127,17 +127,17 @@ namespace torneLioTwilio
 
                     if (twilioSMS.RestException != null)
                     {
-                        logger.Report(4951, "ENV", sms.ToString(), "MSG", twilioSMS.RestException.Message, "MINFO", twilioSMS.RestException.MoreInfo);
+                        logger.Report(Logger.ERROR_TWILIO_SENDING, "ENV", sms.ToString(), "MSG", twilioSMS.RestException.Message, "MINFO", twilioSMS.RestException.MoreInfo);
                         return 1;
                     }
                     else
                     {
-                        logger.Report(4905, "MSGID", sms.MessageId, "STATUS", twilioSMS.Status);
+                        logger.Report(Logger.INFO_TWILIO_DELIVERY_PENDING, "MSGID", sms.MessageId, "STATUS", twilioSMS.Status);
                     }
                 }
                 else
                 {
-                    logger.Report(4904);
+                    logger.Report(Logger.INFO_TWILIO_NOT_SUPPORTED_TYPE);
                     return 1;
                 }
                 return 0;
@@ -177,13 +177,13 @@ namespace torneLioTwilio
                 }
                 else
                 {
-                    logger.Report(4908, "MSG", "");
+                    logger.Report(Logger.INFO_TWILIO_WEBSERVERSTART_FAILED, "MSG", "");
                     return false;
                 }
             }
             catch (Exception err)
             {
-                logger.Report(4908, "MSG", err.Message);
+                logger.Report(Logger.INFO_TWILIO_WEBSERVERSTART_FAILED, "MSG", err.Message);
                 return false;
             }
         }
@@ -267,7 +267,7 @@ namespace torneLioTwilio
                         {
                             if (SmsServer.CanLogComm)
                             {
-                                logger.Report(4906, "MSG", "Required format mismatch.");
+                                logger.Report(Logger.INFO_TWILIO_INBOUNDMESSAGE_NOT_SMS, "MSG", "Required format mismatch.");
                             }
                             return;
                         }
@@ -276,7 +276,7 @@ namespace torneLioTwilio
                         {
                             if (SmsServer.CanLogComm)
                             {
-                                logger.Report(4906, "MSG", "The configured accountSID does not match with the accountSID of the web request.");
+                                logger.Report(Logger.INFO_TWILIO_INBOUNDMESSAGE_NOT_SMS, "MSG", "The configured accountSID does not match with the accountSID of the web request.");
                             }
                             return;
                         }
@@ -298,14 +298,14 @@ namespace torneLioTwilio
                     {
                         if (SmsServer.CanLogComm)
                         {
-                            logger.Report(4906, "MSG", "Required format mismatch.");
+                            logger.Report(Logger.INFO_TWILIO_INBOUNDMESSAGE_NOT_SMS, "MSG", "Required format mismatch.");
                         }
                     }
                 }
             }
             catch (Exception err)
             {
-                logger.Report(4952, "MSG", err.Message);
+                logger.Report(Logger.ERROR_TWILIO_REQUESTPROCESS, "MSG", err.Message);
             }
         }
 

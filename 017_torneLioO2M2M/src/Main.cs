@@ -85,7 +85,7 @@ namespace torneLioO2M2M
             }
             catch(Exception e)
             {
-                myError.Report(4822,"FILENAME",clientCert,"PASSWORD","*****","MSG", e.Message);
+                myError.Report(OzError.ERROR_CLIENT_CERTIFICATE,"FILENAME",clientCert,"PASSWORD","*****","MSG", e.Message);
                 return 0;
             }
 
@@ -317,7 +317,7 @@ namespace torneLioO2M2M
             {
                 errorCode = 4821;
                 errorMessage = e.Message;
-                myError.Report(4823, "URL", urlBase,  "MSG", e.Message);
+                myError.Report(OzError.ERROR_CLIENT_REQUEST, "URL", urlBase,  "MSG", e.Message);
                 response = "";
                 SmsServer.ConnectionBrokenRequestReconnect();
                 return false;
@@ -524,14 +524,14 @@ namespace torneLioO2M2M
                                 case "auth":
                                     if (qReqattrs.GetStringVal("type") != "hash")
                                     {
-                                        errorMessage = myError.Report(4832, "[TYPE]", qReqattrs.GetStringVal("type"));
+                                        errorMessage = myError.Report(OzError.WARN_AUTHTYPE_NOTSUPPORTED, "[TYPE]", qReqattrs.GetStringVal("type"));
                                         return;
                                     }
                                     reqHashedRcv = CyneTraXml.ReadTextValue(reader);
                                     if (reqHashed != reqHashedRcv)
                                     {
                                         errorMessage = myError.Report(
-                                            4836, "CLIENT", reqFromClient, "ID", reqFromid, "BUILT",
+                                            OzError.WARN_INVALIDPASSWORD, "CLIENT", reqFromClient, "ID", reqFromid, "BUILT",
                                             reqHashed, "RECEIVED", reqHashedRcv);
                                         return;
                                     }
@@ -585,7 +585,7 @@ namespace torneLioO2M2M
                                     }
                                     catch
                                     {
-                                        errorMessage = myError.Report(4834, "DCS", dcsStr);
+                                        errorMessage = myError.Report(OzError.WARN_INVALID_DCS, "DCS", dcsStr);
                                         return;
 
                                     }
@@ -599,7 +599,7 @@ namespace torneLioO2M2M
                                     }
                                     catch
                                     {
-                                        errorMessage = myError.Report(4837, "PID", pidStr);
+                                        errorMessage = myError.Report(OzError.WARN_INVALID_PID, "PID", pidStr);
                                         return;
                                     }
                                     break;
@@ -624,7 +624,7 @@ namespace torneLioO2M2M
                                     }
                                     catch //when parse fails
                                     {
-                                        myError.Report(4835, "TIMESTR", timestr, "FORMAT", TimeFormat);
+                                        myError.Report(OzError.WARN_INVALID_DATEFORMAT, "TIMESTR", timestr, "FORMAT", TimeFormat);
                                     }
                                     break;
                                 case "creation-time"://  <creation-time>2010-02-22T15:46:39</creation-time> 
@@ -637,7 +637,7 @@ namespace torneLioO2M2M
                                     }
                                     catch //when parse fails
                                     {
-                                        myError.Report(4835, "TIMESTR", timestr, "FORMAT", TimeFormat);
+                                        myError.Report(OzError.WARN_INVALID_DATEFORMAT, "TIMESTR", timestr, "FORMAT", TimeFormat);
                                     }
                                     break;
                             }
@@ -649,7 +649,7 @@ namespace torneLioO2M2M
                                 if (reqHashed != reqHashedRcv)
                                 {
                                     errorMessage = myError.Report(
-                                        4836, "CLIENT", reqFromClient, "ID", reqFromid, "BUILT",
+                                        OzError.WARN_INVALIDPASSWORD, "CLIENT", reqFromClient, "ID", reqFromid, "BUILT",
                                         reqHashed, "RECEIVED", reqHashedRcv);
                                     return;
                                 }
@@ -658,7 +658,7 @@ namespace torneLioO2M2M
                                 {
                                     if (incomingFromids.ContainsKey(reqFromid))
                                     {
-                                        errorMessage = myError.Report(4838, "FIRSTUSE", incomingFromids[reqFromid].ToString(),  "FROMID", reqFromid);
+                                        errorMessage = myError.Report(OzError.WARN_REUSEDFROMID, "FIRSTUSE", incomingFromids[reqFromid].ToString(),  "FROMID", reqFromid);
                                         return;
                                     }
 
@@ -678,7 +678,7 @@ namespace torneLioO2M2M
                                 switch (mType)
                                 {
                                     case MessageType.Unknown:
-                                        errorMessage = myError.Report(4824);
+                                        errorMessage = myError.Report(OzError.ERROR_UNKNOWN_MT);
                                         return;
                                     case MessageType.TextMessage:
                                         incomingFromids.Add(reqFromid, DateTime.Now);
@@ -753,7 +753,7 @@ namespace torneLioO2M2M
             }
             catch (Exception e)
             {
-                errorMessage = this.myError.Report(4833,"MSG", e.Message);
+                errorMessage = this.myError.Report(OzError.WARN_CANNOTPARSE_XML,"MSG", e.Message);
             }
         }
 

@@ -155,13 +155,13 @@ namespace CyneTra
 			entry.AllowDuplicate=			allowDuplicate;
 			if(period<TimeSpan.Zero)
 			{
-				myError.Report(6051, "OBJECT", subscriber.ToString(), "VALUE", period.ToString());
+				myError.Report(OzHeartbeatError.HEARTBEAT_TIMESPAN_NEGATIVEERROR, "OBJECT", subscriber.ToString(), "VALUE", period.ToString());
 				entry.Period=				-period;
 			}
 			else
 				if(period==TimeSpan.Zero && endTime==DateTime.MaxValue)
 				{
-					myError.Report(6072, "OBJECT", subscriber.ToString());
+					myError.Report(OzHeartbeatError.WARN_HEARTBEAT_TIMESPAN_ZERO, "OBJECT", subscriber.ToString());
 					return Guid.Empty;
 				}
 				else

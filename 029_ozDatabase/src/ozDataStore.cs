@@ -179,7 +179,7 @@ namespace ozDatabase {
       String errorMessage;
       // The connection string is used as a directory path.
       if (!CyneTra.CyneTraWindows.OzCreateDirIfNe(connectionString, out errorMessage)) {
-        error.Report(6001, "MSG",errorMessage, "CONNSTRING", connectionString);
+        error.Report(ozError.ERROR_CONNECTION_ERROR, "MSG",errorMessage, "CONNSTRING", connectionString);
         doConnectionError(6001, errorMessage);
         return ConnectionState.NOT_CONNECTED;
       }
@@ -187,7 +187,7 @@ namespace ozDatabase {
       // Loading appends to the records list without clearing it, so calling connect again on the
       // same instance duplicates every record.
       if (!loadRecords(out errorMessage)) {
-        error.Report(6001, "MSG",errorMessage, "CONNSTRING", connectionString);
+        error.Report(ozError.ERROR_CONNECTION_ERROR, "MSG",errorMessage, "CONNSTRING", connectionString);
         doConnectionError(6001, errorMessage);
         return ConnectionState.NOT_CONNECTED;
       }

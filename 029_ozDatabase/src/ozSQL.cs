@@ -208,17 +208,17 @@ namespace ozDatabase {
         // through onStateChange.
         dbConnection.StateChange += OnStateChange;
 
-        log(myError.Report(6021, "CONNTYPE", getConnectionTypeName(connectionStringType),
+        log(myError.Report(ozError.INFO_CONNECTING, "CONNTYPE", getConnectionTypeName(connectionStringType),
                                  "CONNSTRING", hidePasswords(connectionString)));
         dbConnection.Open();
         // fConnected is only set when Open actually leaves the state Open. An exception leaves it
         // false.
         if (dbConnection.State == ConnectionState.Open) {
-          log(myError.Report(6022));
+          log(myError.Report(ozError.INFO_CONNECTION_SUCCESSFUL));
           fConnected = true;
         }
       } catch (Exception e) {
-        log(myError.Report(6001, "MSG", e.Message,
+        log(myError.Report(ozError.ERROR_CONNECTION_ERROR, "MSG", e.Message,
                                  "CONNSTRING", hidePasswords(getConnectionTypeAndString())));
         // On failure, the provider check is run only to add a hint to the log. It does not change
         // the result.
@@ -240,7 +240,7 @@ namespace ozDatabase {
     }
 
     private void OnDisconnected() {
-      log(myError.Report(6023));
+      log(myError.Report(ozError.INFO_DISCONNECTED));
       if (onDisconnected != null)
         onDisconnected();
     }
@@ -295,7 +295,7 @@ namespace ozDatabase {
           dbConnection.Dispose();
           dbConnection = null;
         } catch (Exception e) {
-          errorMessage = myError.Report(6002, "CONNSTRING", hidePasswords(connectionString),
+          errorMessage = myError.Report(ozError.ERROR_CANNOT_DISCONNECT, "CONNSTRING", hidePasswords(connectionString),
                                               "MSG", e.Message);
           log(errorMessage);
           return false;
@@ -469,7 +469,7 @@ namespace ozDatabase {
       } catch (Exception e) {
         // The SQL text, not the connection string, goes into the error report. Any literal values
         // in the statement will appear in the log.
-        errorMessage = myError.Report(6003, "SQL", SQL, "MSG", e.Message);
+        errorMessage = myError.Report(ozError.ERROR_CANNOT_EXECUTE_SQL, "SQL", SQL, "MSG", e.Message);
         log(errorMessage);
         return false;
       }

@@ -181,7 +181,7 @@ namespace torneLioEAIF
                 }
                 catch (Exception e)
                 {
-                    myError.Report(4853, "URL", urlBase, "MSG", e.Message);
+                    myError.Report(OzError.ERROR_HTTP_CANNOTCONNECT, "URL", urlBase, "MSG", e.Message);
                     response = "-";
                     return true;
                 }
@@ -206,7 +206,7 @@ namespace torneLioEAIF
             catch (Exception e)
             {
                 errorMessage = e.Message;
-                myError.Report(4853, "URL", urlBase, "MSG", e.Message);
+                myError.Report(OzError.ERROR_HTTP_CANNOTCONNECT, "URL", urlBase, "MSG", e.Message);
                 response = "";
                 return false;
             }

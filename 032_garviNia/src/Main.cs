@@ -196,14 +196,14 @@ namespace garviNia
             // Only reported here. OnSubmit refuses to send while no template is chosen.
             if (CurrentTemplate == Template.None)
             {
-                Error.Report(5581);
+                Error.Report(OzError.GARVINIASP_WARN_NONESCHEMASELECTED);
             }
 
             if (_authenticationType == AuthenticationType.Basic.Value)
             {
                 if (string.IsNullOrEmpty(_userName) || string.IsNullOrEmpty(_password))
                 {
-                    Error.Report(5582);
+                    Error.Report(OzError.GARVINIASP_WARN_BASICAUTHNOCREDENTIAL);
                 }
             }
 
@@ -212,7 +212,7 @@ namespace garviNia
             {
                 if (string.IsNullOrEmpty(_proxyUsername) || string.IsNullOrEmpty(_proxyPassword) || _proxyPort == 0)
                 {
-                    Error.Report(5583);
+                    Error.Report(OzError.GARVINIASP_WARN_PROXYNOCREDENTIAL);
                 }
             }
 
@@ -223,7 +223,7 @@ namespace garviNia
             }
             catch (Exception ex)
             {
-                Error.Report(5549, "MSG", ex.Message);
+                Error.Report(OzError.GARVINIASP_ERROR_HTTPHOSTCONFIG, "MSG", ex.Message);
             }
 
             _httpSender.Configure(this, _timeout);
@@ -241,11 +241,11 @@ namespace garviNia
             try
             {
                 _httpHost.Start();
-                Error.Report(5621, "MSG", _listenUrl);
+                Error.Report(OzError.GARVINIASP_INFO_LISTENERSTARTED, "MSG", _listenUrl);
             }
             catch (Exception ex)
             {
-                Error.Report(5541, "MSG", ex.Message);
+                Error.Report(OzError.GARVINIASP_ERROR_COULDNOTSTARTLISTENER, "MSG", ex.Message);
             }
             return base.OnConnect();
         }
@@ -255,11 +255,11 @@ namespace garviNia
             try
             {
                 _httpHost.Stop();
-                Error.Report(5622);
+                Error.Report(OzError.GARVINIASP_INFO_LISTENERSTOPPED);
             }
             catch (Exception ex)
             {
-                Error.Report(5542, "MSG", ex.Message);
+                Error.Report(OzError.GARVINIASP_ERROR_COULDNOTSTOPLISTENER, "MSG", ex.Message);
             }
             base.OnDisconnect();
         }
@@ -269,7 +269,7 @@ namespace garviNia
             // Sending is refused without a template, because no request body could be built.
             if (CurrentTemplate == Template.None)
             {
-                errorMessage = Error.Report(5543);
+                errorMessage = Error.Report(OzError.GARVINIASP_ERROR_NONESCHEMASELECTED);
                 errorCode = 5543;
                 return (int)ResultEnum.SMS_RESULT_FAILED;
             }
@@ -282,7 +282,7 @@ namespace garviNia
                 // session id.
                 if (string.IsNullOrEmpty(_loginUrl))
                 {
-                    Error.Report(5551);
+                    Error.Report(OzError.GARVINIASP_ERROR_NOLOGINURL);
                 }
                 else if (string.IsNullOrEmpty(_sessionId))
                 {
@@ -299,7 +299,7 @@ namespace garviNia
 
             if (string.IsNullOrEmpty(requestBody))
             {
-                errorMessage = Error.Report(5546);
+                errorMessage = Error.Report(OzError.GARVINIASP_ERROR_BODYPARSINGFAILED);
                 errorCode = 5546;
                 return (int)ResultEnum.SMS_RESULT_FAILED;
             }
@@ -311,7 +311,7 @@ namespace garviNia
             // be empty or partial.
             if (!string.IsNullOrEmpty(sendError))
             {
-                errorMessage = Error.Report(5544, "MSG", sendError);
+                errorMessage = Error.Report(OzError.GARVINIASP_ERROR_ERRORWHILESENDING, "MSG", sendError);
                 errorCode = 5544;
                 return (int)ResultEnum.SMS_RESULT_FAILED;
             }
@@ -320,11 +320,11 @@ namespace garviNia
             bool success = ParseResponseSuccess(responseBody, out msgResponse);
             if (success)
             {
-                Error.Report(5623, "MSG", msgResponse);
+                Error.Report(OzError.GARVINIASP_INFO_SENDINGSUCCESSFULL, "MSG", msgResponse);
                 return (int)ResultEnum.SMS_RESULT_OK;
             }
 
-            errorMessage = Error.Report(5545, "MSG", msgResponse);
+            errorMessage = Error.Report(OzError.GARVINIASP_ERROR_PARSEORFAILERROR, "MSG", msgResponse);
             errorCode = 5545;
             return (int)ResultEnum.SMS_RESULT_FAILED;
         }
@@ -337,7 +337,7 @@ namespace garviNia
             bool success = ParseIncomingRequest(requestBody, out messageReceived);
             if (!success)
             {
-                Error.Report(5547, "MSG", messageReceived);
+                Error.Report(OzError.GARVINIASP_ERROR_INCOMINGPARSINGFAILED, "MSG", messageReceived);
             }
         }
         
@@ -402,7 +402,7 @@ namespace garviNia
                     // OnSubmit fail with 5546.
                     if (wavAttachment == null)
                     {
-                        Error.Report(5548);
+                        Error.Report(OzError.GARVINIASP_ERROR_NOMMSATTACHMENT);
                         contentType = null;
                         return null;
                     }
@@ -529,7 +529,7 @@ namespace garviNia
         {
             try
             {
-                Error.Report(5624, "MSG", _loginUrl);
+                Error.Report(OzError.GARVINIASP_INFO_ISSUEINGLOGIN, "MSG", _loginUrl);
                 if (CurrentTemplate == Template.InfoBlast)
                 {
                     Login login = new Login()
@@ -558,7 +558,7 @@ namespace garviNia
             {
                 // Login failures are logged here and never thrown, so a failed login does not stop
                 // the send.
-                Error.Report(5550, "MSGID", _loginUrl, "MSG", ex.Message);
+                Error.Report(OzError.GARVINIASP_ERROR_ERRORWHILELOGIN, "MSGID", _loginUrl, "MSG", ex.Message);
             }
 
             return null;

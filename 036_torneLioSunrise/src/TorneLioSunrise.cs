@@ -121,7 +121,7 @@ namespace torneLioSunrise
 			
 			if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(password))
 			{
-				myError.Report(5519);
+				myError.Report(OzError.SUNRISE_WARN_NOACCOUNT);
 			}
 			
 			// URL used by OzApplicationServer to send messages to the service provider
@@ -280,7 +280,7 @@ namespace torneLioSunrise
 
         public override int OnSubmit(OzConnectionSMS env, ref int errorCode, ref string errorMessage)
 		{
-            myError.Report(5526, "MSGID", env.MessageId, "MSG", String.Format("{0};{1}", env.Receiver, env.MessageData));
+            myError.Report(OzError.SUNRISE_INFO_MSGSENDING, "MSGID", env.MessageId, "MSG", String.Format("{0};{1}", env.Receiver, env.MessageData));
 
             string[] destinationAddres = { env.Receiver };
             string messageData = env.MessageData;
@@ -305,7 +305,7 @@ namespace torneLioSunrise
 				}
 				catch (Exception ex)
 				{
-					myError.Report(5518, "MSG", ex.Message);
+					myError.Report(OzError.SUNRISE_WARN_CHARGING, "MSG", ex.Message);
 				}
 			}
 
@@ -344,13 +344,13 @@ namespace torneLioSunrise
 						}
 						catch
 						{
-							myError.Report(5517);
+							myError.Report(OzError.SUNRISE_WARN_SMPPPARAMETER);
 						}
 					}
 				}
 				catch
 				{
-					myError.Report(5516);
+					myError.Report(OzError.SUNRISE_WARN_SMPPPARAMETERS);
 				}
 			}
 
@@ -371,20 +371,20 @@ namespace torneLioSunrise
                 
                 if (result.messageInfo[0].submitResult == "OK")
                 {
-                    myError.Report(5527, "MSGID", env.MessageId, "MSG", result.messageInfo[0].submitResultDesc);
+                    myError.Report(OzError.SUNRISE_INFO_MSGSENT, "MSGID", env.MessageId, "MSG", result.messageInfo[0].submitResultDesc);
                     // The delivery receipt names the message by the address it was sent to.
                     env.CallbackId = env.Receiver;
                     return 0;
                 }
                 else
                 {
-                    myError.Report(5528, "MSGID", env.MessageId, "MSG", result.messageInfo[0].submitResultDesc);
+                    myError.Report(OzError.SUNRISE_INFO_MSGNOTSENT, "MSGID", env.MessageId, "MSG", result.messageInfo[0].submitResultDesc);
                     return 1;
                 }
             }
 			catch (Exception ex)
 			{
-                myError.Report(5506, "MSGID", env.MessageId, "MSG", ex.Message);
+                myError.Report(OzError.SUNRISE_ERROR_SENDING, "MSGID", env.MessageId, "MSG", ex.Message);
 
 				errorMessage = ex.Message;
 				errorCode = 5506;

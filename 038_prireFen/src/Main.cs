@@ -96,7 +96,7 @@ namespace prireFen
 			if (SmsServer != null)
 			{
 				MyError = new OzError(SmsServer.Logwriter);
-				MyError.Report(4906);
+				MyError.Report(OzError.INFO_VIP_PREREQUISITES);
 				this.wshost = new OzWebServiceHost() { MyError = this.MyError };
 			}
 		}
@@ -210,7 +210,7 @@ namespace prireFen
 				{
 					if (this.SmsServer.CanLogComm == true)
 					{
-						MyError.Report(4904, "MSGID", item.Key);
+						MyError.Report(OzError.INFO_VIP_QUERY_STATUS, "MSGID", item.Key);
 					}
 					processed.Add(item.Key);
 				}
@@ -220,7 +220,7 @@ namespace prireFen
 						processed.Add(item.Key);
 						if (this.SmsServer.CanLogComm == true)
 						{
-							MyError.Report(4903, "MSGID", item.Key);
+							MyError.Report(OzError.INFO_VIP_MESSAGEREMOVED_TIMEOUT, "MSGID", item.Key);
 						}
 					}
 				}

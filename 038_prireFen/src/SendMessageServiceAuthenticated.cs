@@ -79,7 +79,7 @@ namespace prireFen
 							// HostApplication is optional, and the fault is still thrown without
 							// it.
 							if (HostApplication != null)
-								HostApplication.MyError.Report(4902, "MSG", errorMessageSoapFull);
+								HostApplication.MyError.Report(OzError.WARN_TMO_SMSCERROR, "MSG", errorMessageSoapFull);
 							throw new Exception("Internal Server Error returned by SMSC");
 						}
 					}

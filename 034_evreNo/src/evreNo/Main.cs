@@ -339,14 +339,14 @@ namespace evreNo
                 }
                 
                 // Logged before the call, so the attempt is recorded even if sending throws.
-                _error.Report(5696, "MSGID", sms.MessageId, "MSG", String.Format("{0};{1}", sms.Receiver, sms.MessageData));
+                _error.Report(OzError.EVRENO_INFO_MSGSENDING, "MSGID", sms.MessageId, "MSG", String.Format("{0};{1}", sms.Receiver, sms.MessageData));
 
                 var response = ImplSmsSend.SendSmsText(request, _sendUrl);
                 if (response != null)
                 {
                     if (response.txSmsMessageResult == null)
                     {
-                        errorMessage = _error.Report(5685);
+                        errorMessage = _error.Report(OzError.EVRENO_ERROR_NORESULT);
                         errorCode = 5681;
                         return 1;
                     }
@@ -356,12 +356,12 @@ namespace evreNo
                     // A negative status value means the service rejected the message.
                     if (result.status.value < 0)
                     {
-                        errorMessage = _error.Report(5681, "MSGID", result.status.value.ToString(), "MSG",
+                        errorMessage = _error.Report(OzError.EVRENO_ERROR_NEGATIVERESULT, "MSGID", result.status.value.ToString(), "MSG",
                                                      String.Concat(result.status.code, " ", result.status.text));
                         errorCode = 5681;
                         return 1;
                     }
-                    _error.Report(5697, "MSGID", result.status.value.ToString(), "MSG",
+                    _error.Report(OzError.EVRENO_INFO_MSGSENDINGSUCCESS, "MSGID", result.status.value.ToString(), "MSG",
                                            String.Concat(result.status.code, " ", result.status.text));
                     // The delivery notification is matched to this message through mtMessageId,
                     // which is stored in invariant format.
@@ -373,7 +373,7 @@ namespace evreNo
             {
                 // Any exception during building or sending ends here, including a null message
                 // text.
-                errorMessage = _error.Report(5682, "MSG", ex.Message);
+                errorMessage = _error.Report(OzError.EVRENO_ERROR_ERRORWHILESENDING, "MSG", ex.Message);
                 errorCode = 5682;
             }
             // Reached after an exception or when the response is null.
