@@ -450,7 +450,7 @@ namespace obdeTix
 			catch (Exception e)
 			{
 				errorMessage = e.ToString();
-				errorCode = 4871;
+				errorCode = OzError.ERROR_VIP_NOTACCEPTED;
 				return 1;
 			}
 			// The delivery report later carries this ID as ReferenceMessageId, which ties it back

@@ -315,7 +315,7 @@ namespace torneLioO2M2M
             }
             catch (Exception e)
             {
-                errorCode = 4821;
+                errorCode = OzError.ERROR_HTTP_CANNOTCONNECT;
                 errorMessage = e.Message;
                 myError.Report(OzError.ERROR_CLIENT_REQUEST, "URL", urlBase,  "MSG", e.Message);
                 response = "";

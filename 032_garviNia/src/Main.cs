@@ -270,7 +270,7 @@ namespace garviNia
             if (CurrentTemplate == Template.None)
             {
                 errorMessage = Error.Report(OzError.GARVINIASP_ERROR_NONESCHEMASELECTED);
-                errorCode = 5543;
+                errorCode = OzError.GARVINIASP_ERROR_NONESCHEMASELECTED;
                 return (int)ResultEnum.SMS_RESULT_FAILED;
             }
 
@@ -300,7 +300,7 @@ namespace garviNia
             if (string.IsNullOrEmpty(requestBody))
             {
                 errorMessage = Error.Report(OzError.GARVINIASP_ERROR_BODYPARSINGFAILED);
-                errorCode = 5546;
+                errorCode = OzError.GARVINIASP_ERROR_BODYPARSINGFAILED;
                 return (int)ResultEnum.SMS_RESULT_FAILED;
             }
 
@@ -312,7 +312,7 @@ namespace garviNia
             if (!string.IsNullOrEmpty(sendError))
             {
                 errorMessage = Error.Report(OzError.GARVINIASP_ERROR_ERRORWHILESENDING, "MSG", sendError);
-                errorCode = 5544;
+                errorCode = OzError.GARVINIASP_ERROR_ERRORWHILESENDING;
                 return (int)ResultEnum.SMS_RESULT_FAILED;
             }
 
@@ -325,7 +325,7 @@ namespace garviNia
             }
 
             errorMessage = Error.Report(OzError.GARVINIASP_ERROR_PARSEORFAILERROR, "MSG", msgResponse);
-            errorCode = 5545;
+            errorCode = OzError.GARVINIASP_ERROR_PARSEORFAILERROR;
             return (int)ResultEnum.SMS_RESULT_FAILED;
         }
 

@@ -387,7 +387,7 @@ namespace torneLioSunrise
                 myError.Report(OzError.SUNRISE_ERROR_SENDING, "MSGID", env.MessageId, "MSG", ex.Message);
 
 				errorMessage = ex.Message;
-				errorCode = 5506;
+				errorCode = OzError.SUNRISE_ERROR_SENDING;
 				return 1;
 			}
         }

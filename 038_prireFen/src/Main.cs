@@ -261,7 +261,7 @@ namespace prireFen
 			errorMessage = context;
 			// A failure returns 1 and passes the service's context text through as the error
 			// message.
-			errorCode = 4891;
+			errorCode = OzError.ERROR_VIP_NOTACCEPTED;
 			return 1;
 		}
 

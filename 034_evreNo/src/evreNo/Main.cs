@@ -347,7 +347,7 @@ namespace evreNo
                     if (response.txSmsMessageResult == null)
                     {
                         errorMessage = _error.Report(OzError.EVRENO_ERROR_NORESULT);
-                        errorCode = 5681;
+                        errorCode = OzError.EVRENO_ERROR_NEGATIVERESULT;
                         return 1;
                     }
                     // Only the first result decides success and supplies the callback id, even
@@ -358,7 +358,7 @@ namespace evreNo
                     {
                         errorMessage = _error.Report(OzError.EVRENO_ERROR_NEGATIVERESULT, "MSGID", result.status.value.ToString(), "MSG",
                                                      String.Concat(result.status.code, " ", result.status.text));
-                        errorCode = 5681;
+                        errorCode = OzError.EVRENO_ERROR_NEGATIVERESULT;
                         return 1;
                     }
                     _error.Report(OzError.EVRENO_INFO_MSGSENDINGSUCCESS, "MSGID", result.status.value.ToString(), "MSG",
@@ -374,7 +374,7 @@ namespace evreNo
                 // Any exception during building or sending ends here, including a null message
                 // text.
                 errorMessage = _error.Report(OzError.EVRENO_ERROR_ERRORWHILESENDING, "MSG", ex.Message);
-                errorCode = 5682;
+                errorCode = OzError.EVRENO_ERROR_ERRORWHILESENDING;
             }
             // Reached after an exception or when the response is null.
             return 1;
