@@ -829,9 +829,7 @@ namespace draneTec
                 ftpRequest.Method = append ? WebRequestMethods.Ftp.AppendFile : WebRequestMethods.Ftp.UploadFile;
                 if (proxyUse)
                 {
-                    var newP = new WebProxy(proxyAddress) { Credentials = new NetworkCredential(proxyUsername, proxyPassword) };
-                    WebProxy p = newP;
-                    ftpRequest.Proxy = p;
+                    ftpRequest.Proxy = new WebProxy(proxyAddress) { Credentials = new NetworkCredential(proxyUsername, proxyPassword) };
                 }
                 ftpRequest.UsePassive = true;
                 byte[] byteContent = FileEncoding.GetBytes(content);
@@ -864,9 +862,7 @@ namespace draneTec
                 ftpRequest.Credentials = new NetworkCredential(ftpUsername, ftpPassword);
                 if (proxyUse)
                 {
-                    var newP = new WebProxy(proxyAddress) { Credentials = new NetworkCredential(proxyUsername, proxyPassword) };
-                    WebProxy p = newP;
-                    ftpRequest.Proxy = p;
+                    ftpRequest.Proxy = new WebProxy(proxyAddress) { Credentials = new NetworkCredential(proxyUsername, proxyPassword) };
                 }
                 ftpRequest.GetResponse();
             }
@@ -911,9 +907,7 @@ namespace draneTec
                 ftpRequest.Credentials = new NetworkCredential(ftpUsername, ftpPassword);
                 if (proxyUse)
                 {
-                    var newP = new WebProxy(proxyAddress) { Credentials = new NetworkCredential(proxyUsername, proxyPassword) };
-                    WebProxy p = newP;
-                    ftpRequest.Proxy = p;
+                    ftpRequest.Proxy = new WebProxy(proxyAddress) { Credentials = new NetworkCredential(proxyUsername, proxyPassword) };
                 }
                 using (var ftpResponse = (FtpWebResponse)ftpRequest.GetResponse())
                 using (var reader = new StreamReader(ftpResponse.GetResponseStream(), FileEncoding))
@@ -939,9 +933,7 @@ namespace draneTec
                 FtpWebRequest request = (FtpWebRequest)FtpWebRequest.Create(new Uri(uri));
                 if (proxyUse)
                 {
-                    var newP = new WebProxy(proxyAddress) { Credentials = new NetworkCredential(proxyUsername, proxyPassword) };
-                    WebProxy p = newP;
-                    request.Proxy = p;
+                    request.Proxy = new WebProxy(proxyAddress) { Credentials = new NetworkCredential(proxyUsername, proxyPassword) };
                 }
                 request.UseBinary = true;
                 request.KeepAlive = false;
