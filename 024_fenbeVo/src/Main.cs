@@ -49,10 +49,10 @@ namespace fenbeVo
 			// Load the configuration from the config file
 			//
 			configDir = SmsServer.GetConfigDir();
-			configFileName = configDir + Path.DirectorySeparatorChar + (string)"config.txt";
+			configFileName = configDir + Path.DirectorySeparatorChar + "config.txt";
 			
-			scriptFileName = configDir + Path.DirectorySeparatorChar + (string)"sample.aspx";
-			outputFileName = configDir + Path.DirectorySeparatorChar + (string)"output.htm";
+			scriptFileName = configDir + Path.DirectorySeparatorChar + "sample.aspx";
+			outputFileName = configDir + Path.DirectorySeparatorChar + "output.htm";
 		
 			//
 			// Init configForm and load values
@@ -110,14 +110,14 @@ namespace fenbeVo
 					shortPath = CyneTraStrings.SimplifyPath(asppageDir);
 					shortFileName = Path.GetFileName(scriptFileName);
 
-					SmsServer.Log((string)String.Format("INFO {0}: New asp host: {1}, {2}. ",INFO_HOST_CREATING, asppageDir, shortFileName));
+					SmsServer.Log(String.Format("INFO {0}: New asp host: {1}, {2}. ",INFO_HOST_CREATING, asppageDir, shortFileName));
 					host = new OzUtilASP.AspHost(shortPath, shortFileName);
-					SmsServer.Log((string)String.Format("INFO {0}: Asp host created: {1}, {2}. ",INFO_HOST_CREATED, asppageDir, shortFileName));
+					SmsServer.Log(String.Format("INFO {0}: Asp host created: {1}, {2}. ",INFO_HOST_CREATED, asppageDir, shortFileName));
 
 				}
 				catch(Exception x)
 				{
-					SmsServer.Log((string)String.Format("ERROR {0}: Cannot create asp host: {1}. ", ERROR_CANNOTCREATE_HOST, x));
+					SmsServer.Log(String.Format("ERROR {0}: Cannot create asp host: {1}. ", ERROR_CANNOTCREATE_HOST, x));
 				}
 						
 			}			
@@ -293,7 +293,7 @@ Response.Write(resp);
 			}
 			catch(Exception x)
 			{
-				SmsServer.Log((string)String.Format("ERROR {0}: Cannot create default script file {1}. {2}", (int)ERROR_CANNOTCREATE_DEFAULTSCRIPT, fileName, x));
+				SmsServer.Log(String.Format("ERROR {0}: Cannot create default script file {1}. {2}", ERROR_CANNOTCREATE_DEFAULTSCRIPT, fileName, x));
 			}
 
 		}
