@@ -6,7 +6,6 @@ using System.Linq;
 using System.Collections.Generic;
 namespace elroDex.CPS {
 	public class TDCOperationSelector:IDispatchOperationSelector {
-		XmlDocument xml = new XmlDocument { XmlResolver = null };
 		/// <summary>
 		/// This relies on the filter having already matched, since ElementAt(0) throws when no
 		/// operation is found.
