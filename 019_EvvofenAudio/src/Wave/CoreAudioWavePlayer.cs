@@ -295,8 +295,6 @@ namespace Evvofen.Audio.Wave
             if (errorCode != HResult.S_OK)
                 return false;
 
-            errorCode = HResult.S_OK;
-
             return true;
         }
 
