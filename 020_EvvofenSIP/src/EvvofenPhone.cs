@@ -219,7 +219,7 @@ namespace Evvofen.SIP
                 case CallState.Redirected:
                     break;
                 case CallState.InProgress:
-                    if (call.IsIncoming)
+                    if (call.IsIncoming == false)
                     {
                         if (OutgoingCallSuccess != null)
                         {
@@ -411,8 +411,11 @@ namespace Evvofen.SIP
             }
             catch (Exception ex)
             {
-                softPhone.IncomingCall -= softphone_incomingCall;
-                softPhone.Close();
+                if (softPhone != null)
+                {
+                    softPhone.IncomingCall -= softphone_incomingCall;
+                    softPhone.Close();
+                }
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine("Error while initializing softphone.");
                 sb.AppendLine();
@@ -579,7 +582,7 @@ namespace Evvofen.SIP
             }
             catch (Ozeki.Common.Exceptions.VoIPException ve)
             {
-                throw new Exception(ve.Message);
+                fireError(ve.Message);
             }
         }
 
@@ -677,7 +680,7 @@ namespace Evvofen.SIP
             DeviceInfo newSpeaker = null;
             if (deviceID == "-1")  // default
             {
-                newSpeaker = speakers.Single(s => s.ProductName.Contains("Headset"));
+                newSpeaker = speakers.SingleOrDefault(s => s.ProductName.Contains("Headset"));
             }
             else
             {
@@ -838,7 +841,7 @@ namespace Evvofen.SIP
                     if (waveStreamPlayback != null)
                     {
                         waveStreamPlayback.Stop();
-                        if (call == null)
+                        if (call == null && speaker != null)
                             speaker.Stop();
                         connector.Disconnect(waveStreamPlayback, mixer);
                         if (waveStreamPlayback != null)

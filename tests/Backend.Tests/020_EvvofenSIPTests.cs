@@ -93,14 +93,22 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void BadRtpPortRangeIsNamedInTheInitializationError()
+        {
+            var error = Assert.Throws<Exception>(() => new EvvofenPhone(new EvvofenPhoneConfig { LocalAddress = IPAddress.Loopback, MinRtpPort = 10100 }));
+            Assert.Contains("Invalid RTP port range", error.Message);
+        }
+
+        [Fact]
         public void OutgoingCallRingsIsAnsweredAndHungUp()
         {
             RegisteredPhone();
             IPhoneCall incoming = null;
             remote.IncomingCall += (s, e) => incoming = e.Item;
-            bool ringing = false, answered = false, hungUp = false;
+            bool ringing = false, answered = false, succeeded = false, hungUp = false;
             phone.OutgoingCallRinging += (s, e) => ringing = true;
             phone.OutgoingCallAnswer += (s, e) => answered = true;
+            phone.OutgoingCallSuccess += (s, e) => succeeded = true;
             phone.HangupSuccess += (s, e) => hungUp = true;
 
             Assert.True(phone.Call(remoteUser));
@@ -110,6 +118,7 @@ namespace Backend.Tests
 
             incoming.Answer(CallType.Standard);
             Assert.True(answered);
+            Assert.True(succeeded);
             Assert.Equal(remoteUser, phone.CallerExtension);
             Assert.Equal(8000, phone.OutgoingSampleRate);
 
@@ -138,13 +147,15 @@ namespace Backend.Tests
         public void IncomingCallIsAnsweredAndASecondOneGetsBusy()
         {
             RegisteredPhone();
-            bool ringing = false;
+            bool ringing = false, succeeded = false;
             phone.IncomingCall += (s, e) => ringing = true;
+            phone.OutgoingCallSuccess += (s, e) => succeeded = true;
             var call = remote.CreateCallObject(remoteLine, user);
             call.Start();
             Assert.True(ringing);
             Assert.True(phone.Answer());
             Assert.Equal(CallState.InProgress, call.CallState);
+            Assert.False(succeeded);
             Assert.False(phone.Answer());
 
             var second = remote.CreateCallObject(remoteLine, user);
@@ -196,6 +207,27 @@ namespace Backend.Tests
             finally { File.Delete(file); }
             Assert.Equal("greeting", completedId);
             Assert.Equal(3200, bytesHeard);
+        }
+
+        [Fact]
+        public void FilePlayedAfterACallEndedCompletes()
+        {
+            RegisteredPhone();
+            var call = remote.CreateCallObject(remoteLine, user);
+            call.Start();
+            phone.Answer();
+            call.HangUp();
+
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wav");
+            WinmmStandIn.WriteWave(file, 1, 8000, new short[160]);
+            var completed = new ManualResetEventSlim();
+            phone.PlayFileComplete += (p, id) => completed.Set();
+            try
+            {
+                Assert.True(phone.PlayFile("after", file, false));
+                Assert.True(completed.Wait(5000));
+            }
+            finally { File.Delete(file); }
         }
 
         [Fact]
