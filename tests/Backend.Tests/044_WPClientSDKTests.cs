@@ -96,6 +96,16 @@ public class WPClientSDKTests
     }
 
     [Fact]
+    public void RefusedConnectIsReportedAsClosed()
+    {
+        SocketCommunicator client = new SocketCommunicator("client1");
+        ManualResetEventSlim closed = new ManualResetEventSlim();
+        client.CloseConnection += (s, e) => closed.Set();
+        client.Connect("localhost:" + ConnectionServer.FreePort() + "/app", "user", "secret");
+        Assert.True(closed.Wait(10000));
+    }
+
+    [Fact]
     public void ConcurrentCollectionsKeepEveryItemAcrossThreads()
     {
         var queue = new WPClientSDK.Utils.ConcurrentQueue<int>();

@@ -87,6 +87,7 @@ namespace WPClientSDK.SocketClient
             else
             {
                 WPClientSDK.Log.Logger.Instance.LogEvent(WPClientSDK.Log.LogCodes.TempDebug, "Socket client can't Conncet to the server!" + Environment.NewLine + e.SocketError.ToString());
+                OnCloseConnection();
             }
 
             try
@@ -124,7 +125,6 @@ namespace WPClientSDK.SocketClient
 
             if (!clientSocket.ReceiveAsync(socketEventArgs))//Returns true if the I/O operation is pending. The Completed event on the e parameter will be raised upon completion of the operation. Returns false if the I/O operation completed synchronously. The Completed event on the e parameter will Not be raised and e may be inspected immediately upon return from this method.
             {
-                socketEventArgs.UserToken = true;
                 this.NetworkOperationCompleted(this, socketEventArgs);
             }
         }
