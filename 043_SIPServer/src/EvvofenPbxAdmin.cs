@@ -150,6 +150,8 @@ namespace SIPServer
             IPAddress ip = IPAddress.None;
             if (!IPAddress.TryParse(messageLines[1], out ip))
                 return;
+            if (!IPAddress.IsLoopback(ip) && !ip.Equals(localIPAddressToUse))
+                return;
 
             int port;
             if (!int.TryParse(messageLines[2], out port))
