@@ -391,6 +391,12 @@ namespace torneLioPannon
                 resp.Append("Error, no action parameter was received");
                 return;
             }
+
+            if (ht.GetString("ClientID") != WsClientId)
+            {
+                resp.Append("Error, wrong ClientID was received");
+                return;
+            }
             
             string act = (string)ht["action"];
 

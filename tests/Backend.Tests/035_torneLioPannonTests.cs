@@ -60,6 +60,8 @@ public class TorneLioPannonTests
         using (StandIn pannon = Pannon(gatewayPort, receivePort))
         using (ConnectionServer s = Start(pannon, gatewayPort, receivePort))
         {
+            string forged = new System.Net.WebClient().DownloadString("http://127.0.0.1:" + receivePort + "/?action=DeliverMsg&ClientID=other&OrigAddr=1&DestAddr=2&UserData=x");
+            Assert.DoesNotContain("status=0", forged);
             pannon.Send("mo +36301111111 +36209999999 jó reggelt");
             Assert.Equal("reply 200 status=0&ClientID=cid", pannon.Line("reply"));
             ElteVexEnvelope received = s.Single(Folder.Inbox);
