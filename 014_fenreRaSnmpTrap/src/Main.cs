@@ -423,9 +423,9 @@ namespace fenreRaSnmpTrap
 								// Needs a try block in case the regex is invalid or another
 								// errors occurs.
 								try {
-									Regex r = new Regex(sms1Value);
-									// The value is lower-cased before matching, but the pattern is
-									// used as configured. An invalid pattern only throws into the
+									Regex r = new Regex(sms1Value, RegexOptions.IgnoreCase);
+									// The value is lower-cased before matching and the pattern
+									// ignores case. An invalid pattern only throws into the
 									// catch below.
 									Match m = r.Match(temp.ToLowerInvariant());
 									if (m.Success) {
@@ -442,7 +442,7 @@ namespace fenreRaSnmpTrap
 							else if (smsOption1.Equals("not matching")) 
 							{
 								try {
-									Regex r = new Regex(sms1Value);
+									Regex r = new Regex(sms1Value, RegexOptions.IgnoreCase);
 									Match m = r.Match(temp.ToLowerInvariant());
 									if (!m.Success) {
 										Log(String.Format("Regular expression matching: \"{0}\" not matching \"{1}\"", temp, sms1Value));

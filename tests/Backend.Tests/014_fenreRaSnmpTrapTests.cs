@@ -14,15 +14,17 @@ namespace Backend.Tests
 	{
 		/// <summary>
 		/// Of three traps from snmptrap, the v1 and v2c ones whose key variable matches the rule
-		/// become SMS; the one with another value does not.
+		/// (equal, or a regular expression; both ignore case) become SMS; the one with another value does not.
 		/// </summary>
-		[Fact]
-		public void MatchingTrapsBecomeSms()
+		[Theory]
+		[InlineData("=", "hello")]
+		[InlineData("matching", "^Hello$")]
+		public void MatchingTrapsBecomeSms(string option, string value)
 		{
 			int port = SnmpPeers.FreeUdpPort();
 			SmsServer server = SnmpPeers.StartServer("[user traps]\nType=SnmpTrap\n", "@traps/snmptrap.txt",
-				"tbSnmpAgentPort=" + port, "tbOid=1.3.6.1.4.1.33355", "tbKey=1.3.6.1.4.1.33355.1", "chbSendSms1=on", "cbSmsOption1==",
-				"tbSms1Value=hello", "tbGtc=6", "tbStc=1", "tbSmsAlertText=trap $GTC/$STC", "tbTelephoneNumbers=+4533333333");
+				"tbSnmpAgentPort=" + port, "tbOid=1.3.6.1.4.1.33355", "tbKey=1.3.6.1.4.1.33355.1", "chbSendSms1=on", "cbSmsOption1=" + option,
+				"tbSms1Value=" + value, "tbGtc=6", "tbStc=1", "tbSmsAlertText=trap $GTC/$STC", "tbTelephoneNumbers=+4533333333");
 			try
 			{
 				System.Threading.Thread.Sleep(500);
