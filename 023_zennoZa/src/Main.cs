@@ -796,14 +796,14 @@ namespace zennoZa
             ArrayList result = new ArrayList();
             ArrayList temp;
             string errMessage;
-            // On failure this logs, reconnects and returns an empty list. Callers then see no rows
-            // instead of an exception.
+            // On failure this logs, reconnects and throws, so callers report the failure instead
+            // of taking it for no rows.
             if (!db.mExec(sqlCommand, out temp, out errMessage))
             {
                 LogWriter.Log(LogHeader, "ERROR: Cannot execute SQL query "
                                          + sqlCommand + ". " + errMessage);
                 db.reconnect();
-                return result;
+                throw new Exception("Cannot execute SQL query. " + errMessage);
             }
 
             // SELECTs and statements that return rows are logged with their row count.

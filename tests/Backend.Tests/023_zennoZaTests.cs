@@ -70,6 +70,8 @@ public class zennoZaTests
         Assert.Equal(ContactResult.SUCCESS, book.CreateGroup(vip));
         Assert.Equal(ContactResult.SUCCESS, book.AddToGroup(vip, alice));
         Assert.Equal("2", alice.Id);
+        Assert.Equal(ContactResult.FAILURE, book.CreateContact(new ozContact(new string('x', 201))));
+        Assert.Equal(2, book.Contacts.Count);
         book.OnShutdown();
 
         zennoZa.Main copy = Connect(settings, b => b.Groups.Count == 1 && b.Groups[0].Contacts.Count == 1);
