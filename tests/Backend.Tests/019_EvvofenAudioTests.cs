@@ -79,6 +79,20 @@ namespace Backend.Tests
                 Buffer.BlockCopy(data, 0, samples, 0, data.Length);
                 Assert.Equal(new short[] { 1, -1, 300, -300, 32767, -32768 }, samples);
             }
+
+            // a compressed format (IMA ADPCM) keeps the byte rate and block align its file states
+            string adpcm = Path.Combine(dir, "adpcm.wav");
+            using (var w = new BinaryWriter(File.Create(adpcm)))
+            {
+                w.Write(System.Text.Encoding.ASCII.GetBytes("RIFF\0\0\0\0WAVEfmt "));
+                w.Write(20); w.Write((short)0x11); w.Write((short)1); w.Write(8000); w.Write(4055); w.Write((short)256); w.Write((short)4); w.Write((short)2); w.Write((short)505);
+                w.Write(System.Text.Encoding.ASCII.GetBytes("data")); w.Write(0);
+            }
+            using (var audio = AudioFactory.CreateReadableAudio(adpcm))
+            {
+                Assert.Equal(4055u, audio.AudioFormat.AverageByteFrequency);
+                Assert.Equal(256, audio.AudioFormat.BlockAlign);
+            }
         }
 
         [Fact]

@@ -42,9 +42,13 @@ namespace Evvofen.Audio.Wave.Chunk
 
     public uint SampleFrequency => this.AudioFormat.SampleFrequency;
 
-    public uint AverageByteFrequency => this.AudioFormat.AverageByteFrequency;
+    // read from a file, these keep the stored values; built from values, the format derives them
+    private uint? storedAverageByteFrequency;
+    private ushort? storedBlockAlign;
 
-    public ushort BlockAlign => this.AudioFormat.BlockAlign;
+    public uint AverageByteFrequency => this.storedAverageByteFrequency ?? this.AudioFormat.AverageByteFrequency;
+
+    public ushort BlockAlign => this.storedBlockAlign ?? this.AudioFormat.BlockAlign;
 
     public ushort BitsPerSample => this.AudioFormat.BitsPerSample;
 
@@ -86,8 +90,8 @@ namespace Evvofen.Audio.Wave.Chunk
         throw new InvalidDataException("fmtChunk is invalid");
       }
 
-      // Average byte rate and block align are not stored; the format derives them. For example, 2
-      // channels at 16 bits and 44100 Hz give block align 4 and 176400 bytes per second.
+      // The format derives average byte rate and block align. For example, 2 channels at 16 bits
+      // and 44100 Hz give block align 4 and 176400 bytes per second.
       this.AudioFormat = new AudioFormat()
       {
         CompressionCode = BitConverter.ToUInt16(dataBuffer, 0),
@@ -97,12 +101,14 @@ namespace Evvofen.Audio.Wave.Chunk
       };
 
       uint computedAverageByteFrequency = BitConverter.ToUInt32(dataBuffer, 8);
-      // These asserts only check the file in debug builds; a mismatched value from the file is
-      // dropped, and the derived value is written back by CopyTo.
+      // These asserts only check the file in debug builds; the values from the file are kept, as a
+      // compressed format's differ from the derived ones, and CopyTo writes them back.
       Debug.Assert(this.AverageByteFrequency.Equals(computedAverageByteFrequency), "Computed average byte frequency != value read from stream");
 
       ushort computedBlockAlignment = BitConverter.ToUInt16(dataBuffer, 12);
       Debug.Assert(this.BlockAlign.Equals(computedBlockAlignment), "Computed block align != value read from stream");
+      this.storedAverageByteFrequency = computedAverageByteFrequency;
+      this.storedBlockAlign = computedBlockAlignment;
 
       // Read any optional extra format data 
       int sizeOfExtraData = (int)(this.Size - SizeOfFmtChunck);
