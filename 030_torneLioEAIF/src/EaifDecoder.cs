@@ -107,14 +107,14 @@ namespace torneLioEAIF
                             mms.hDeliveryReport = (deliverReport == 0x80);
                             break;
 
-                        case 0x14: //Read-Reply
+                        case 0x10: //Read-Reply
                             byte readReply = newbuff[idx++];
-                            mms.hDeliveryReport = (readReply == 0x80);
+                            mms.hReadReply = (readReply == 0x80);
                             break;
 
-                        case 0x10: //Sender-Visibility
+                        case 0x14: //Sender-Visibility
                             byte senderVisibility = newbuff[idx++];
-                            mms.hDeliveryReport = (senderVisibility == 0x80);
+                            mms.hSenderVisibility = (senderVisibility != 0x80);
                             break;
 
                         case 0x0A:
