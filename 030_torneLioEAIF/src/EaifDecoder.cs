@@ -757,6 +757,7 @@ namespace torneLioEAIF
                         ReadTextString(data, ref idx);
                     }
                 }
+                idx = before + headersLen;
 
                 byte[] buffer = ReadField(data, idx, datalen);
                 SaveAttachment(buffer, dataType, i, ref mms, path);
@@ -773,8 +774,9 @@ namespace torneLioEAIF
             byte entries = data[idx++];
             while (i < entries)
             {
-                ReadUintvar(data, ref idx);
+                int headersLen = ReadUintvar(data, ref idx);
                 int datalen = ReadUintvar(data, ref idx);
+                int before = idx;
                 String dataType = ReadContentTypeValue(data, ref idx);
 
                 String attNr = "A" + i;
@@ -784,6 +786,7 @@ namespace torneLioEAIF
 
                     ReadTextString(data, ref idx);
                 }
+                idx = before + headersLen;
 
                 byte[] buffer = ReadField(data, idx, datalen);
                 SaveAttachment(buffer, dataType, i, ref mms, path);

@@ -109,6 +109,32 @@ namespace Backend.Tests
             Assert.Equal(picture, File.ReadAllBytes(png.Element("filename").Value));
         }
 
+        /// <summary>A multipart entry whose headers are a Content-Location and a Content-ID.</summary>
+        private static string Part(string contentType, string name, string data)
+        {
+            string headers = contentType + "\u008E" + name + "\0\u00C0\"<" + name + ">\0";
+            return (char)headers.Length + "" + (char)data.Length + headers + data;
+        }
+
+        [Theory]
+        [InlineData("\u00A3")] // multipart.mixed
+        [InlineData("\u00B3")] // multipart.related
+        public void MmsWithSeveralHeadersPerPartReachesTheInbox(string contentType)
+        {
+            string pdu = "\u008C\u0080\u0098t1\0\u008D\u0090\u0089\u0017\u0080+3610000001/TYPE=PLMN\0\u0097+3620000002/TYPE=PLMN\0\u0096Greetings\0"
+                + "\u0084" + contentType + "\u0002" + Part("\u0083", "text.txt", "many headers") + Part("\u00A0", "picture.png", CyneTraStrings.ByteArrayToString(picture));
+            string id = f.StoredId(f.Post("mms", CyneTraStrings.StringToByteArray(pdu)));
+
+            Assert.Equal("204\n", Encoding.ASCII.GetString(f.Post("deliver?id=" + id + "&to=" + f.Listener, new byte[0])));
+
+            Message received = f.WaitFor(Folder.Inbox, m => m.CallbackId == id);
+            Assert.NotNull(received);
+            XElement mms = XElement.Parse(received.MessageData);
+            Assert.Equal("many headers", mms.Element("messagetext").Value.Trim());
+            XElement png = mms.Descendants("attachment").Single(a => a.Element("contenttype").Value == "image/png");
+            Assert.Equal(picture, File.ReadAllBytes(png.Element("filename").Value));
+        }
+
         [Fact]
         public void MmsTheMmscAnswersWithAnErrorIsNotSentAfterTheSubmitTimeout()
         {
