@@ -170,11 +170,13 @@ namespace torneLioEAIF
                         case 0x04: //Content-Type
                             {
                                 byte contentTypeCode = newbuff[idx++];
+                                int contentTypeEnd = 0;
                                 if (contentTypeCode < 0x20)
                                 {
                                     //Value-length form (media type with parameters)
                                     idx--;
-                                    ReadValueLength(newbuff, ref idx);
+                                    contentTypeEnd = ReadValueLength(newbuff, ref idx);
+                                    contentTypeEnd += idx;
                                     contentTypeCode = newbuff[idx++];
                                 }
                                 String contentType = ReadWellKnownMedia(contentTypeCode);
@@ -206,6 +208,11 @@ namespace torneLioEAIF
                                     idx--;
                                     byte[] contentTypeText = ReadField(newbuff, ref idx, 0x00);
                                     System.Text.ASCIIEncoding.ASCII.GetString(contentTypeText);
+                                }
+                                if (contentTypeEnd > 0)
+                                {
+                                    //skip the parameters not read above
+                                    idx = contentTypeEnd;
                                 }
 
                                 // read content 

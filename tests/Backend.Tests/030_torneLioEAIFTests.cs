@@ -119,7 +119,8 @@ namespace Backend.Tests
         [Theory]
         [InlineData("\u00A3")] // multipart.mixed
         [InlineData("\u00B3")] // multipart.related
-        public void MmsWithSeveralHeadersPerPartReachesTheInbox(string contentType)
+        [InlineData("\u0019\u00B3\u008A<text.txt>\0\u0089text/plain\0")] // with the parameters Start and Type, in that order
+        public void MmsWithPartHeadersAndContentTypeParametersReachesTheInbox(string contentType)
         {
             string pdu = "\u008C\u0080\u0098t1\0\u008D\u0090\u0089\u0017\u0080+3610000001/TYPE=PLMN\0\u0097+3620000002/TYPE=PLMN\0\u0096Greetings\0"
                 + "\u0084" + contentType + "\u0002" + Part("\u0083", "text.txt", "many headers") + Part("\u00A0", "picture.png", CyneTraStrings.ByteArrayToString(picture));
