@@ -176,7 +176,7 @@ namespace quareZo
 		public const int MMS_ADDRTYPE_PLMN = 1;
 		public const int MMS_ADDRTYPE_IP4 = 2;
 		public const int MMS_ADDRTYPE_IP6 = 3;
-		public const int MMS_ADDRTYPE_EMAIL = 3;
+		public const int MMS_ADDRTYPE_EMAIL = 4;
 
 		/// <summary>
 		/// Runs once, before the first use of any static member. Hashtable.Add throws on a

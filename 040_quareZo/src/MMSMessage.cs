@@ -138,7 +138,7 @@ namespace quareZo
                 int num2 = value.IndexOf('@');
                 if (num2 > 0)
                 {
-                    typ = 3;
+                    typ = 4;
                 }
             }
         }

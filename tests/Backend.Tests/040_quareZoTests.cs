@@ -177,6 +177,19 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void EmailAddressTypeDiffersFromIPv6()
+        {
+            MMSMessage mms = new MMSMessage(dir);
+            string address;
+            int ipv6, email;
+            mms.decodeAddress("::1/TYPE=IPv6", out address, out ipv6);
+            mms.decodeAddress("someone@example.com", out address, out email);
+            Assert.Equal(MMSConstants.MMS_ADDRTYPE_IP6, ipv6);
+            Assert.Equal(MMSConstants.MMS_ADDRTYPE_EMAIL, email);
+            Assert.NotEqual(ipv6, email);
+        }
+
+        [Fact]
         public void SendGoesThroughTheWapGatewayToTheMmsc()
         {
             MMSTransport transport = new MMSTransport(logger, gateway.Url + "mms", "127.0.0.1", 9201);
