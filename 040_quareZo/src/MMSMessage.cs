@@ -3,6 +3,7 @@ namespace quareZo
     using System;
     using System.Collections;
     using System.IO;
+    using System.Security;
     using CyneTra;
     using System.Text;
     using System.Xml;
@@ -446,7 +447,7 @@ namespace quareZo
             this.addRecipientTel(recipient);
             if (!ozMMSXML.Trim().StartsWith("<"))
             {
-                ozMMSXML = "<MMS>\r\n                <subject>" + ozMMSXML + "</subject>\r\n                <messagetext>" + ozMMSXML + "</messagetext>\r\n                <deliveryreport>on</deliveryreport>\r\n                <readreport>on</readreport>\r\n                <priority>high</priority>\r\n                <messageclass>personal</messageclass>\r\n                </MMS>";
+                ozMMSXML = "<MMS>\r\n                <subject>" + SecurityElement.Escape(ozMMSXML) + "</subject>\r\n                <messagetext>" + SecurityElement.Escape(ozMMSXML) + "</messagetext>\r\n                <deliveryreport>on</deliveryreport>\r\n                <readreport>on</readreport>\r\n                <priority>high</priority>\r\n                <messageclass>personal</messageclass>\r\n                </MMS>";
             }
             try
             {

@@ -190,6 +190,14 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void PlainTextWithAmpersandIsSubjectAndText()
+        {
+            MMSMessage mms = new MMSMessage(dir, "+3610000001", "+3620000002", "Tom & Jerry <3");
+            Assert.Equal("Tom & Jerry <3", mms.subject);
+            Assert.Equal("Tom & Jerry <3", mms.getMessageText());
+        }
+
+        [Fact]
         public void SendGoesThroughTheWapGatewayToTheMmsc()
         {
             MMSTransport transport = new MMSTransport(logger, gateway.Url + "mms", "127.0.0.1", 9201);
