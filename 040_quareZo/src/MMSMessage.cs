@@ -549,6 +549,7 @@ namespace quareZo
             }
             catch
             {
+                throw;
             }
         }
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml;
 using CyneTra;
 using quareZo;
 using Xunit;
@@ -187,6 +188,12 @@ namespace Backend.Tests
             Assert.Equal(MMSConstants.MMS_ADDRTYPE_IP6, ipv6);
             Assert.Equal(MMSConstants.MMS_ADDRTYPE_EMAIL, email);
             Assert.NotEqual(ipv6, email);
+        }
+
+        [Fact]
+        public void BrokenXmlFailsTheMessage()
+        {
+            Assert.Throws<XmlException>(() => new MMSMessage(dir, "+3610000001", "+3620000002", "<MMS><subject>Greetings</subject><messagetext>unclosed</MMS>"));
         }
 
         [Fact]
