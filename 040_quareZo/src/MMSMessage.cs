@@ -178,15 +178,15 @@ namespace quareZo
             return num;
         }
 
-        public static int decodeTime(ref string pdu, ref bool flagAbsolute)
+        public static long decodeTime(ref string pdu, ref bool flagAbsolute)
         {
             int num = (int) decodeValueLength(ref pdu);
             char ch = CyneTraStrings.ChopChar(ref pdu);
-            int num2 = 0;
+            long num2 = 0L;
             if (ch == '\x0080')
             {
                 num = CyneTraStrings.ChopChar(ref pdu);
-                num2 = decodeMultipleByteInt(num, ref pdu) * 0x3e8;
+                num2 = decodeMultipleByteInt(num, ref pdu) * 0x3e8L;
                 flagAbsolute = true;
             }
             if (ch == '\x0081')
@@ -195,7 +195,7 @@ namespace quareZo
                 if (num > 3)
                 {
                     num = CyneTraStrings.ChopChar(ref pdu);
-                    num2 = decodeMultipleByteInt(num, ref pdu) * 0x3e8;
+                    num2 = decodeMultipleByteInt(num, ref pdu) * 0x3e8L;
                 }
                 else
                 {

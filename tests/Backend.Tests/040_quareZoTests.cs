@@ -204,6 +204,16 @@ namespace Backend.Tests
             Assert.Equal("Tom & Jerry <3", mms.getMessageText());
         }
 
+        [Theory]
+        [InlineData("\u0006\u0080\u0004\u0065\u0053\u00F1\u0000", 1700000000000L, true)]
+        [InlineData("\u0005\u0081\u0003\u0027\u008D\u0000", 2592000000L, false)]
+        public void TimeIsDecodedInMilliseconds(string pdu, long expected, bool absolute)
+        {
+            bool flagAbsolute = !absolute;
+            Assert.Equal(expected, MMSMessage.decodeTime(ref pdu, ref flagAbsolute));
+            Assert.Equal(absolute, flagAbsolute);
+        }
+
         [Fact]
         public void SendGoesThroughTheWapGatewayToTheMmsc()
         {
