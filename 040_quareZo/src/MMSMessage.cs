@@ -614,7 +614,7 @@ namespace quareZo
                     {
                         path = path + "\r\n";
                     }
-                    if (string.IsNullOrEmpty(path))
+                    if (!string.IsNullOrEmpty(attachment.content))
                     {
                         path = path + attachment.content;
                     }

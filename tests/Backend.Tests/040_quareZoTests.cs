@@ -215,6 +215,13 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void AllTextPartsMakeTheMessageText()
+        {
+            MMSMessage mms = new MMSMessage(dir, "+3610000001", "+3620000002", "<MMS><messagetext>first</messagetext><messagetext>second</messagetext></MMS>");
+            Assert.Equal("first\r\nsecond", mms.getMessageText());
+        }
+
+        [Fact]
         public void SendGoesThroughTheWapGatewayToTheMmsc()
         {
             MMSTransport transport = new MMSTransport(logger, gateway.Url + "mms", "127.0.0.1", 9201);
