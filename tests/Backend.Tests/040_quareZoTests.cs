@@ -190,18 +190,19 @@ namespace Backend.Tests
             Assert.NotEqual(ipv6, email);
         }
 
+        /// <summary>
+        /// Plain text is subject and text as it is; every text part of the XML form goes into the
+        /// text; XML that does not parse fails the message.
+        /// </summary>
         [Fact]
-        public void BrokenXmlFailsTheMessage()
-        {
-            Assert.Throws<XmlException>(() => new MMSMessage(dir, "+3610000001", "+3620000002", "<MMS><subject>Greetings</subject><messagetext>unclosed</MMS>"));
-        }
-
-        [Fact]
-        public void PlainTextWithAmpersandIsSubjectAndText()
+        public void TextAndXmlBodiesBuildTheMessage()
         {
             MMSMessage mms = new MMSMessage(dir, "+3610000001", "+3620000002", "Tom & Jerry <3");
             Assert.Equal("Tom & Jerry <3", mms.subject);
             Assert.Equal("Tom & Jerry <3", mms.getMessageText());
+            mms = new MMSMessage(dir, "+3610000001", "+3620000002", "<MMS><messagetext>first</messagetext><messagetext>second</messagetext></MMS>");
+            Assert.Equal("first\r\nsecond", mms.getMessageText());
+            Assert.Throws<XmlException>(() => new MMSMessage(dir, "+3610000001", "+3620000002", "<MMS><subject>Greetings</subject><messagetext>unclosed</MMS>"));
         }
 
         [Theory]
@@ -212,13 +213,6 @@ namespace Backend.Tests
             bool flagAbsolute = !absolute;
             Assert.Equal(expected, MMSMessage.decodeTime(ref pdu, ref flagAbsolute));
             Assert.Equal(absolute, flagAbsolute);
-        }
-
-        [Fact]
-        public void AllTextPartsMakeTheMessageText()
-        {
-            MMSMessage mms = new MMSMessage(dir, "+3610000001", "+3620000002", "<MMS><messagetext>first</messagetext><messagetext>second</messagetext></MMS>");
-            Assert.Equal("first\r\nsecond", mms.getMessageText());
         }
 
         [Fact]
