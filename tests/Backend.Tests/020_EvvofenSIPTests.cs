@@ -203,27 +203,12 @@ namespace Backend.Tests
             {
                 Assert.True(phone.PlayFile("greeting", file, false));
                 Assert.True(completed.Wait(5000));
-            }
-            finally { File.Delete(file); }
-            Assert.Equal("greeting", completedId);
-            Assert.Equal(3200, bytesHeard);
-        }
+                Assert.Equal("greeting", completedId);
+                Assert.Equal(3200, bytesHeard);
 
-        [Fact]
-        public void FilePlayedAfterACallEndedCompletes()
-        {
-            RegisteredPhone();
-            var call = remote.CreateCallObject(remoteLine, user);
-            call.Start();
-            phone.Answer();
-            call.HangUp();
-
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wav");
-            WinmmStandIn.WriteWave(file, 1, 8000, new short[160]);
-            var completed = new ManualResetEventSlim();
-            phone.PlayFileComplete += (p, id) => completed.Set();
-            try
-            {
+                // once the call has ended, a file still plays to its end
+                call.HangUp();
+                completed.Reset();
                 Assert.True(phone.PlayFile("after", file, false));
                 Assert.True(completed.Wait(5000));
             }
