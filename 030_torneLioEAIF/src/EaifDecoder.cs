@@ -1137,6 +1137,18 @@ namespace torneLioEAIF
                                     deliveryReport.StatusCode = ozConnectionAPI.DeliveryStatus.Failed;
                                     deliveryReport.StatusMessage = "Unrecognized message. Timestamp: " + dateTime;
                                     break;
+                                case '\x85':
+                                    deliveryReport.StatusCode = ozConnectionAPI.DeliveryStatus.Unknown;
+                                    deliveryReport.StatusMessage = "Indeterminate message status. Timestamp: " + dateTime;
+                                    break;
+                                case '\x86':
+                                    deliveryReport.StatusCode = ozConnectionAPI.DeliveryStatus.Failed;
+                                    deliveryReport.StatusMessage = "Message forwarded without being retrieved. Timestamp: " + dateTime;
+                                    break;
+                                case '\x87':
+                                    deliveryReport.StatusCode = ozConnectionAPI.DeliveryStatus.Failed;
+                                    deliveryReport.StatusMessage = "Message delivery was impossible, because the recipient is unreachable. Timestamp: " + dateTime;
+                                    break;
                                 default:
                                     deliveryReport.StatusCode = ozConnectionAPI.DeliveryStatus.Sended;
                                     deliveryReport.StatusMessage = "Message delivered to destination. Timestamp: " + dateTime;

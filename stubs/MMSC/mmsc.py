@@ -12,7 +12,7 @@ It serves the two sides the back end talks to:
 Control, for tests or by hand:
 - GET /messages: one line per stored message: id, state, kind, recipients.
 - POST /deliver?id=<id>&to=<url>: hands a stored message to a VASP listener over EAIF.
-- POST /report?id=<id>&to=<url>[&status=retrieved|expired|rejected|deferred|unrecognised]:
+- POST /report?id=<id>&to=<url>[&status=retrieved|expired|rejected|deferred|unrecognised|unreachable]:
   sends the M-Delivery.ind of a stored message to a VASP listener over EAIF.
 Usage: python3 mmsc.py <port>
 """
@@ -25,7 +25,7 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlparse
 
 MMS_TYPE = "application/vnd.wap.mms-message"
-STATUS = {"expired": 0x80, "retrieved": 0x81, "rejected": 0x82, "deferred": 0x83, "unrecognised": 0x84}
+STATUS = {"expired": 0x80, "retrieved": 0x81, "rejected": 0x82, "deferred": 0x83, "unrecognised": 0x84, "unreachable": 0x87}
 messages = {}   # id -> {"pdu": bytes, "state": str, "kind": str, "to": [str], "from": str}
 order = []
 notify_tids = {}  # transaction id of a served M-Retrieve.conf -> message id

@@ -157,15 +157,17 @@ namespace Backend.Tests
             Assert.DoesNotContain(sent.CallbackId, f.Server.Drivers["EAIF"].SentMessageId);
         }
 
-        [Fact]
-        public void DeliveryReportMovesTheSentMms()
+        [Theory]
+        [InlineData("rejected", "the network rejected this message")]
+        [InlineData("unreachable", "the recipient is unreachable")]
+        public void DeliveryReportMovesTheSentMms(string status, string error)
         {
-            Message sent = Send("to be rejected");
-            Assert.Equal("204\n", Encoding.ASCII.GetString(f.Post("report?status=rejected&id=" + sent.CallbackId + "&to=" + f.Listener, new byte[0])));
+            Message sent = Send("to be " + status);
+            Assert.Equal("204\n", Encoding.ASCII.GetString(f.Post("report?status=" + status + "&id=" + sent.CallbackId + "&to=" + f.Listener, new byte[0])));
 
             Message failed = f.WaitFor(Folder.Notsent, m => m.CallbackId == sent.CallbackId);
             Assert.NotNull(failed);
-            Assert.Contains("the network rejected this message", failed.ErrorMessage);
+            Assert.Contains(error, failed.ErrorMessage);
         }
     }
 }
