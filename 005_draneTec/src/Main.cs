@@ -645,7 +645,7 @@ namespace draneTec
                         {
                             fileName += ToFileName(sms.Receiver);
                             string content = (sms.MessageData + "\n");
-                            Upload(fileName, inbox, content, false);
+                            Upload(fileName, inbox, content, ftpCanAppend);
                             break;
                         }
                     case "Verbose":

@@ -64,7 +64,7 @@ namespace Backend.Tests
 					+ "[route out]\nDirection=Outbund\nUsername=ftp\nOperator=web\n[route in]\nDirection=Inbound\nUsername=ftp\nOperator=web\n[user ftp]\nType=Ftp\n",
 					"@ftp/ftptosms.txt", "cbFileFormat=Simple", "cbEncoding=utf8", "tbPeriod=1", "tbInbox=/inbox", "tbOutbox=/outbox", "tbSent=/sent",
 					"tbFailed=/failed", "tbDelivered=/delivered", "tbFtpAddress=127.0.0.1", "tbFtpPort=" + ftpPort, "tbFtpUsername=anonymous",
-					"tbFtpPassword=", "cbProxyUse=off", "cbFtpCanAppend=off");
+					"tbFtpPassword=", "cbProxyUse=off", "cbFtpCanAppend=on");
 
 				Message sent = SnmpPeers.WaitForMessages(server, "ftp", Folder.Sent, 1).Single();
 				Assert.Equal(new[] { "+4511111111", "meet at noon" }, new[] { sent.Recipient, sent.MessageData });
@@ -78,6 +78,8 @@ namespace Backend.Tests
 
 				server.Drivers["web"].MessageReceived(new OzConnectionSMS { Sender = "+4522222222", Receiver = "+4533333333", MessageData = "on my way" });
 				Assert.Equal("on my way\n", WaitForFile(Path.Combine(root, "inbox", "+4533333333")));
+				server.Drivers["web"].MessageReceived(new OzConnectionSMS { Sender = "+4522222222", Receiver = "+4533333333", MessageData = "almost there" });
+				Assert.Equal("on my way\nalmost there\n", WaitForFile(Path.Combine(root, "inbox", "+4533333333")));
 			}
 			finally
 			{
