@@ -403,7 +403,7 @@ namespace Evvofen.SIP
                 TransportType transportType = getTransportType(config);
                 SRTPMode srtpMode = getSrtpMode(config);
 
-                phoneLine = softPhone.CreatePhoneLine(account);
+                phoneLine = softPhone.CreatePhoneLine(account, natConfig, transportType, srtpMode);
                 softPhone.SetSIPMessageManipulator((ISIPMessageManipulator)new SIPManipulator(SipUserAgentName));
                 softPhone.SetSDPMessageManipulator((ISDPMessageManipulator)new SDPManipulator(SdpSessionName));
 

@@ -41,7 +41,7 @@ namespace Backend.Tests
             {
                 LocalAddress = IPAddress.Loopback, MinRtpPort = 10000, MaxRtpPort = 10100, RegistrationRequired = true,
                 DisplayName = user, Username = user, AuthenticationName = user, AuthenticationPassword = "pw",
-                DomainHost = domainHost, DomainPort = 5060, Expiration = 60
+                DomainHost = domainHost, DomainPort = 5060, Expiration = 60, TransportType = EvvofenSipTransportType.Tcp, Srtpmode = SrtpMode.Force
             });
             return phone;
         }
@@ -79,6 +79,7 @@ namespace Backend.Tests
 
             string register = LastMessage("REGISTER", user);
             Assert.Contains("\r\nUser-Agent: EVVOFEN SIP Interface II ", register);
+            Assert.Contains("\r\nVia: SIP/2.0/TCP ", register);
             Assert.EndsWith("Content-Length: 0\r\n\r\n", register);
         }
 
@@ -125,6 +126,7 @@ namespace Backend.Tests
             string invite = LastMessage("INVITE", user);
             string body = invite.Substring(invite.IndexOf("\r\n\r\n") + 4);
             Assert.Contains("\r\ns=EVVOFEN SDP ", body);
+            Assert.Contains(" RTP/SAVP ", body);
             Assert.Contains("Content-Length: " + body.Length + "\r\n", invite);
 
             Assert.True(phone.SendHangup());

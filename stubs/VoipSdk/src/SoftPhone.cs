@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using Ozeki.Media;
+using TransportType = Ozeki.Network.TransportType;
 using Ozeki.Network.Nat;
 using Ozeki.VoIP.SIP;
 
@@ -189,7 +190,7 @@ namespace Ozeki.VoIP
     {
         event EventHandler<VoIPEventArgs<IPhoneCall>> IncomingCall;
 
-        IPhoneLine CreatePhoneLine(SIPAccount account);
+        IPhoneLine CreatePhoneLine(SIPAccount account, NatConfiguration natConfig = null, TransportType transportType = TransportType.SIP_UDP, SRTPMode srtpMode = SRTPMode.None);
         void SetSIPMessageManipulator(ISIPMessageManipulator manipulator);
         void SetSDPMessageManipulator(ISDPMessageManipulator manipulator);
         void RegisterPhoneLine(IPhoneLine line);
@@ -237,6 +238,8 @@ namespace Ozeki.VoIP
             public SIPAccount SIPAccount { get; set; }
             public PhoneLineConfiguration Config { get; set; }
             public RegState RegState { get; set; }
+            public TransportType Transport;
+            public SRTPMode Srtp;
             public event EventHandler<RegistrationStateChangedArgs> RegistrationStateChanged;
 
             internal void SetState(RegState state)
@@ -247,9 +250,12 @@ namespace Ozeki.VoIP
             }
         }
 
-        public IPhoneLine CreatePhoneLine(SIPAccount account)
+        /// <summary>
+        /// The line's transport names the Via of what it sends, its SRTP mode the SDP profile; NAT traversal is not done.
+        /// </summary>
+        public IPhoneLine CreatePhoneLine(SIPAccount account, NatConfiguration natConfig = null, TransportType transportType = TransportType.SIP_UDP, SRTPMode srtpMode = SRTPMode.None)
         {
-            var line = new PhoneLine { Phone = this, SIPAccount = account, Config = new PhoneLineConfiguration { SIPAccount = account } };
+            var line = new PhoneLine { Phone = this, SIPAccount = account, Config = new PhoneLineConfiguration { SIPAccount = account }, Transport = transportType, Srtp = srtpMode };
             lines.Add(line);
             return line;
         }
@@ -258,13 +264,14 @@ namespace Ozeki.VoIP
 
         public void SetSDPMessageManipulator(ISDPMessageManipulator manipulator) { sdpManipulator = manipulator; }
 
-        private void send(string method, SIPAccount account, string to, string body)
+        private void send(string method, PhoneLine line, string to, string body)
         {
             if (body.Length > 0 && sdpManipulator != null)
                 body = sdpManipulator.ModifyOutgoingMessage(new MessageModifierInfo { Message = body });
             string message = string.Format(
-                "{0} sip:{1}@{2} SIP/2.0\r\nVia: SIP/2.0/UDP {3}\r\nFrom: \"{4}\" <sip:{5}@{2}>\r\nTo: <sip:{1}@{2}>\r\nCSeq: {6} {0}\r\nUser-Agent: SIP stand-in\r\nContent-Length: {7}\r\n\r\n{8}",
-                method, to, account.DomainServerHost, localAddress, account.DisplayName, account.UserName, Interlocked.Increment(ref cseq), body.Length, body);
+                "{0} sip:{1}@{2} SIP/2.0\r\nVia: SIP/2.0/{9} {3}\r\nFrom: \"{4}\" <sip:{5}@{2}>\r\nTo: <sip:{1}@{2}>\r\nCSeq: {6} {0}\r\nUser-Agent: SIP stand-in\r\nContent-Length: {7}\r\n\r\n{8}",
+                method, to, line.SIPAccount.DomainServerHost, localAddress, line.SIPAccount.DisplayName, line.SIPAccount.UserName, Interlocked.Increment(ref cseq), body.Length, body,
+                line.Transport.ToString().Replace("SIP_", ""));
             if (sipManipulator != null)
                 message = sipManipulator.ModifyOutgoingMessage(new MessageModifierInfo { Message = message });
             SipNetwork.Send(message);
@@ -282,7 +289,7 @@ namespace Ozeki.VoIP
         public void RegisterPhoneLine(IPhoneLine phoneLine)
         {
             var line = (PhoneLine)phoneLine;
-            send("REGISTER", line.SIPAccount, line.SIPAccount.UserName, "");
+            send("REGISTER", line, line.SIPAccount.UserName, "");
             line.RegState = RegState.RegistrationRequested;
             ThreadPool.QueueUserWorkItem(_ =>
             {
@@ -319,9 +326,9 @@ namespace Ozeki.VoIP
                 if (line.RegState == RegState.RegistrationSucceeded) UnregisterPhoneLine(line);
         }
 
-        internal string Sdp()
+        internal string Sdp(SRTPMode srtp)
         {
-            return string.Format("v=0\r\no=- 0 0 IN IP4 {0}\r\ns=-\r\nc=IN IP4 {0}\r\nt=0 0\r\nm=audio {1} RTP/AVP 0\r\n", localAddress, rtpPort);
+            return string.Format("v=0\r\no=- 0 0 IN IP4 {0}\r\ns=-\r\nc=IN IP4 {0}\r\nt=0 0\r\nm=audio {1} {2} 0\r\n", localAddress, rtpPort, srtp == SRTPMode.None ? "RTP/AVP" : "RTP/SAVP");
         }
 
         internal class PhoneCall : IPhoneCall, ISoftPhoneCall
@@ -366,7 +373,7 @@ namespace Ozeki.VoIP
             public void Start()
             {
                 if (IsIncoming || CallState != CallState.Initiated) return;
-                line.Phone.send("INVITE", line.SIPAccount, OtherParty.UserName, line.Phone.Sdp());
+                line.Phone.send("INVITE", line, OtherParty.UserName, line.Phone.Sdp(line.Srtp));
                 setState(CallState.Dialing);
 
                 PhoneLine callee;
@@ -410,7 +417,7 @@ namespace Ozeki.VoIP
                     if (peer != null && !peer.CallState.IsCallEnded()) peer.setState(CallState.Cancelled);
                     return;
                 }
-                line.Phone.send("BYE", line.SIPAccount, OtherParty.UserName, "");
+                line.Phone.send("BYE", line, OtherParty.UserName, "");
                 setState(CallState.Completed);
                 peer.setState(CallState.Completed);
             }
