@@ -556,6 +556,8 @@ namespace Evvofen.SIP
                 stopRegistrationTimer();
                 softPhone.UnregisterPhoneLine(phoneLine);
                 ((ISIPClient)phoneLine).RegistrationStateChanged -= phoneLineRegistrationStateChanged;
+                softPhone.IncomingCall -= softphone_incomingCall;
+                softPhone.Close();
                 phoneLine = null;
                 softPhone = null;
             }
@@ -937,6 +939,11 @@ namespace Evvofen.SIP
             {
                 callCleanup();
                 stopRegistrationTimer(); 
+                if (softPhone != null)
+                {
+                    softPhone.IncomingCall -= softphone_incomingCall;
+                    softPhone.Close();
+                }
             }
             Disposed = true;
         }
